@@ -1,0 +1,32 @@
+// Stand-in for Java.Lang.Object of Mono.Android: the root of the platform's classes, with the
+// conversions from .NET values that the app relies on.
+using System;
+
+namespace Java.Lang
+{
+	public class Object : IDisposable
+	{
+		public Object () { }
+
+		/// <summary>The native handle; the stand-in's bitmaps point it at their pixel header.</summary>
+		public virtual IntPtr Handle { get; protected set; }
+
+		public virtual void Dispose () { }
+
+		public static implicit operator Object (string value) => value == null ? null : new Boxed (value);
+		public static implicit operator Object (int value) => new Boxed (value);
+		public static implicit operator Object (long value) => new Boxed (value);
+		public static implicit operator Object (double value) => new Boxed (value);
+		public static implicit operator Object (bool value) => new Boxed (value);
+
+		/// <summary>A .NET value carried as a Java object.</summary>
+		public sealed class Boxed : Object
+		{
+			public readonly object Value;
+			public Boxed (object value) { Value = value; }
+			public override string ToString () => Value?.ToString ();
+			public override bool Equals (object o) => o is Boxed b ? Equals (Value, b.Value) : Equals (Value, o);
+			public override int GetHashCode () => Value?.GetHashCode () ?? 0;
+		}
+	}
+}
