@@ -1,0 +1,40 @@
+// Stand-in for Android.Runtime and Java.Interop of Mono.Android: the binding attributes, the JNI
+// environment handle (there is no JVM here, so it is zero) and JavaCast.
+using System;
+
+namespace Android.Runtime
+{
+	[AttributeUsage (AttributeTargets.All)]
+	public sealed class RegisterAttribute : Attribute
+	{
+		public RegisterAttribute (string name, string signature, string connector) { }
+	}
+
+	[AttributeUsage (AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+	public sealed class GeneratedEnumAttribute : Attribute
+	{
+	}
+
+	public enum JniHandleOwnership
+	{
+		DoNotTransfer = 0,
+	}
+
+	public static class JNIEnv
+	{
+		public static IntPtr Handle => IntPtr.Zero;
+	}
+
+	public static class Extensions
+	{
+		public static T JavaCast<T> (this Java.Lang.Object instance) where T : class => (T)(object)instance;
+	}
+}
+
+namespace Java.Interop
+{
+	/// <summary>Names the namespace the app imports; no member of it is used.</summary>
+	internal static class JniRuntime
+	{
+	}
+}
