@@ -1910,6 +1910,7 @@ namespace uk.co.dalledor.android.countermark
 			 * view if we are displaying a volatile message */
 			string line_run_down = null;
 			switch (message.What) {
+			case Resource.Integer.msg_state_focusing:
 			case Resource.Id.msg_avr_ready: 	/* Ready for capture */
 				{
 					// Comparing with the last message skips repeated work when the same status is
@@ -1958,7 +1959,7 @@ namespace uk.co.dalledor.android.countermark
 					mLastStatusMessage = Message.Obtain (message); /* Reference the latest status message */
 				}
 				break;
-			case Resource.Id.msg_avr_completed: 	/* Analysis succeeded */
+			case Resource.Integer.msg_state_uploading: 	/* Analysis succeeded */
 				{
 					/* Play a sound EVERY TIME the analysis succeeds */
 					mMediaController?.playAudio ();

@@ -73,7 +73,7 @@ namespace uk.co.dalledor.android.countermark
 				mAnalysisThread.enqueue (job);
 				break;
 			
-			case Resource.Id.result:
+			case Resource.Integer.msg_state_success:
 				mActivity.handleResult ((AnalysisJob)message.Obj);
 
 				// Since we received the result of the last scan, we can start the next scan
@@ -101,7 +101,7 @@ namespace uk.co.dalledor.android.countermark
 				mActivity.handleNetworkError (mActivity.GetString (Resource.String.error_network), string.Format (mActivity.GetString (Resource.String.error_network_other), message?.Obj?.ToString ()));
 				break;
 
-			case Resource.Id.progress:
+			case Resource.Id.update_comms_progress_bar:
 				mActivity.updateProgress (message.Arg1);
 				break;
 
@@ -109,15 +109,15 @@ namespace uk.co.dalledor.android.countermark
 				mActivity.alertVersion (ConnectionRequestCommand.msg_popup_title, ConnectionRequestCommand.msg_popup_line_1 + "\n\n" + ConnectionRequestCommand.msg_popup_line_2);
 				break;
 
-			case Resource.Id.close_front_camera:
+			case Resource.Integer.msg_state_front_success:
 				mActivity.closeFrontCamera ((AnalysisJob)message.Obj);
 				break;
 
-			case Resource.Id.show_face:
+			case Resource.Integer.msg_state_front_processing:
 				mActivity.displayFace ((AnalysisJob)message.Obj);
 				break;
 
-			case Resource.Id.test_ct_capabilities:
+			case Resource.Integer.msg_state_success_dev:
 				mActivity.showTestCard ((AnalysisJob)message.Obj);
 				// As with a normal result, stale reanalyse requests are dropped before the next
 				// soak test frame is sent.

@@ -99,7 +99,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
             // A frame is requested only when both controllers exist and the camera accepts the
             // request; otherwise the else branch fetches the controllers again every 500ms until
             // both are available.
-            if ((mChannelController is not null) && (mCameraController is not null) && mCameraController.requestPreviewFrame(mHandler, Resource.Integer.msg_frame))
+            if ((mChannelController is not null) && (mCameraController is not null) && mCameraController.requestPreviewFrame(mHandler, Resource.Id.reanalyse))
             {
                 try
                 {
