@@ -219,6 +219,14 @@ namespace Android.OS
 
 		public void SendToTarget () => Target.SendMessage (this);
 
+		/// <summary>Returns the message to the pool: its fields are cleared.</summary>
+		public void Recycle ()
+		{
+			What = Arg1 = Arg2 = 0;
+			Obj = null;
+			mData = null;
+		}
+
 		public override string ToString () => "{ what=" + What + " arg1=" + Arg1 + " arg2=" + Arg2 + " obj=" + Obj + " }";
 	}
 
