@@ -1,5 +1,5 @@
 // Stand-in for android.widget (TextView, Button, EditText, ImageView, ImageButton, LinearLayout,
-// Toast) of Mono.Android: the state a user sees, kept for the host to show.
+// FrameLayout, Toast) of Mono.Android: the state a user sees, kept for the host to show.
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -58,6 +58,11 @@ namespace Android.Widget
 	public class LinearLayout : ViewGroup
 	{
 		public LinearLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
+	}
+
+	public class FrameLayout : ViewGroup
+	{
+		public FrameLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public enum ToastLength
