@@ -205,10 +205,10 @@ namespace Android.Views
 		public Display DefaultDisplay { get; } = new Display ();
 	}
 
-	/// <summary>The phone's screen: landscape, its rotation set by the host.</summary>
+	/// <summary>The phone's screen: held in landscape (a quarter turn from its natural portrait), its rotation set by the host.</summary>
 	public sealed class Display : Java.Lang.Object
 	{
-		public static SurfaceOrientation CurrentRotation = SurfaceOrientation.Rotation0;
+		public static SurfaceOrientation CurrentRotation = SurfaceOrientation.Rotation90;
 
 		public SurfaceOrientation Rotation => CurrentRotation;
 		public int Width => DisplayMetrics.Screen.WidthPixels;
