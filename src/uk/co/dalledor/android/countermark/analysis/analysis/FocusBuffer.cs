@@ -101,7 +101,7 @@ internal sealed class FocusBuffer : Java.Lang.Object, ISensorEventListener, Java
     {
         if (mLightSensor != null)
         {
-            _ = (mSensorManager?.UnregisterListener(this));
+            mSensorManager?.UnregisterListener(this);
             mLightSensor = null;
         }
     }
