@@ -25,6 +25,7 @@ namespace Android.App
 	{
 		Canceled = 0,
 		Ok = -1,
+		FirstUser = 1,
 	}
 
 	public class Application : Context
@@ -46,6 +47,8 @@ namespace Android.App
 		MenuInflater mMenuInflater;
 
 		public Intent Intent { get; internal set; }
+
+		public ActionBar ActionBar { get; } = new ActionBar ();
 
 		public override Context ApplicationContext => Application.Context;
 
@@ -100,5 +103,20 @@ namespace Android.App
 		public virtual void OnRequestPermissionsResult (int requestCode, string[] permissions, Permission[] grantResults) { }
 
 		public void SetResult (Result resultCode, Intent data) { }
+
+		/// <summary>The task goes behind others: the home screen shows and the top activity pauses.</summary>
+		public bool MoveTaskToBack (bool nonRoot)
+		{
+			ActivityThread.Current.Post (() => ActivityThread.Current.ToBack ());
+			return true;
+		}
+	}
+
+	/// <summary>The screen's title bar; the stand-in's Up button is the host's "menu home".</summary>
+	public sealed class ActionBar : Java.Lang.Object
+	{
+		internal bool HomeAsUp;
+
+		public void SetDisplayHomeAsUpEnabled (bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
 	}
 }

@@ -83,6 +83,15 @@ namespace Android.App
 			});
 		}
 
+		internal void ToBack ()
+		{
+			var top = Top;
+			if (top != null && top.mResumed) {
+				top.PerformPause ();
+				Hide (top);
+			}
+		}
+
 		/// <summary>The surfaces of a shown activity become available, as the compositor gives them.</summary>
 		static void Show (Activity activity)
 		{

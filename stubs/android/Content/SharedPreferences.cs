@@ -13,6 +13,7 @@ namespace Android.Content
 		bool Contains (string key);
 		bool GetBoolean (string key, bool defValue);
 		int GetInt (string key, int defValue);
+		float GetFloat (string key, float defValue);
 		string GetString (string key, string defValue);
 		ICollection<string> GetStringSet (string key, ICollection<string> defValues);
 		ISharedPreferencesEditor Edit ();
@@ -79,6 +80,7 @@ namespace Android.Content
 		public bool Contains (string key) { lock (mMap) return mMap.ContainsKey (key); }
 		public bool GetBoolean (string key, bool defValue) => Get (key, defValue);
 		public int GetInt (string key, int defValue) => Get (key, defValue);
+		public float GetFloat (string key, float defValue) => Get (key, defValue);
 		public string GetString (string key, string defValue) => Get (key, defValue);
 		public ICollection<string> GetStringSet (string key, ICollection<string> defValues)
 		{

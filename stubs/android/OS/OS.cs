@@ -76,6 +76,15 @@ namespace Android.OS
 		}
 	}
 
+	public enum BatteryStatus
+	{
+		Unknown = 1,
+		Charging = 2,
+		Discharging = 3,
+		NotCharging = 4,
+		Full = 5,
+	}
+
 	public static class BatteryManager
 	{
 		public const string ExtraLevel = "level";

@@ -28,8 +28,10 @@ namespace Android.Util
 		public static int Warn (string tag, string msg) => Write ('W', tag, msg);
 		public static int Warn (string tag, Java.Lang.Throwable tr) => Write ('W', tag, tr?.ToString ());
 		public static int Warn (string tag, string msg, Java.Lang.Throwable tr) => Write ('W', tag, msg + "\n" + tr);
+		public static int Warn (string tag, string format, params object[] args) => Write ('W', tag, string.Format (format, args));
 		public static int Error (string tag, string msg) => Write ('E', tag, msg);
 		public static int Error (string tag, string msg, Java.Lang.Throwable tr) => Write ('E', tag, msg + "\n" + tr);
+		public static int Error (string tag, string format, params object[] args) => Write ('E', tag, string.Format (format, args));
 	}
 
 	public interface IAttributeSet

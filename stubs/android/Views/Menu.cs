@@ -11,6 +11,8 @@ namespace Android.Views
 	{
 		int ItemId { get; }
 		string TitleFormatted { get; }
+		bool IsVisible { get; }
+		IMenuItem SetVisible (bool visible);
 	}
 
 	public interface IMenu
@@ -22,6 +24,13 @@ namespace Android.Views
 	{
 		public int ItemId { get; init; }
 		public string TitleFormatted { get; init; }
+		public bool IsVisible { get; private set; } = true;
+
+		public IMenuItem SetVisible (bool visible)
+		{
+			IsVisible = visible;
+			return this;
+		}
 	}
 
 	internal sealed class Menu : Java.Lang.Object, IMenu

@@ -52,6 +52,7 @@ namespace Android.Views
 	public interface ISurfaceHolder
 	{
 		void AddCallback (ISurfaceHolderCallback callback);
+		void RemoveCallback (ISurfaceHolderCallback callback);
 		void SetType (SurfaceType type);
 	}
 

@@ -22,6 +22,7 @@ namespace Android.Views
 	{
 		Down = 0,
 		Up = 1,
+		Move = 2,
 	}
 
 	public sealed class MotionEvent : Java.Lang.Object
@@ -179,12 +180,22 @@ namespace Android.Views
 
 		public View DecorView => mDecor ??= new ViewGroup (mContext);
 
+		internal WindowManagerFlags Flags;
+
+		public void AddFlags (WindowManagerFlags flags) => Flags |= flags;
+
 		internal void SetContentView (View view)
 		{
 			var decor = (ViewGroup)DecorView;
 			decor.Children.Clear ();
 			decor.AddView (view);
 		}
+	}
+
+	[Flags]
+	public enum WindowManagerFlags
+	{
+		KeepScreenOn = 0x80,
 	}
 
 	public enum SurfaceOrientation

@@ -53,7 +53,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                     {
                         // The handler shows these lines. Keys are added only for lines the server
                         // set, so the receiver must accept missing keys.
-                        Message message = this.mHandler.ObtainMessage(Resource.Id.version);
+                        Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                         message.Data = new Bundle();
 
                         // This reads ResponseMessage without a null check. A version-not-supported
@@ -112,7 +112,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                     }
                     else
                     {
-                        Message message = this.mHandler.ObtainMessage(Resource.Id.version);
+                        Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                         message.Data = new Bundle();
                         // Short marker shown in line 3 when the server sends a result value this
                         // client does not know.
@@ -124,7 +124,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 }
                 else
                 {
-                    Message message = this.mHandler.ObtainMessage(Resource.Id.version);
+                    Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                     message.Data = new Bundle();
                     // Different marker for a response that has no result field, so the two
                     // failures can be told apart on screen.
