@@ -13,6 +13,7 @@ namespace Android.OS
 
 		internal readonly List<Message> mQueue = new List<Message> ();
 		internal readonly System.Threading.Thread mThread;
+		readonly Java.Lang.Thread mJavaThread = Java.Lang.Thread.CurrentThread ();
 		bool mQuit;
 		bool mIdle;
 
@@ -23,7 +24,7 @@ namespace Android.OS
 
 		public static Looper MainLooper => sMainLooper;
 
-		public Java.Lang.Thread Thread => Java.Lang.Thread.CurrentThread ();
+		public Java.Lang.Thread Thread => mJavaThread;
 
 		public static Looper MyLooper () => sThreadLooper;
 

@@ -103,7 +103,7 @@ namespace Android.OS
 		static readonly Java.Util.Concurrent.IExecutorService sSerial = Java.Util.Concurrent.Executors.NewSingleThreadExecutor ();
 		volatile Status mStatus = Status.Pending;
 		volatile bool mCancelled;
-		System.Threading.Thread mWorker;
+		Java.Lang.Thread mWorker;
 
 		public Status GetStatus () => mStatus;
 
@@ -127,7 +127,7 @@ namespace Android.OS
 			mStatus = Status.Running;
 			var handler = new Handler (Looper.MainLooper);
 			executor.Execute (new Java.Lang.Runnable (() => {
-				mWorker = System.Threading.Thread.CurrentThread;
+				mWorker = Java.Lang.Thread.CurrentThread ();
 				Java.Lang.Object result = null;
 				try {
 					if (!mCancelled)

@@ -31,10 +31,12 @@ namespace Android.Runtime
 	}
 }
 
-namespace Java.Interop
-{
-	/// <summary>Names the namespace the app imports; no member of it is used.</summary>
-	internal static class JniRuntime
-	{
-	}
-}
+// The namespaces below are imported by the app, which uses no member of them; each holds one
+// internal marker so that the imports resolve.
+namespace Java.Interop { internal static class Marker { } }
+namespace Java.Security { internal static class Marker { } }
+namespace Java.Security.Spec { internal static class Marker { } }
+namespace Java.Util.Concurrent.Locks { internal static class Marker { } }
+namespace Javax.Crypto { internal static class Marker { } }
+namespace Javax.Crypto.Spec { internal static class Marker { } }
+namespace Android.Annotation { internal static class Marker { } }
