@@ -6,7 +6,6 @@ using Java.Interop;
 using Java.IO;
 using uk.co.dalledor.android.countermark.analysis;
 using uk.co.dalledor.android.countermark.comms.commands;
-using uk.co.dalledor.android.countermark.core;
 
 namespace uk.co.dalledor.android.countermark
 {
