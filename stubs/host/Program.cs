@@ -66,7 +66,7 @@ static class Program
 			var arg = words.Length > 1 ? words [1].Trim () : "";
 			switch (words [0]) {
 			case "quit":
-				Environment.Exit (0);
+				System.Environment.Exit (0);
 				break;
 			case "help":
 				Console.WriteLine (Help);

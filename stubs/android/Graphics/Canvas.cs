@@ -14,6 +14,9 @@ namespace Android.Graphics
 			mCanvas = new SKCanvas (bitmap.Skia);
 		}
 
+		/// <summary>Clears to transparent, as a view's surface is before it is drawn.</summary>
+		internal void Clear () => mCanvas.Clear (SKColors.Transparent);
+
 		public void DrawBitmap (Bitmap bitmap, float left, float top, Paint paint)
 		{
 			mCanvas.DrawBitmap (bitmap.Skia, left, top, paint?.Skia);
@@ -27,6 +30,17 @@ namespace Android.Graphics
 		public void DrawLine (float startX, float startY, float stopX, float stopY, Paint paint)
 		{
 			mCanvas.DrawLine (startX, startY, stopX, stopY, paint.Skia);
+		}
+
+		public void DrawRect (float left, float top, float right, float bottom, Paint paint)
+		{
+			mCanvas.DrawRect (SKRect.Create (left, top, right - left, bottom - top), paint.Skia);
+		}
+
+		public void DrawText (string text, float x, float y, Paint paint)
+		{
+			using var font = new SKFont { Size = paint.TextSize };
+			mCanvas.DrawText (text, x, y, font, paint.Skia);
 		}
 	}
 
@@ -45,6 +59,9 @@ namespace Android.Graphics
 		{
 			Skia.IsAntialias = (flags & PaintFlags.AntiAlias) != 0;
 		}
+
+		/// <summary>Android's default text size is 12 pixels.</summary>
+		public float TextSize { get; set; } = 12;
 
 		public float StrokeWidth {
 			get => Skia.StrokeWidth;

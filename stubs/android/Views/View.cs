@@ -72,7 +72,21 @@ namespace Android.Views
 		/// <summary>True when this view and all its parents are visible.</summary>
 		public bool IsShown => Visibility == ViewStates.Visible && (Parent == null || Parent.IsShown);
 
-		public void Invalidate () { }
+		/// <summary>The view's size: views fill the screen they are laid out on.</summary>
+		public int Width => DisplayMetrics.Screen.WidthPixels;
+		public int Height => DisplayMetrics.Screen.HeightPixels;
+
+		Android.Graphics.Bitmap mFrame;
+
+		protected virtual void OnDraw (Android.Graphics.Canvas canvas) { }
+
+		/// <summary>The view is drawn again, into its own frame, on the main thread.</summary>
+		public void Invalidate () => Android.App.ActivityThread.Current.Post (() => {
+			mFrame ??= Android.Graphics.Bitmap.CreateBitmap (Width, Height, Android.Graphics.Bitmap.Config.Argb8888);
+			var canvas = new Android.Graphics.Canvas (mFrame);
+			canvas.Clear ();
+			OnDraw (canvas);
+		});
 
 		public bool PostDelayed (Action action, long delayMillis) => new Android.OS.Handler (Android.OS.Looper.MainLooper).PostDelayed (action, delayMillis);
 
