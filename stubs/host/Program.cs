@@ -59,7 +59,7 @@ static class Program
 		Looper.MainLooper.WaitIdle (5000);
 		Show ();
 		string line;
-		while ((line = Console.ReadLine ()) != null) {
+		while (Prompt () && (line = Console.ReadLine ()) != null) {
 			var words = line.Trim ().Split (' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 				continue;
@@ -94,6 +94,13 @@ static class Program
 			else
 				ShowChanges ();
 		}
+	}
+
+	static bool Prompt ()
+	{
+		Console.Write ("phone> ");
+		Console.Out.Flush ();
+		return true;
 	}
 
 	static void Command (string command, string arg)
