@@ -539,8 +539,8 @@ internal sealed class NativeAnalyser2
             int num4 = getYellowLinePointSizeByIndex(JNIEnv.Handle, IntPtr.Zero, index);
             int[] array2 = new int[num4];
             int[] array3 = new int[num4];
-            nint ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(array2[0]) * array2.Length);
-            nint ptr3 = Marshal.AllocHGlobal(Marshal.SizeOf(array3[0]) * array3.Length);
+            nint ptr2 = Marshal.AllocHGlobal(sizeof(int) * array2.Length);
+            nint ptr3 = Marshal.AllocHGlobal(sizeof(int) * array3.Length);
             getYellowLinePointsByIndex(JNIEnv.Handle, IntPtr.Zero, index, ptr2, ptr3, array2.Length, array3.Length);
             Marshal.Copy(ptr2, array2, 0, array2.Length);
             Marshal.Copy(ptr3, array3, 0, array3.Length);
