@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+namespace Countermark.Tests
+{
+	/// <summary>
+	/// The app started as the README starts it: the phone (stubs/host) with a data folder of its
+	/// own, and, when asked for, the validation server (stubs/server) on a free port.
+	/// </summary>
+	sealed class Phone : IDisposable
+	{
+		internal static readonly string Root = FindRoot ();
+		internal static string Configuration => Path.GetFileName (Path.GetDirectoryName (AppContext.BaseDirectory.TrimEnd ('/')));
+
+		public readonly string Data = Path.Combine (Path.GetTempPath (), "phone-" + Guid.NewGuid ().ToString ("N"));
+		Process mPhone, mServer;
+		public readonly StringBuilder ServerLog = new StringBuilder ();
+
+		static string FindRoot ()
+		{
+			var dir = AppContext.BaseDirectory;
+			while (!File.Exists (Path.Combine (dir, "Countermark.csproj")))
+				dir = Path.GetDirectoryName (dir);
+			return dir;
+		}
+
+		static Process Start (string project, string dll, string args)
+		{
+			var info = new ProcessStartInfo ("dotnet", Path.Combine (Root, "stubs", project, "bin", Configuration, "net10.0", dll) + " " + args) {
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			return Process.Start (info);
+		}
+
+		/// <summary>Starts the server stand-in; it must be started before the phone connects.</summary>
+		public void StartServer (string options = "")
+		{
+			mServer = Start ("server", "Server.dll", "--port 7070 " + options);
+			mServer.OutputDataReceived += (s, e) => { lock (ServerLog) ServerLog.AppendLine (e.Data); };
+			mServer.BeginOutputReadLine ();
+			for (int i = 0; i < 100 && !ServerLog.ToString ().Contains ("validation server"); i++)
+				Thread.Sleep (100);
+		}
+
+		public void StopServer ()
+		{
+			mServer?.Kill ();
+			mServer?.WaitForExit ();
+		}
+
+		/// <summary>Launches the app; the output up to the first prompt is returned.</summary>
+		public string Launch ()
+		{
+			mPhone = Start ("host", "Host.dll", "--data " + Data);
+			return ReadToPrompt ();
+		}
+
+		/// <summary>Types a command at the phone's prompt and returns what the phone shows.</summary>
+		public string Do (string command)
+		{
+			mPhone.StandardInput.WriteLine (command);
+			return ReadToPrompt ();
+		}
+
+		/// <summary>Waits, showing the screen, until it shows the text.</summary>
+		public string WaitFor (string text, int seconds = 30)
+		{
+			var end = DateTime.UtcNow.AddSeconds (seconds);
+			string screen;
+			do
+				screen = Do ("wait 0.5") + Do ("show");
+			while (!screen.Contains (text) && DateTime.UtcNow < end);
+			return screen;
+		}
+
+		string ReadToPrompt ()
+		{
+			var sb = new StringBuilder ();
+			var task = System.Threading.Tasks.Task.Run (() => {
+				int c;
+				while ((c = mPhone.StandardOutput.Read ()) >= 0) {
+					sb.Append ((char)c);
+					if (sb.Length >= 7 && sb.ToString (sb.Length - 7, 7) == "phone> ")
+						return;
+				}
+			});
+			if (!task.Wait (60000))
+				throw new TimeoutException ("the phone did not answer: " + sb);
+			if (mPhone.HasExited)
+				throw new Exception ("the app stopped: " + sb + mPhone.StandardError.ReadToEnd ());
+			return sb.ToString ();
+		}
+
+		/// <summary>Ends the app as the user does ("quit"), keeping its data for a second launch.</summary>
+		public void Quit ()
+		{
+			mPhone.StandardInput.WriteLine ("quit");
+			mPhone.WaitForExit (10000);
+		}
+
+		public void Dispose ()
+		{
+			if (mPhone != null && !mPhone.HasExited)
+				mPhone.Kill ();
+			StopServer ();
+			if (Directory.Exists (Data))
+				Directory.Delete (Data, true);
+		}
+	}
+}
