@@ -41,6 +41,7 @@ static class Program
 		Application.DataDir = Path.GetFullPath (args.Length > 1 && args [0] == "--data" ? args [1] : Path.Combine (AppContext.BaseDirectory, "data"));
 		Directory.CreateDirectory (Application.DataDir);
 		Places.Install ();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => Console.WriteLine ("(the app's process has ended: the phone shows its home screen)");
 		Android.Media.MediaPlayer.Played += sound => Phone.Note ("sound: " + sound);
 
 		var launcher = typeof (uk.co.dalledor.android.countermark.Resource).Assembly.GetTypes ()

@@ -90,14 +90,15 @@ namespace Countermark.Tests
 			if (!task.Wait (60000))
 				throw new TimeoutException ("the phone did not answer: " + sb);
 			if (mPhone.HasExited)
-				throw new Exception ("the app stopped: " + sb + mPhone.StandardError.ReadToEnd ());
+				sb.Append (mPhone.StandardError.ReadToEnd ());
 			return sb.ToString ();
 		}
 
 		/// <summary>Ends the app as the user does ("quit"), keeping its data for a second launch.</summary>
 		public void Quit ()
 		{
-			mPhone.StandardInput.WriteLine ("quit");
+			if (!mPhone.HasExited)
+				mPhone.StandardInput.WriteLine ("quit");
 			mPhone.WaitForExit (10000);
 		}
 

@@ -40,8 +40,7 @@ namespace Countermark.Tests
 			phone.Do ("pref preferences_comms_host");
 			phone.Do ("type elsewhere.invalid");
 			phone.Do ("button positive");
-			phone.Do ("back");
-			phone.Quit ();
+			Assert.Contains ("the app's process has ended", phone.Do ("back"));
 			var screen = phone.Launch ();
 			Assert.Contains ("elsewhere.invalid", screen);
 			Assert.Contains ("[PreferencesActivity]", phone.Do ("button positive") + phone.Do ("show"));
