@@ -23,13 +23,14 @@
  * Listens on 127.0.0.1 only. Logs one line per request to stdout.
  *
  * Registered pictures are the PNG files of the --registered folder; the same files are what the host's camera
- * is pointed at. A picture is compared through its countermark band (the centred full-width 4:1 band of
- * Util.getCountermarkFrame), the received PNG as a whole: both are box-averaged to a 128x32 grey thumbnail,
- * normalised to zero mean and unit deviation, and compared by mean absolute difference (also turned 180
- * degrees); the best one at or under match_threshold of the settings file matches.
+ * is pointed at. The server does not know the phone's crop (guide bars, zoom, preview size), so the received PNG
+ * and each registered picture are both cut to the bounding box of their ink (see InkBox), box-averaged to a
+ * 128x32 grey thumbnail (a fixed size, so a slightly stretched crop still lines up), normalised to zero mean and
+ * unit deviation, and compared by mean absolute difference (also turned 180 degrees); the best one at or under
+ * match_threshold of the settings file matches.
  * The picture in registered/ was made by the first line below. The file name seeds the glyphs, so the same line
  * with another name (outside registered/) makes an unlisted countermark; the second line makes a blurred copy
- * (for the path that the app's local analysis rejects; the server itself still matches it at sigma 6):
+ * (for the path that the app's local analysis rejects; the server itself still matches it at sigma 6, not at 10):
  *   dotnet run --project stubs/server -- --make-picture stubs/server/registered/countermark-1.png
  *   dotnet run --project stubs/server -- --blur-picture IN.png OUT.png [sigma, default 6]
  */
@@ -341,7 +342,7 @@ static class Server
 
 	static Countermark_Comms_Phone_And_Phone_Server Match(SKBitmap bitmap, Dictionary<string, string> settings, string what, out string log)
 	{
-		float[] probe = Thumbnail(bitmap, new SKRectI(0, 0, bitmap.Width, bitmap.Height));
+		float[] probe = Thumbnail(bitmap, InkBox(bitmap));
 		string best = null;
 		double best_score = double.MaxValue;
 		string[] files = Directory.Exists(sRegisteredFolder) ? Directory.GetFiles(sRegisteredFolder, "*.png") : new string[0];
@@ -354,10 +355,7 @@ static class Server
 				{
 					continue;
 				}
-				// Util.getCountermarkFrame: full width, 4:1, centred vertically (clipped to the picture)
-				int band = (int)(512.0 / 2048.0 * picture.Width);
-				int top = (picture.Height - band) / 2;
-				float[] thumb = Thumbnail(picture, new SKRectI(0, Math.Max(0, top), picture.Width, Math.Min(picture.Height, top + band)));
+				float[] thumb = Thumbnail(picture, InkBox(picture));
 				double score = Math.Min(Difference(probe, thumb, false), Difference(probe, thumb, true));
 				if (score < best_score)
 				{
@@ -366,7 +364,7 @@ static class Server
 				}
 			}
 		}
-		double threshold = double.Parse(settings.GetValueOrDefault("match_threshold", "0.3"), CultureInfo.InvariantCulture);
+		double threshold = double.Parse(settings.GetValueOrDefault("match_threshold", "0.4"), CultureInfo.InvariantCulture);
 		if (best == null || best_score > threshold)
 		{
 			log = $"{what}: {bitmap.Width}x{bitmap.Height}, nearest '{best}' at {best_score:0.000} > {threshold} -> unlisted";
@@ -427,6 +425,44 @@ static class Server
 			}
 			return SKBitmap.Decode(codec, codec.Info.WithColorType(SKColorType.Bgra8888).WithAlphaType(SKAlphaType.Premul));
 		}
+	}
+
+	/// <summary>The bounding box of the ink with a margin of 1/32 of its size. Ink is darker than the midpoint between
+	/// the dark and light levels (1st and 99th percentile of grey); rows and columns with ink in under 1% of their
+	/// length are left out, so tiny specks are. The whole picture when it has no contrast or no ink.</summary>
+	static SKRectI InkBox(SKBitmap bitmap)
+	{
+		int width = bitmap.Width, height = bitmap.Height;
+		byte[] grey = new byte[width * height];
+		int[] histogram = new int[256];
+		ReadOnlySpan<byte> pixels = bitmap.GetPixelSpan();
+		for (int i = 0; i < grey.Length; i++)
+		{
+			int p = i / width * bitmap.RowBytes + i % width * 4;
+			grey[i] = (byte)(0.114 * pixels[p] + 0.587 * pixels[p + 1] + 0.299 * pixels[p + 2]);
+			histogram[grey[i]]++;
+		}
+		int dark = 0, light = 255;
+		for (int n = histogram[0]; n < grey.Length / 100; n += histogram[++dark]) { }
+		for (int n = histogram[255]; n < grey.Length / 100; n += histogram[--light]) { }
+		int[] rows = new int[height], columns = new int[width];
+		for (int i = 0; i < grey.Length; i++)
+		{
+			if (grey[i] < (dark + light) / 2)
+			{
+				rows[i / width]++;
+				columns[i % width]++;
+			}
+		}
+		int row_ink = Math.Max(2, width / 100), column_ink = Math.Max(2, height / 100);
+		int top = Array.FindIndex(rows, n => n >= row_ink), bottom = Array.FindLastIndex(rows, n => n >= row_ink) + 1;
+		int left = Array.FindIndex(columns, n => n >= column_ink), right = Array.FindLastIndex(columns, n => n >= column_ink) + 1;
+		if (light - dark < 32 || top < 0 || left < 0)
+		{
+			return new SKRectI(0, 0, width, height);
+		}
+		int x_margin = (right - left) / 32, y_margin = (bottom - top) / 32;
+		return new SKRectI(Math.Max(0, left - x_margin), Math.Max(0, top - y_margin), Math.Min(width, right + x_margin), Math.Min(height, bottom + y_margin));
 	}
 
 	/// <summary>The grey level of rect box-averaged into THUMB_W x THUMB_H cells, normalised to mean 0, deviation 1.</summary>
