@@ -58,6 +58,7 @@ namespace Android.App
 			if (activity.mFinishing)
 				return;
 			activity.PerformResume ();
+			OptionsMenu (activity);
 			Show (activity);
 			if (previous != null)
 				Hide (previous);
@@ -119,7 +120,7 @@ namespace Android.App
 			Top?.OnBackPressed ();
 		}
 
-		/// <summary>The options menu of an activity, created on first use as the action bar does.</summary>
+		/// <summary>The options menu of an activity, created when it is first shown, as the action bar does.</summary>
 		internal Menu OptionsMenu (Activity activity)
 		{
 			if (activity.mMenu == null) {
