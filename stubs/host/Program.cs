@@ -27,7 +27,8 @@ static class Program
   camera FILE               point the camera at a picture (front: camera front FILE)
   battery LEVEL STATUS TEMP battery percent, status (2 charging, 3 discharging, 5 full), temperature in C
   location LAT LON          the device's location
-  rotate 0|90|180|270       turn the phone
+  rotate 0|90|180|270       turn the phone (quarter turns from portrait; it starts at 90, landscape)
+  noflash                   the phone model has no flash-light (from the next camera start)
   wait SECONDS              let time pass
   quit";
 
@@ -171,8 +172,11 @@ static class Program
 			var l = arg.Split (' ', StringSplitOptions.RemoveEmptyEntries).Select (s => double.Parse (s, System.Globalization.CultureInfo.InvariantCulture)).ToArray ();
 			Places.Current = new Microsoft.Maui.Devices.Sensors.Location (l [0], l [1]);
 			break;
+		case "noflash":
+			Android.Hardware.Camera.HasFlash = false;
+			break;
 		case "rotate":
-			Display.CurrentRotation = (SurfaceOrientation)(int.Parse (arg) / 90);
+			Android.Hardware.SensorManager.Turn (int.Parse (arg) / 90);
 			break;
 		default:
 			throw new ArgumentException ("unknown command " + command + " (help lists them)");

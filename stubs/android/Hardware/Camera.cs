@@ -23,6 +23,9 @@ namespace Android.Hardware
 		/// <summary>Host hook: the picture file the front camera is pointed at; null = the same as PointedAt.</summary>
 		public static string PointedAtFront { get; set; }
 
+		/// <summary>Whether the back camera has a flash-light (set by the host for a model without one).</summary>
+		public static bool HasFlash { get; set; } = true;
+
 		/// <summary>The cameras, back then front, with their sensors' orientation on a phone.</summary>
 		static readonly (CameraFacing Facing, int Orientation)[] sCameras = { (CameraFacing.Back, 90), (CameraFacing.Front, 270) };
 		static readonly bool[] sOpen = new bool[2];

@@ -24,14 +24,14 @@ namespace Android.Hardware
 
 			internal Parameters () { }
 
-			/// <summary>What each camera offers when opened: the back one has a flash-light and focuses, the front one has a fixed focus.</summary>
+			/// <summary>What each camera offers when opened: the back one focuses and has a flash-light (unless the host's phone model has none), the front one has a fixed focus.</summary>
 			internal static string Defaults (CameraFacing facing)
 			{
 				string common = "preview-size=640x480;preview-format=yuv420sp;preview-format-values=yuv420sp;"
 					+ "zoom-supported=true;max-zoom=30;zoom=0;"
 					+ "exposure-compensation=0;max-exposure-compensation=12;min-exposure-compensation=-12;recording-hint=false;";
 				return facing == CameraFacing.Back
-					? common + "preview-size-values=1920x1080,1280x720,960x720,640x480;flash-mode=off;flash-mode-values=off,auto,on,torch;"
+					? common + "preview-size-values=1920x1080,1280x720,960x720,640x480;" + (HasFlash ? "flash-mode=off;flash-mode-values=off,auto,on,torch;" : "")
 						+ "focus-mode=auto;focus-mode-values=auto,infinity,macro,continuous-video,continuous-picture;"
 						+ "scene-mode=auto;scene-mode-values=auto,action,portrait,landscape,night,barcode"
 					: common + "preview-size-values=1280x720,640x480;focus-mode=fixed;focus-mode-values=fixed;"

@@ -1,6 +1,6 @@
 // Stand-in for Android.Hardware.SensorManager, Sensor, SensorEvent, ISensorEventListener and the
-// SensorType, SensorDelay and SensorStatus enums of Mono.Android: this device has no sensors, so
-// no default sensor is found and no listener can be registered.
+// SensorType, SensorDelay and SensorStatus enums of Mono.Android: this device has an accelerometer,
+// which reports when the host turns the phone, and no light sensor.
 using System.Collections.Generic;
 
 namespace Android.Hardware
@@ -23,12 +23,14 @@ namespace Android.Hardware
 
 	public sealed class Sensor : Java.Lang.Object
 	{
-		Sensor () { }
+		internal Sensor (SensorType type) { Type = type; }
+
+		internal SensorType Type { get; }
 	}
 
 	public class SensorEvent : Java.Lang.Object
 	{
-		SensorEvent () { }
+		internal SensorEvent (float[] values) { Values = values; }
 
 		public IList<float> Values { get; }
 	}
@@ -41,14 +43,44 @@ namespace Android.Hardware
 
 	public class SensorManager : Java.Lang.Object
 	{
+		static readonly Sensor sAccelerometer = new Sensor (SensorType.Accelerometer);
+		static readonly List<ISensorEventListener> sListeners = new List<ISensorEventListener> ();
+
 		/// <summary>Made by Context.GetSystemService (Context.SensorService).</summary>
 		internal SensorManager () { }
 
-		public Sensor GetDefaultSensor (SensorType type) => null;
+		/// <summary>The phone has an accelerometer and no light sensor.</summary>
+		public Sensor GetDefaultSensor (SensorType type) => type == SensorType.Accelerometer ? sAccelerometer : null;
 
-		/// <summary>Registration needs a sensor, and there is none, so it fails as Android's does.</summary>
-		public bool RegisterListener (ISensorEventListener listener, Sensor sensor, SensorDelay samplingPeriodUs) => false;
+		public bool RegisterListener (ISensorEventListener listener, Sensor sensor, SensorDelay samplingPeriodUs)
+		{
+			if (sensor == null)
+				return false;
+			lock (sListeners)
+				sListeners.Add (listener);
+			return true;
+		}
 
-		public void UnregisterListener (ISensorEventListener listener) { }
+		public void UnregisterListener (ISensorEventListener listener)
+		{
+			lock (sListeners)
+				sListeners.RemoveAll (l => l == listener);
+		}
+
+		/// <summary>
+		/// The user turns the phone a number of quarter turns from its natural portrait: the display
+		/// rotates and the accelerometer reports gravity along the new axes, on the main thread.
+		/// </summary>
+		internal static void Turn (int quarterTurns)
+		{
+			Android.Views.Display.CurrentRotation = (Android.Views.SurfaceOrientation)(quarterTurns & 3);
+			double angle = (quarterTurns & 3) * System.Math.PI / 2;
+			var gravity = new[] { (float)(9.81 * System.Math.Sin (angle)), (float)(9.81 * System.Math.Cos (angle)), 0f };
+			ISensorEventListener[] listeners;
+			lock (sListeners)
+				listeners = sListeners.ToArray ();
+			foreach (var l in listeners)
+				l.OnSensorChanged (new SensorEvent (gravity));
+		}
 	}
 }
