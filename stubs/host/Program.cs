@@ -28,7 +28,6 @@ static class Program
   battery LEVEL STATUS TEMP battery percent, status (2 charging, 3 discharging, 5 full), temperature in C
   location LAT LON          the device's location
   rotate 0|90|180|270       turn the phone (quarter turns from portrait; it starts at 90, landscape)
-  noflash                   the phone model has no flash-light (from the next camera start)
   wait SECONDS              let time pass
   quit";
 
@@ -39,7 +38,10 @@ static class Program
 
 	static int Main (string[] args)
 	{
-		Application.DataDir = Path.GetFullPath (args.Length > 1 && args [0] == "--data" ? args [1] : Path.Combine (AppContext.BaseDirectory, "data"));
+		int data = Array.IndexOf (args, "--data");
+		Application.DataDir = Path.GetFullPath (data >= 0 && data + 1 < args.Length ? args [data + 1] : Path.Combine (AppContext.BaseDirectory, "data"));
+		// --no-flash: a phone model whose camera has no flash-light.
+		Android.Hardware.Camera.HasFlash = Array.IndexOf (args, "--no-flash") < 0;
 		Directory.CreateDirectory (Application.DataDir);
 		Places.Install ();
 		AppDomain.CurrentDomain.ProcessExit += (s, e) => Console.WriteLine ("(the app's process has ended: the phone shows its home screen)");
@@ -171,9 +173,6 @@ static class Program
 		case "location":
 			var l = arg.Split (' ', StringSplitOptions.RemoveEmptyEntries).Select (s => double.Parse (s, System.Globalization.CultureInfo.InvariantCulture)).ToArray ();
 			Places.Current = new Microsoft.Maui.Devices.Sensors.Location (l [0], l [1]);
-			break;
-		case "noflash":
-			Android.Hardware.Camera.HasFlash = false;
 			break;
 		case "rotate":
 			Android.Hardware.SensorManager.Turn (int.Parse (arg) / 90);

@@ -52,11 +52,26 @@ namespace Countermark.Tests
 		}
 
 		/// <summary>Launches the app; the output up to the first prompt is returned.</summary>
-		public string Launch ()
+		public string Launch (string options = "")
 		{
-			mPhone = Start ("host", "Host.dll", "--data " + Data);
+			mPhone = Start ("host", "Host.dll", "--data " + Data + " " + options);
 			return ReadToPrompt ();
 		}
+
+		/// <summary>The first launch as a user makes it: intro, e-mail, location granted; then connected.</summary>
+		public string Ready (string options = "")
+		{
+			Launch (options);
+			Do ("tap intro_continue");
+			Do ("type me@example.com");
+			Do ("button positive");
+			Do ("grant");
+			return WaitFor ("<icon42test02>");
+		}
+
+		public string Log => File.ReadAllText (Path.Combine (Data, "logcat.txt"));
+
+		public string Picture (string name) => Path.Combine (Root, "stubs", "server", "registered", name);
 
 		/// <summary>Types a command at the phone's prompt and returns what the phone shows.</summary>
 		public string Do (string command)
