@@ -32,7 +32,8 @@ namespace uk.co.dalledor.android.countermark.comms
         public static volatile bool out_ConnectionRequest = false;
 
         /// <summary>
-        /// Makes the next startup() begin a new run even while the previous one is still going.
+        /// Makes startup() begin a new run even while the previous one is still going. The main
+        /// screen sets it for its retry after a network error and clears it once connected.
         /// </summary>
         public volatile bool mReRun = false;
         /// <summary>
@@ -204,7 +205,7 @@ namespace uk.co.dalledor.android.countermark.comms
             Handler handler = mHandler;
             if (handler != null)
             {
-                handler.ObtainMessage(what, text).SendToTarget();
+                (text == null ? handler.ObtainMessage(what) : handler.ObtainMessage(what, text)).SendToTarget();
             }
         }
 
