@@ -71,7 +71,17 @@ namespace Countermark.Tests
 
 		public string Log => File.ReadAllText (Path.Combine (Data, "logcat.txt"));
 
-		public string Picture (string name) => Path.Combine (Root, "stubs", "server", "registered", name);
+		public static string Registered => Path.Combine (Root, "stubs", "server", "registered", "countermark-1.png");
+
+		/// <summary>A picture made by the server stand-in: "--make-picture" (unlisted) or "--blur-picture" of the registered one.</summary>
+		public string MakePicture (string how)
+		{
+			Directory.CreateDirectory (Data);
+			var file = Path.Combine (Data, how.Trim ('-') + ".png");
+			var maker = Start ("server", "Server.dll", how + (how == "--blur-picture" ? " " + Registered : "") + " " + file);
+			maker.WaitForExit ();
+			return file;
+		}
 
 		/// <summary>Types a command at the phone's prompt and returns what the phone shows.</summary>
 		public string Do (string command)
