@@ -295,7 +295,7 @@ static class Server
 	static Countermark_Comms_Phone_And_Phone_Server Validation(byte type, Countermark_Validation_Message message, Dictionary<string, string> settings, out string log)
 	{
 		bool face = type == TYPE_FACE;
-		string what = (face ? "face message " : "validation message ") + message.MessageId + (message.HasCity || message.HasCountry ? $" from {message.City} {message.PostalCode}, {message.Country}" : "");
+		string what = (face ? "face message " : "validation message ") + message.MessageId + (message.City != "" || message.Country != "" ? $" from {message.City} {message.PostalCode}, {message.Country}" : "");
 		Countermark_Hashed_Image image = message.PhoneImage;
 		byte[] data = image?.ImageBuffer.ToByteArray() ?? new byte[0];
 		string md5 = Convert.ToHexString(MD5.HashData(data)).ToLowerInvariant();
@@ -316,7 +316,7 @@ static class Server
 			}
 			if (face)
 			{
-				return Face(message.LinkKey, bitmap, what, out log);
+				return Face(message.LinkKey, bitmap, what + (data.Length > 3 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' ? " (PNG)" : " (JPEG)"), out log);
 			}
 			return Match(bitmap, settings, what, out log);
 		}

@@ -90,15 +90,15 @@ namespace Countermark.Tests
 			return ReadToPrompt ();
 		}
 
-		/// <summary>Waits, showing the screen, until it shows the text.</summary>
+		/// <summary>Waits, showing the screen, until it shows the text; all that was shown meanwhile is returned.</summary>
 		public string WaitFor (string text, int seconds = 30)
 		{
 			var end = DateTime.UtcNow.AddSeconds (seconds);
-			string screen;
+			var seen = new StringBuilder ();
 			do
-				screen = Do ("wait 0.5") + Do ("show");
-			while (!screen.Contains (text) && DateTime.UtcNow < end);
-			return screen;
+				seen.Append (Do ("wait 0.5")).Append (Do ("show"));
+			while (!seen.ToString ().Contains (text) && DateTime.UtcNow < end);
+			return seen.ToString ();
 		}
 
 		string ReadToPrompt ()
