@@ -43,6 +43,16 @@ namespace Countermark.Tests
 			mServer.BeginOutputReadLine ();
 			for (int i = 0; i < 100 && !ServerLog.ToString ().Contains ("validation server"); i++)
 				Thread.Sleep (100);
+			if (mServer.HasExited)
+				throw new InvalidOperationException ("the server did not start: " + mServer.StandardError.ReadToEnd ());
+		}
+
+		/// <summary>What the server has logged, once it holds the text (or after a few seconds).</summary>
+		public string ServerSaid (string text)
+		{
+			for (int i = 0; i < 50 && !ServerLog.ToString ().Contains (text); i++)
+				Thread.Sleep (100);
+			return ServerLog.ToString ();
 		}
 
 		public void StopServer ()

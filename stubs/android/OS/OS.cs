@@ -50,7 +50,13 @@ namespace Android.OS
 			}
 		}
 
-		public static Java.IO.File GetExternalStoragePublicDirectory (string type) => new Java.IO.File (ExternalStorageDirectory, type);
+		/// <summary>A public folder of the shared storage, which the device has from the start.</summary>
+		public static Java.IO.File GetExternalStoragePublicDirectory (string type)
+		{
+			var dir = new Java.IO.File (ExternalStorageDirectory, type);
+			System.IO.Directory.CreateDirectory (dir.AbsolutePath);
+			return dir;
+		}
 	}
 
 	[Flags]
