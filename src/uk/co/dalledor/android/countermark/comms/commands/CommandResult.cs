@@ -19,7 +19,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
         private const int UNREGISTERED_SIM_VAL = 2;
         protected static string UNKNOWN = "unknown";
         private const int UNKNOWN_VAL = 3;
-        protected static string INVALID_LOCATION = "Invalid location";
+        protected static string INVALID_LOCATION = "invalid location";
         private const int INVALID_LOCATION_VAL = 4;
 
         public static Dictionary<string, int> CommandResultConvert { get; private set; }
