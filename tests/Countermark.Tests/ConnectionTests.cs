@@ -21,11 +21,7 @@ namespace Countermark.Tests
 		public void WithoutAServerTheNetworkErrorShowsAndOneRetryFollows ()
 		{
 			using var phone = new Phone ();
-			phone.Launch ();
-			phone.Do ("tap intro_continue");
-			phone.Do ("type me@example.com");
-			phone.Do ("button positive");
-			phone.Do ("grant");
+			phone.FirstStart ();
 			var screen = phone.WaitFor ("No connection to the server");
 			Assert.Contains ("conlink ImageButton <link_fail>", screen);
 			phone.Do ("wait 8");
@@ -37,11 +33,7 @@ namespace Countermark.Tests
 		{
 			using var phone = new Phone ();
 			phone.StartServer ("--min-version 9.0");
-			phone.Launch ();
-			phone.Do ("tap intro_continue");
-			phone.Do ("type me@example.com");
-			phone.Do ("button positive");
-			phone.Do ("grant");
+			phone.FirstStart ();
 			Assert.Contains ("buttons: positive [Update], negative [Close]", phone.WaitFor ("dialog: Please update the app"));
 			Assert.Contains ("intent: Intent { act=android.intent.action.VIEW dat=https://play.google.com/", phone.Do ("button positive"));
 		}

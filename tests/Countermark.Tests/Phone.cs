@@ -71,12 +71,30 @@ namespace Countermark.Tests
 		/// <summary>The first launch as a user makes it: intro, e-mail, location granted; then connected.</summary>
 		public string Ready (string options = "")
 		{
+			FirstStart (options);
+			return WaitFor ("<icon42test02>");
+		}
+
+		/// <summary>The first launch's intro, e-mail and location prompts answered.</summary>
+		public string FirstStart (string options = "")
+		{
 			Launch (options);
 			Do ("tap intro_continue");
 			Do ("type me@example.com");
 			Do ("button positive");
-			Do ("grant");
-			return WaitFor ("<icon42test02>");
+			return Do ("grant");
+		}
+
+		/// <summary>Settings from the menu: each preference tapped, and typed into when a value is given; then back.</summary>
+		public string Set (string key, string value = null)
+		{
+			Do ("menu menu_setting");
+			Do ("pref " + key);
+			if (value != null) {
+				Do ("type " + value);
+				Do ("button positive");
+			}
+			return Do ("back");
 		}
 
 		public string Log => File.ReadAllText (Path.Combine (Data, "logcat.txt"));

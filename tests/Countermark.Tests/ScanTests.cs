@@ -62,11 +62,7 @@ namespace Countermark.Tests
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_soak_test");
-			phone.Do ("type RAW_IMAGE_PASSWORD");
-			phone.Do ("button positive");
-			phone.Do ("back");
+			phone.Set ("preferences_soak_test", "RAW_IMAGE_PASSWORD");
 			phone.Do ("camera " + Phone.Registered);
 			phone.WaitFor ("dialog: Countermark verified");
 			phone.Do ("button positive");
@@ -80,9 +76,7 @@ namespace Countermark.Tests
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_send_now");
-			phone.Do ("back");
+			phone.Set ("preferences_send_now");
 			phone.WaitFor ("<icon42test02>");
 			phone.Do ("camera " + phone.MakePicture ("--blur-picture"));
 			phone.Do ("wait 3");
@@ -110,9 +104,7 @@ namespace Countermark.Tests
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_interface_enable_audio");
-			phone.Do ("back");
+			phone.Set ("preferences_interface_enable_audio");
 			phone.Do ("camera " + Phone.Registered);
 			Assert.DoesNotContain ("[beep]", phone.WaitFor ("dialog: Countermark verified"));
 		}

@@ -74,11 +74,7 @@ namespace Countermark.Tests
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_user_email");
-			phone.Do ("type you@example.org");
-			phone.Do ("button positive");
-			phone.Do ("back");
+			phone.Set ("preferences_user_email", "you@example.org");
 			phone.WaitFor ("<icon42test02>");
 			Assert.Contains ("e-mail 'you@example.org' -> VersionSupported", phone.ServerLog.ToString ());
 		}
@@ -89,11 +85,7 @@ namespace Countermark.Tests
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_soak_test");
-			phone.Do ("type SOAK_TEST_PASSWORD:5,Y");
-			phone.Do ("button positive");
-			phone.Do ("back");
+			phone.Set ("preferences_soak_test", "SOAK_TEST_PASSWORD:5,Y");
 			var screen = phone.Do ("battery 45 2 37") + phone.Do ("show");
 			Assert.Contains ("debug_activated TextView: \"Soak test\"", screen);
 			Assert.Contains ("filter_colour TextView: \"Yellow Filter\"", screen);

@@ -31,16 +31,8 @@ namespace Countermark.Tests
 		public void AHostThatIsNotKnownRaisesTheHostAlert ()
 		{
 			using var phone = new Phone ();
-			phone.Launch ();
-			phone.Do ("tap intro_continue");
-			phone.Do ("type me@example.com");
-			phone.Do ("button positive");
-			phone.Do ("grant");
-			phone.Do ("menu menu_setting");
-			phone.Do ("pref preferences_comms_host");
-			phone.Do ("type elsewhere.invalid");
-			phone.Do ("button positive");
-			Assert.Contains ("the app's process has ended", phone.Do ("back"));
+			phone.FirstStart ();
+			Assert.Contains ("the app's process has ended", phone.Set ("preferences_comms_host", "elsewhere.invalid"));
 			var screen = phone.Launch ();
 			Assert.Contains ("elsewhere.invalid", screen);
 			Assert.Contains ("[PreferencesActivity]", phone.Do ("button positive") + phone.Do ("show"));
