@@ -23,8 +23,6 @@ namespace Android.App
 
 	public enum Result
 	{
-		Canceled = 0,
-		Ok = -1,
 		FirstUser = 1,
 	}
 
@@ -46,8 +44,6 @@ namespace Android.App
 		internal bool mFinishing, mResumed;
 		MenuInflater mMenuInflater;
 
-		public Intent Intent { get; internal set; }
-
 		public ActionBar ActionBar { get; } = new ActionBar ();
 
 		public override Context ApplicationContext => Application.Context;
@@ -61,8 +57,6 @@ namespace Android.App
 		public Android.Media.Stream VolumeControlStream { get; set; }
 
 		public ScreenOrientation RequestedOrientation { get; set; }
-
-		public bool IsFinishing => mFinishing;
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
 		protected virtual void OnResume () { }
@@ -115,8 +109,6 @@ namespace Android.App
 	/// <summary>The screen's title bar; the stand-in's Up button is the host's "menu home".</summary>
 	public sealed class ActionBar : Java.Lang.Object
 	{
-		internal bool HomeAsUp;
-
-		public void SetDisplayHomeAsUpEnabled (bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
+		public void SetDisplayHomeAsUpEnabled (bool showHomeAsUp) { }
 	}
 }

@@ -52,7 +52,6 @@ namespace Android.App
 			if (previous != null && previous.mResumed)
 				previous.PerformPause ();
 			var activity = (Activity)Activator.CreateInstance (intent.Component);
-			activity.Intent = intent;
 			mStack.Add (activity);
 			activity.PerformCreate ();
 			if (activity.mFinishing)
@@ -169,8 +168,6 @@ namespace Android.App
 			}
 			return null;
 		}
-
-		internal void Unregister (BroadcastReceiver receiver) => mReceivers.RemoveAll (r => r.Receiver == receiver);
 
 		/// <summary>Sends a sticky broadcast (as the battery service does) on the main thread.</summary>
 		public void SendStickyBroadcast (Intent intent)

@@ -67,8 +67,6 @@ namespace Android.Content
 
 		/// <summary>Registers for broadcasts; a sticky broadcast (the battery's) is delivered at once.</summary>
 		public Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter) => ActivityThread.Current.Register (this, receiver, filter);
-
-		public void UnregisterReceiver (BroadcastReceiver receiver) => ActivityThread.Current.Unregister (receiver);
 	}
 
 	public class Intent : Java.Lang.Object
@@ -95,12 +93,11 @@ namespace Android.Content
 		public string Action { get; set; }
 		public Android.Net.Uri Data { get; set; }
 		public string Type { get; private set; }
-		public ActivityFlags Flags { get; private set; }
 		internal Type Component { get; set; }
 
 		public Intent SetType (string type) { Type = type; return this; }
-		public Intent AddFlags (ActivityFlags flags) { Flags |= flags; return this; }
-		public Intent SetFlags (ActivityFlags flags) { Flags = flags; return this; }
+		public Intent AddFlags (ActivityFlags flags) => this;
+		public Intent SetFlags (ActivityFlags flags) => this;
 
 		public Intent PutExtra (string name, string value) { Extras [name] = value; return this; }
 		public Intent PutExtra (string name, string[] value) { Extras [name] = value; return this; }

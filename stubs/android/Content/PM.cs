@@ -14,7 +14,6 @@ namespace Android.Content.PM
 
 	public enum ScreenOrientation
 	{
-		Unspecified = -1,
 		SensorLandscape = 6,
 	}
 
@@ -64,7 +63,7 @@ namespace Android.Content.Res
 		public AssetFileDescriptor OpenRawResourceFd (int id)
 		{
 			var path = ResourceTable.FilePath (id);
-			return new AssetFileDescriptor (new Java.IO.FileDescriptor (path), 0, new FileInfo (path).Length);
+			return new AssetFileDescriptor (new Java.IO.FileDescriptor (), 0, new FileInfo (path).Length);
 		}
 
 		public class NotFoundException : Java.Lang.RuntimeException

@@ -12,7 +12,6 @@ namespace Android.Content
 	{
 		bool Contains (string key);
 		bool GetBoolean (string key, bool defValue);
-		int GetInt (string key, int defValue);
 		float GetFloat (string key, float defValue);
 		string GetString (string key, string defValue);
 		ICollection<string> GetStringSet (string key, ICollection<string> defValues);
@@ -22,10 +21,8 @@ namespace Android.Content
 	public interface ISharedPreferencesEditor
 	{
 		ISharedPreferencesEditor PutBoolean (string key, bool value);
-		ISharedPreferencesEditor PutInt (string key, int value);
 		ISharedPreferencesEditor PutString (string key, string value);
 		ISharedPreferencesEditor PutStringSet (string key, ICollection<string> values);
-		ISharedPreferencesEditor Remove (string key);
 		bool Commit ();
 		void Apply ();
 	}
@@ -64,13 +61,6 @@ namespace Android.Content
 			}
 		}
 
-		/// <summary>Forgets the open files, as a new process would (the host's restart).</summary>
-		internal static void Reset ()
-		{
-			lock (sOpen)
-				sOpen.Clear ();
-		}
-
 		T Get<T> (string key, T defValue)
 		{
 			lock (mMap)
@@ -79,7 +69,6 @@ namespace Android.Content
 
 		public bool Contains (string key) { lock (mMap) return mMap.ContainsKey (key); }
 		public bool GetBoolean (string key, bool defValue) => Get (key, defValue);
-		public int GetInt (string key, int defValue) => Get (key, defValue);
 		public float GetFloat (string key, float defValue) => Get (key, defValue);
 		public string GetString (string key, string defValue) => Get (key, defValue);
 		public ICollection<string> GetStringSet (string key, ICollection<string> defValues)
@@ -119,10 +108,8 @@ namespace Android.Content
 			}
 
 			public ISharedPreferencesEditor PutBoolean (string key, bool value) => Put (key, value);
-			public ISharedPreferencesEditor PutInt (string key, int value) => Put (key, value);
 			public ISharedPreferencesEditor PutString (string key, string value) => Put (key, value);
 			public ISharedPreferencesEditor PutStringSet (string key, ICollection<string> values) => Put (key, values == null ? null : new HashSet<string> (values));
-			public ISharedPreferencesEditor Remove (string key) => Put (key, null);
 
 			public bool Commit ()
 			{

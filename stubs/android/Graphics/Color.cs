@@ -22,7 +22,5 @@ namespace Android.Graphics
 		public static int GetBlueComponent (int color) => color & 0xFF;
 
 		public int ToArgb () => mArgb;
-
-		public static implicit operator int (Color c) => c.mArgb;
 	}
 }

@@ -1,11 +1,9 @@
 // Stand-in for Android.Media.AudioManager and the RingerMode and Stream enums of Mono.Android: the
-// phone's ringer mode, normal until the host changes it.
+// phone's ringer mode, which is normal.
 namespace Android.Media
 {
 	public enum RingerMode
 	{
-		Silent = 0,
-		Vibrate = 1,
 		Normal = 2,
 	}
 
@@ -19,7 +17,7 @@ namespace Android.Media
 		/// <summary>Made by Context.GetSystemService ("audio").</summary>
 		internal AudioManager () { }
 
-		/// <summary>Read by the app; set by the host to silence the phone.</summary>
-		public RingerMode RingerMode { get; set; } = RingerMode.Normal;
+		/// <summary>Read by the app: the phone's ringer is on.</summary>
+		public RingerMode RingerMode { get; } = RingerMode.Normal;
 	}
 }

@@ -14,8 +14,6 @@ namespace Android.Net
 
 		public static Uri Parse (string uriString) => new Uri (uriString);
 
-		public static Uri FromFile (Java.IO.File file) => new Uri ("file://" + file.AbsolutePath);
-
 		public override string ToString () => mText;
 	}
 

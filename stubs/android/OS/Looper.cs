@@ -14,7 +14,6 @@ namespace Android.OS
 		internal readonly List<Message> mQueue = new List<Message> ();
 		internal readonly System.Threading.Thread mThread;
 		readonly Java.Lang.Thread mJavaThread = Java.Lang.Thread.CurrentThread ();
-		bool mQuit;
 		bool mIdle;
 
 		Looper ()
@@ -43,11 +42,6 @@ namespace Android.OS
 
 		internal bool IsCurrentThread => System.Threading.Thread.CurrentThread == mThread;
 
-		/// <summary>True while the loop waits with nothing due (the host and tests wait for it).</summary>
-		internal bool IsIdle {
-			get { lock (mQueue) return mIdle && !HasDue (); }
-		}
-
 		bool HasDue () => mQueue.Count > 0 && mQueue [0].When <= SystemClock.UptimeMillis ();
 
 		public static void Loop ()
@@ -57,8 +51,6 @@ namespace Android.OS
 				Message msg;
 				lock (me.mQueue) {
 					while (true) {
-						if (me.mQuit)
-							return;
 						long now = SystemClock.UptimeMillis ();
 						if (me.mQueue.Count > 0 && me.mQueue [0].When <= now) {
 							msg = me.mQueue [0];
@@ -73,14 +65,6 @@ namespace Android.OS
 					}
 				}
 				msg.Target.DispatchMessage (msg);
-			}
-		}
-
-		public void Quit ()
-		{
-			lock (mQueue) {
-				mQuit = true;
-				Monitor.PulseAll (mQueue);
 			}
 		}
 
@@ -101,12 +85,6 @@ namespace Android.OS
 		{
 			lock (mQueue)
 				mQueue.RemoveAll (match);
-		}
-
-		internal bool Has (Predicate<Message> match)
-		{
-			lock (mQueue)
-				return mQueue.Exists (match);
 		}
 
 		/// <summary>Blocks until the loop has nothing due, or the timeout passes.</summary>
@@ -142,8 +120,6 @@ namespace Android.OS
 			mCallback = handler;
 		}
 
-		public Looper Looper => mLooper;
-
 		public virtual void HandleMessage (Message msg)
 		{
 			mCallback?.Invoke (msg);
@@ -157,14 +133,12 @@ namespace Android.OS
 				HandleMessage (msg);
 		}
 
-		public Message ObtainMessage () => Message.Obtain (this);
 		public Message ObtainMessage (int what) => Message.Obtain (this, what);
 		public Message ObtainMessage (int what, Java.Lang.Object obj) => Message.Obtain (this, what, obj);
 		public Message ObtainMessage (int what, int arg1, int arg2) => Message.Obtain (this, what, arg1, arg2);
 		public Message ObtainMessage (int what, int arg1, int arg2, Java.Lang.Object obj) => Message.Obtain (this, what, arg1, arg2, obj);
 
 		public bool SendMessage (Message msg) => SendMessageDelayed (msg, 0);
-		public bool SendEmptyMessage (int what) => SendMessageDelayed (ObtainMessage (what), 0);
 		public bool SendEmptyMessageDelayed (int what, long delayMillis) => SendMessageDelayed (ObtainMessage (what), delayMillis);
 
 		public bool SendMessageDelayed (Message msg, long delayMillis)
@@ -183,10 +157,7 @@ namespace Android.OS
 			return SendMessageDelayed (msg, delayMillis);
 		}
 
-		public void RemoveCallbacks (Action action) => mLooper.Remove (m => m.Target == this && m.Callback == action);
 		public void RemoveMessages (int what) => mLooper.Remove (m => m.Target == this && m.Callback == null && m.What == what);
-		public bool HasMessages (int what) => mLooper.Has (m => m.Target == this && m.Callback == null && m.What == what);
-		public void RemoveCallbacksAndMessages (Java.Lang.Object token) => mLooper.Remove (m => m.Target == this && (token == null || m.Obj == token));
 	}
 
 	public sealed class Message : Java.Lang.Object
@@ -205,7 +176,6 @@ namespace Android.OS
 			set => mData = value;
 		}
 
-		public static Message Obtain () => new Message ();
 		public static Message Obtain (Handler h) => new Message { Target = h };
 		public static Message Obtain (Handler h, int what) => new Message { Target = h, What = what };
 		public static Message Obtain (Handler h, int what, Java.Lang.Object obj) => new Message { Target = h, What = what, Obj = obj };
@@ -237,6 +207,5 @@ namespace Android.OS
 
 		public static long UptimeMillis () => sClock.ElapsedMilliseconds;
 		public static long ElapsedRealtime () => sClock.ElapsedMilliseconds;
-		public static void Sleep (long ms) => System.Threading.Thread.Sleep ((int)ms);
 	}
 }

@@ -15,7 +15,6 @@ namespace Android.OS
 		public void PutInt (string key, int value) => mMap [key] = value;
 		public void PutString (string key, string value) => mMap [key] = value;
 		public int GetInt (string key) => mMap.TryGetValue (key, out var v) && v is int i ? i : 0;
-		public string GetString (string key) => mMap.TryGetValue (key, out var v) ? v as string : null;
 	}
 
 	public enum BuildVersionCodes
@@ -77,7 +76,6 @@ namespace Android.OS
 			public bool IsHeld => SystemClock.UptimeMillis () < mHeldUntil;
 
 			public void Acquire (long timeout) => mHeldUntil = SystemClock.UptimeMillis () + timeout;
-			public void Acquire () => mHeldUntil = long.MaxValue;
 			public void Release (WakeLockFlags flags) => mHeldUntil = 0;
 		}
 	}
@@ -112,8 +110,6 @@ namespace Android.OS
 		Java.Lang.Thread mWorker;
 
 		public Status GetStatus () => mStatus;
-
-		public bool IsCancelled => mCancelled;
 
 		public bool Cancel (bool mayInterruptIfRunning)
 		{

@@ -105,8 +105,6 @@ namespace Android.Runtime
 			return Value ("array", n.Name).Elements ("item").Select (i => Text (i.Value)).ToArray ();
 		}
 
-		internal static int GetInteger (int id) => int.Parse (Value ("integer", Name (id).Name).Value.Trim ());
-
 		/// <summary>The file of a layout, menu, xml, raw or drawable resource.</summary>
 		internal static string FilePath (int id)
 		{

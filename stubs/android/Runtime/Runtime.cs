@@ -17,7 +17,6 @@ namespace Android.Runtime
 
 	public enum JniHandleOwnership
 	{
-		DoNotTransfer = 0,
 	}
 
 	public static class JNIEnv

@@ -11,7 +11,6 @@ namespace Android.Views
 	{
 		int ItemId { get; }
 		string TitleFormatted { get; }
-		bool IsVisible { get; }
 		IMenuItem SetVisible (bool visible);
 	}
 
@@ -24,13 +23,8 @@ namespace Android.Views
 	{
 		public int ItemId { get; init; }
 		public string TitleFormatted { get; init; }
-		public bool IsVisible { get; private set; } = true;
 
-		public IMenuItem SetVisible (bool visible)
-		{
-			IsVisible = visible;
-			return this;
-		}
+		public IMenuItem SetVisible (bool visible) => this;
 	}
 
 	internal sealed class Menu : Java.Lang.Object, IMenu

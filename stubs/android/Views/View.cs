@@ -45,12 +45,11 @@ namespace Android.Views
 		public ViewStates Visibility { get; set; }
 		public ViewGroup Parent { get; internal set; }
 		public string ContentDescription { get; set; }
-		internal Android.Graphics.Color Background;
 
 		public event EventHandler Click;
 		public event EventHandler<TouchEventArgs> Touch;
 
-		public void SetBackgroundColor (Android.Graphics.Color color) => Background = color;
+		public void SetBackgroundColor (Android.Graphics.Color color) { }
 
 		public void SetOnClickListener (IOnClickListener l)
 		{
@@ -88,14 +87,6 @@ namespace Android.Views
 			OnDraw (canvas);
 		});
 
-		public bool PostDelayed (Action action, long delayMillis) => new Android.OS.Handler (Android.OS.Looper.MainLooper).PostDelayed (action, delayMillis);
-
-		public bool RemoveCallbacks (Action action)
-		{
-			new Android.OS.Handler (Android.OS.Looper.MainLooper).RemoveCallbacks (action);
-			return true;
-		}
-
 		/// <summary>A tap by the user: touch down, touch up, then the click.</summary>
 		public void PerformClick ()
 		{
@@ -106,7 +97,6 @@ namespace Android.Views
 
 		public interface IOnClickListener
 		{
-			void OnClick (View v);
 		}
 
 		public sealed class TouchEventArgs : EventArgs
@@ -194,9 +184,7 @@ namespace Android.Views
 
 		public View DecorView => mDecor ??= new ViewGroup (mContext);
 
-		internal WindowManagerFlags Flags;
-
-		public void AddFlags (WindowManagerFlags flags) => Flags |= flags;
+		public void AddFlags (WindowManagerFlags flags) { }
 
 		internal void SetContentView (View view)
 		{

@@ -15,10 +15,9 @@ namespace Android.Widget
 
 		public string Text { get; set; } = "";
 		public Android.Text.InputTypes InputType { get; set; }
-		internal Color TextColor;
 
 		public void SetText (string text, BufferType type) => Text = text;
-		public void SetTextColor (Color color) => TextColor = color;
+		public void SetTextColor (Color color) { }
 		public void SetSingleLine (bool singleLine) { }
 
 		public enum BufferType
@@ -35,7 +34,6 @@ namespace Android.Widget
 	public class EditText : TextView
 	{
 		public EditText (Context context) : base (context) { }
-		public EditText (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class ImageView : View
@@ -68,7 +66,6 @@ namespace Android.Widget
 	public enum ToastLength
 	{
 		Short = 0,
-		Long = 1,
 	}
 
 	public class Toast : Java.Lang.Object

@@ -29,12 +29,10 @@ namespace Java.IO
 		public override string ToString () => mPath;
 	}
 
-	/// <summary>An open file's descriptor; here it names the file and where it was opened.</summary>
+	/// <summary>An open file's descriptor.</summary>
 	public sealed class FileDescriptor : Java.Lang.Object
 	{
-		internal FileDescriptor (string path) { Path = path; }
-
-		internal string Path { get; }
+		internal FileDescriptor () { }
 	}
 
 	public interface ICloseable

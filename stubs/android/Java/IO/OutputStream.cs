@@ -1,5 +1,5 @@
 // Stand-in for java.io.OutputStream, FileOutputStream and InputStreamReader of Mono.Android: Java
-// streams over .NET streams, failing with Java's IOException.
+// output streams over .NET streams, failing with Java's IOException.
 using System;
 
 namespace Java.IO
@@ -42,20 +42,10 @@ namespace Java.IO
 		}
 	}
 
-	public class InputStreamReader : Java.Lang.Object
+	/// <summary>The app only takes a reader as a parameter and makes none, so the stand-in has no constructor.</summary>
+	public abstract class InputStreamReader : Java.Lang.Object
 	{
-		readonly System.IO.StreamReader mReader;
-
-		public InputStreamReader (System.IO.Stream input) { mReader = new System.IO.StreamReader (input); }
-
-		/// <summary>The next character (UTF-8, the platform's default charset), or -1 at the end.</summary>
-		public virtual int Read ()
-		{
-			try {
-				return mReader.Read ();
-			} catch (System.IO.IOException e) {
-				throw new IOException (e.Message);
-			}
-		}
+		/// <summary>The next character, or -1 at the end.</summary>
+		public abstract int Read ();
 	}
 }

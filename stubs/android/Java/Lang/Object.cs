@@ -13,13 +13,8 @@ namespace Java.Lang
 
 		public virtual void Dispose () { }
 
-		// As on the platform, .NET values become the matching java.lang boxes; arrays and booleans
-		// are carried as they are.
+		// As on the platform, strings become java.lang.String; arrays are carried as they are.
 		public static implicit operator Object (string value) => value == null ? null : new String (value);
-		public static implicit operator Object (int value) => new Integer (value);
-		public static implicit operator Object (long value) => new Long (value);
-		public static implicit operator Object (double value) => new Double (value);
-		public static implicit operator Object (bool value) => new Boxed (value);
 		public static implicit operator Object (byte[] value) => value == null ? null : new Boxed (value);
 
 		public static explicit operator string (Object value) => value?.ToString ();
