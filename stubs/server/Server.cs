@@ -14,9 +14,10 @@
  *                            link key in msg_param_1 and pop-up texts; none: "unlisted" lines (msg_id 1,
  *                            an information pop-up whose OK opens line_4_url);
  *   face message (type 3) -> a face result for the link key of an earlier match, an error line otherwise.
- * Frames (design.md "Wire protocol"): request = u32 LE length, protocol byte, type byte, body, XOR checksum
- * when the protocol byte is 34 or more; reply = u32 LE length of body + checksum, body, XOR checksum of the
- * length bytes and body (no checksum when the request's protocol byte is below 34).
+ * Frames, as the app's comms/messages/Message.cs writes them and comms/commands/Command.cs reads them:
+ * request = u32 LE length, protocol byte, type byte, body, XOR checksum when the protocol byte is 34 or more;
+ * reply = u32 LE length of body + checksum, body, XOR checksum of the length bytes and body (no checksum when
+ * the request's protocol byte is below 34).
  *
  * Run:  dotnet run --project stubs/server -- [--port 7070] [--min-version 1.0]
  *                                            [--settings stubs/server/settings.txt] [--registered stubs/server/registered]

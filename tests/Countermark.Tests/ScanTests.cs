@@ -25,9 +25,8 @@ namespace Countermark.Tests
 			phone.Ready ();
 			phone.Do ("camera " + phone.MakePicture ("--blur-picture"));
 			Assert.Contains ("{Checking the picture}", phone.WaitFor ("{Checking the picture}"));
-			phone.Do ("wait 5");
+			Assert.DoesNotContain ("[beep]", phone.Do ("wait 5"));
 			Assert.DoesNotContain ("validation message", phone.ServerLog.ToString ());
-			Assert.DoesNotContain ("[beep]", phone.Do ("show"));
 		}
 
 		[Fact]

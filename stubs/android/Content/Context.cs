@@ -1,4 +1,4 @@
-// Stand-in for android.content (Context, Intent, IntentFilter, BroadcastReceiver, ComponentName)
+// Stand-in for android.content (Context, Intent, IntentFilter, BroadcastReceiver)
 // of Mono.Android. Contexts share the one application state of this process.
 using System;
 using System.Collections.Generic;

@@ -197,8 +197,6 @@ namespace Android.OS
 			Obj = null;
 			mData = null;
 		}
-
-		public override string ToString () => "{ what=" + What + " arg1=" + Arg1 + " arg2=" + Arg2 + " obj=" + Obj + " }";
 	}
 
 	public static class SystemClock

@@ -73,7 +73,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
             int result;
             if (CommandResultConvert.TryGetValue(mLine2TypeLC, out result))
             {
-                // Server errors and unknown results are fatal, while keep-alive replies and
+                // Server errors, unknown results and invalid locations are fatal, while keep-alive replies and
                 // unregistered devices are not. Text that is not in the map is also not fatal.
                 switch (result)
                 {
