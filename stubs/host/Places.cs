@@ -11,13 +11,13 @@ using Microsoft.Maui.Devices.Sensors;
 
 sealed class Places : IGeolocation, IGeocoding
 {
-	static readonly (double Lat, double Lon, string City, string PostCode, string Area, string Country, string Code)[] sTable = {
-		(51.5007, -0.1246, "London", "SW1A 0AA", "Greater London", "United Kingdom", "GB"),
-		(53.4808, -2.2426, "Manchester", "M2 5DB", "Greater Manchester", "United Kingdom", "GB"),
-		(55.9533, -3.1883, "Edinburgh", "EH1 1YZ", "City of Edinburgh", "United Kingdom", "GB"),
-		(48.8566, 2.3522, "Paris", "75001", "Paris", "France", "FR"),
-		(52.5200, 13.4050, "Berlin", "10117", "Berlin", "Germany", "DE"),
-		(40.7128, -74.0060, "New York", "10007", "New York County", "United States", "US"),
+	static readonly (double Lat, double Lon, string City, string PostCode, string Area, string Country)[] sTable = {
+		(51.5007, -0.1246, "London", "SW1A 0AA", "Greater London", "United Kingdom"),
+		(53.4808, -2.2426, "Manchester", "M2 5DB", "Greater Manchester", "United Kingdom"),
+		(55.9533, -3.1883, "Edinburgh", "EH1 1YZ", "City of Edinburgh", "United Kingdom"),
+		(48.8566, 2.3522, "Paris", "75001", "Paris", "France"),
+		(52.5200, 13.4050, "Berlin", "10117", "Berlin", "Germany"),
+		(40.7128, -74.0060, "New York", "10007", "New York County", "United States"),
 	};
 
 	public Location Current;
@@ -41,8 +41,7 @@ sealed class Places : IGeolocation, IGeocoding
 			.Select (p => (p, km: Location.CalculateDistance (here, new Location (p.Lat, p.Lon), DistanceUnits.Kilometers)))
 			.Where (x => x.km < 50).OrderBy (x => x.km)
 			.Select (x => new Placemark {
-				Location = new Location (x.p.Lat, x.p.Lon), Locality = x.p.City, PostalCode = x.p.PostCode,
-				SubAdminArea = x.p.Area, CountryName = x.p.Country, CountryCode = x.p.Code,
+				Locality = x.p.City, PostalCode = x.p.PostCode, SubAdminArea = x.p.Area, CountryName = x.p.Country,
 			}));
 	}
 

@@ -27,7 +27,7 @@ static class Program
   camera FILE               point the camera at a picture (front: camera front FILE)
   battery LEVEL STATUS TEMP battery percent, status (2 charging, 3 discharging, 5 full), temperature in C
   location LAT LON          the device's location
-  rotate 0|90|180|270       turn the phone (quarter turns from portrait; it starts at 90, landscape)
+  rotate 0|90|180|270       turn the phone (quarter turns from portrait; it starts at 90, landscape); the camera sees the picture turned with it
   wait SECONDS              let time pass
   quit";
 
@@ -52,7 +52,7 @@ static class Program
 		Looper.PrepareMainLooper ();
 		sMain = new Handler (Looper.MainLooper);
 		Console.WriteLine ("phone on, data in " + Application.DataDir + "; type help for the commands");
-		Phone.StartActivity (Application.Context, new Intent (Application.Context, launcher));
+		Phone.StartActivity (new Intent (Application.Context, launcher));
 		new Thread (ReadCommands) { IsBackground = true }.Start ();
 		Looper.Loop ();
 		return 0;
@@ -62,8 +62,11 @@ static class Program
 	{
 		Looper.MainLooper.WaitIdle (5000);
 		Show ();
-		string line;
-		while (Prompt () && (line = Console.ReadLine ()) != null) {
+		while (true) {
+			Prompt ();
+			var line = Console.ReadLine ();
+			if (line == null)
+				break;
 			var words = line.Trim ().Split (' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 				continue;
@@ -100,11 +103,10 @@ static class Program
 		}
 	}
 
-	static bool Prompt ()
+	static void Prompt ()
 	{
 		Console.Write ("phone> ");
 		Console.Out.Flush ();
-		return true;
 	}
 
 	static void Command (string command, string arg)
@@ -129,10 +131,10 @@ static class Program
 		case "menu":
 			var menu = Phone.OptionsMenu (top);
 			if (arg == "")
-				foreach (var item in menu.Items)
+				foreach (var item in menu.Items.Where (i => i.Visible))
 					Console.WriteLine ("  menu " + Name (item.ItemId) + ": " + item.TitleFormatted);
 			else
-				top.OnOptionsItemSelected (menu.FindItem (Id (arg)) ?? throw new ArgumentException ("no menu item " + arg));
+				top.OnOptionsItemSelected (menu.FindItem (Id (arg)) is MenuItem { Visible: true } picked ? picked : throw new ArgumentException ("no menu item " + arg));
 			break;
 		case "button":
 			if (dialog == null)
@@ -208,7 +210,7 @@ static class Program
 					+ (string.IsNullOrEmpty (text) ? "" : ": \"" + text.Replace ("\n", "\\n") + "\"")
 					+ (image == null ? "" : " <" + image + ">") + (v.ContentDescription == null ? "" : " {" + v.ContentDescription + "}"));
 			}
-		if (top is PreferenceActivity settings)
+		if (top is PreferenceActivity)
 			Command ("pref", "");
 		ShowChanges ();
 	}

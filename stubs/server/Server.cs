@@ -15,9 +15,8 @@
  *                            an information pop-up whose OK opens line_4_url);
  *   face message (type 3) -> a face result for the link key of an earlier match, an error line otherwise.
  * Frames, as the app's comms/messages/Message.cs writes them and comms/commands/Command.cs reads them:
- * request = u32 LE length, protocol byte, type byte, body, XOR checksum when the protocol byte is 34 or more;
- * reply = u32 LE length of body + checksum, body, XOR checksum of the length bytes and body (no checksum when
- * the request's protocol byte is below 34).
+ * request = u32 LE length, protocol byte (34), type byte, body, XOR checksum;
+ * reply = u32 LE length of body + checksum, body, XOR checksum of the length bytes and body.
  *
  * Run:  dotnet run --project stubs/server -- [--port 7070] [--min-version 1.0]
  *                                            [--settings stubs/server/settings.txt] [--registered stubs/server/registered]
@@ -27,8 +26,8 @@
  * is pointed at. The server does not know the phone's crop (guide bars, zoom, preview size), so the received PNG
  * and each registered picture are both cut to the bounding box of their ink (see InkBox), box-averaged to a
  * 128x32 grey thumbnail (a fixed size, so a slightly stretched crop still lines up), normalised to zero mean and
- * unit deviation, and compared by mean absolute difference (also turned 180 degrees); the best one at or under
- * match_threshold of the settings file matches.
+ * unit deviation, and compared by mean absolute difference; the best one at or under match_threshold of the
+ * settings file matches.
  * The picture in registered/ was made by the first line below. The file name seeds the glyphs, so the same line
  * with another name (outside registered/) makes an unlisted countermark; the second line makes a blurred copy
  * (for the path that the app's local analysis rejects; the server itself still matches it at sigma 6, not at 10):
@@ -48,7 +47,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using Google.Protobuf;
 using SkiaSharp;
-using LineType = Countermark_Response_Message.Types.Message_Line_Type;
 using Line4Type = Countermark_Response_Message.Types.Msg_Line_4_Type_Type;
 using ResultType = Countermark_Connection_Response.Types.Countermark_Connection_Response_Result_Type;
 using EmailType = Countermark_Connection_Response.Types.Countermark_Connection_Response_Email_Result_Type;
@@ -94,7 +92,7 @@ static class Server
 					return 2;
 			}
 		}
-		LoadSettings();
+		LoadSettings(); // a missing settings file stops the server here
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine($"validation server on 127.0.0.1:{port}, minimum app version {sMinVersion}, settings {sSettingsFile}, registered pictures {sRegisteredFolder}");
@@ -140,38 +138,33 @@ static class Server
 					}
 					byte[] frame = new byte[length];
 					stream.ReadExactly(frame);
-					byte protocol = frame[0];
 					byte type = frame[1];
-					bool is_checked = protocol >= 34;
 					Countermark_Comms_Phone_And_Phone_Server reply;
 					string log;
-					if (is_checked && Xor(header, 0, 4, Xor(frame, 0, length - 1, 0)) != frame[length - 1])
+					if (Xor(header, 0, 4, Xor(frame, 0, length - 1, 0)) != frame[length - 1])
 					{
-						reply = Lines(null, "Request damaged", "Server error", "The request's checksum did not match.", "");
+						reply = Lines("Request damaged", "Server error", "The request's checksum did not match.", "");
 						log = $"type {type}: checksum mismatch -> server error";
 					}
 					else
 					{
 						try
 						{
-							var request = Countermark_Comms_Phone_And_Phone_Server.Parser.ParseFrom(frame, 2, length - 2 - (is_checked ? 1 : 0));
+							var request = Countermark_Comms_Phone_And_Phone_Server.Parser.ParseFrom(frame, 2, length - 3);
 							reply = Handle(type, request, LoadSettings(), out log);
 						}
 						catch (Exception e)
 						{
-							reply = Lines(null, "Request not understood", "Server error", e.Message, "");
+							reply = Lines("Request not understood", "Server error", e.Message, "");
 							log = $"type {type}: {e.GetType().Name} {e.Message} -> server error";
 						}
 					}
 					Log(peer, log);
 					byte[] body = reply.ToByteArray();
-					byte[] output = new byte[4 + body.Length + (is_checked ? 1 : 0)];
-					BinaryPrimitives.WriteInt32LittleEndian(output, body.Length + (is_checked ? 1 : 0));
+					byte[] output = new byte[4 + body.Length + 1];
+					BinaryPrimitives.WriteInt32LittleEndian(output, body.Length + 1);
 					body.CopyTo(output, 4);
-					if (is_checked)
-					{
-						output[output.Length - 1] = Xor(output, 0, output.Length - 1, 0);
-					}
+					output[output.Length - 1] = Xor(output, 0, output.Length - 1, 0);
 					stream.Write(output);
 				}
 			}
@@ -222,14 +215,14 @@ static class Server
 		if (request.KeepAliveMessage != null)
 		{
 			log = $"keep-alive {request.KeepAliveMessage.MessageId} -> keep alive reply";
-			return Lines(null, "", "keep alive reply", "", "");
+			return Lines("", "keep alive reply", "", "");
 		}
 		if (request.ValidationMessage != null)
 		{
 			return Validation(type, request.ValidationMessage, settings, out log);
 		}
 		log = $"type {type}: no request in the message -> server error";
-		return Lines(null, "Request not understood", "Server error", "The message held no request.", "");
+		return Lines("Request not understood", "Server error", "The message held no request.", "");
 	}
 
 	static Countermark_Comms_Phone_And_Phone_Server Connection(Countermark_Connection_Request request, Dictionary<string, string> settings, out string log)
@@ -240,7 +233,7 @@ static class Server
 		if (CompareVersions(version, sMinVersion) < 0)
 		{
 			response.ConnectionResponseResult = ResultType.VersionNotSupported;
-			reply.ResponseMessage = Lines(null, "App version not supported", "Update required",
+			reply.ResponseMessage = Lines("App version not supported", "Update required",
 				$"This server needs app version {sMinVersion} or later.", "").ResponseMessage;
 			reply.ResponseMessage.MsgPopupTitle = "Please update the app";
 			reply.ResponseMessage.MsgPopupLine1 = $"Version {(version == "" ? "(unknown)" : version)} of the app is no longer supported.";
@@ -304,7 +297,7 @@ static class Server
 			|| !string.Equals(image.ImageHash, md5, StringComparison.OrdinalIgnoreCase))
 		{
 			log = $"{what}: {data.Length} bytes, hash '{image?.ImageHash}' but MD5 {md5} -> hash incorrect";
-			var reply = Lines(LineType.Md5HashIncorrectL1, "Picture damaged", "Image hash incorrect", "The picture changed on its way to the server.", "Help");
+			var reply = Lines("Picture damaged", "Image hash incorrect", "The picture changed on its way to the server.", "Help");
 			reply.ResponseMessage.MsgLine4Type = Line4Type.ButtonHelp;
 			return reply;
 		}
@@ -313,7 +306,7 @@ static class Server
 			if (bitmap == null)
 			{
 				log = $"{what}: {data.Length} bytes that decode to no picture -> unreadable";
-				return Lines(LineType.UnableToDecodeImageProcessErrorL1, "Picture unreadable", "Image not decoded", "The server could not read the picture.", "");
+				return Lines("Picture unreadable", "Image not decoded", "The server could not read the picture.", "");
 			}
 			if (face)
 			{
@@ -333,11 +326,10 @@ static class Server
 		if (name == null)
 		{
 			log = $"{what}: link key {link_key} unknown -> face not linked";
-			return Lines(null, "Face picture not linked", "No countermark for this picture", $"Link key {link_key} was not given by this server.", "Scan the countermark first.");
+			return Lines("Face picture not linked", "No countermark for this picture", $"Link key {link_key} was not given by this server.", "Scan the countermark first.");
 		}
 		log = $"{what}: {bitmap.Width}x{bitmap.Height} for link key {link_key} ({name}) -> face linked";
-		var reply = Lines(null, "Face picture received", "Face linked to the countermark", $"Countermark: {name}", $"Picture {bitmap.Width}x{bitmap.Height}");
-		reply.ResponseMessage.MessageNumber2 = LineType.SuccessFaceL2;
+		var reply = Lines("Face picture received", "Face linked to the countermark", $"Countermark: {name}", $"Picture {bitmap.Width}x{bitmap.Height}");
 		return reply;
 	}
 
@@ -357,7 +349,7 @@ static class Server
 					continue;
 				}
 				float[] thumb = Thumbnail(picture, InkBox(picture));
-				double score = Math.Min(Difference(probe, thumb, false), Difference(probe, thumb, true));
+				double score = Difference(probe, thumb);
 				if (score < best_score)
 				{
 					best_score = score;
@@ -369,7 +361,7 @@ static class Server
 		if (best == null || best_score > threshold)
 		{
 			log = $"{what}: {bitmap.Width}x{bitmap.Height}, nearest '{best}' at {best_score:0.000} > {threshold} -> unlisted";
-			var unlisted = Lines(LineType.UnlistedCountermarkL1, "Countermark not recognised", "Unlisted countermark", "It matches none of the registered countermarks.", "About registering");
+			var unlisted = Lines("Countermark not recognised", "Unlisted countermark", "It matches none of the registered countermarks.", "About registering");
 			unlisted.ResponseMessage.MsgId = 1;
 			unlisted.ResponseMessage.MsgLine4Type = Line4Type.ButtonUrl;
 			unlisted.ResponseMessage.MsgLine4Url = settings.GetValueOrDefault("line_4_url", "");
@@ -388,7 +380,7 @@ static class Server
 			sLinks[link_key] = best;
 		}
 		log = $"{what}: {bitmap.Width}x{bitmap.Height} matches '{best}' at {best_score:0.000} -> success, link key {link_key}";
-		var reply = Lines(LineType.SuccessL1, "Countermark verified", "Registered countermark", best, "");
+		var reply = Lines("Countermark verified", "Registered countermark", best, "");
 		reply.ResponseMessage.MsgId = 30;
 		reply.ResponseMessage.MsgParam1 = link_key.ToString(CultureInfo.InvariantCulture);
 		reply.ResponseMessage.MsgPopupTitle = "Countermark verified";
@@ -397,20 +389,13 @@ static class Server
 		return reply;
 	}
 
-	/// <summary>A response message with lines 1..4 (and their line numbers from first, when given).</summary>
-	static Countermark_Comms_Phone_And_Phone_Server Lines(LineType? first, string line1, string line2, string line3, string line4)
+	/// <summary>A response message with lines 1..4.</summary>
+	static Countermark_Comms_Phone_And_Phone_Server Lines(string line1, string line2, string line3, string line4)
 	{
 		var response = new Countermark_Response_Message
 		{
 			MsgLine1 = line1, MsgLine2 = line2, MsgLine3 = line3, MsgLine4 = line4, MsgLine4Type = Line4Type.Text
 		};
-		if (first != null)
-		{
-			response.MessageNumber1 = first.Value;
-			response.MessageNumber2 = first.Value + 1;
-			response.MessageNumber3 = first.Value + 2;
-			response.MessageNumber4 = first.Value + 3;
-		}
 		return new Countermark_Comms_Phone_And_Phone_Server { ResponseMessage = response };
 	}
 
@@ -440,7 +425,7 @@ static class Server
 		for (int i = 0; i < grey.Length; i++)
 		{
 			int p = i / width * bitmap.RowBytes + i % width * 4;
-			grey[i] = (byte)(0.114 * pixels[p] + 0.587 * pixels[p + 1] + 0.299 * pixels[p + 2]);
+			grey[i] = (byte)Grey(pixels, p);
 			histogram[grey[i]]++;
 		}
 		int dark = 0, light = 255;
@@ -479,7 +464,7 @@ static class Server
 			{
 				int p = y * bitmap.RowBytes + x * 4;
 				int cell = row + (x - rect.Left) * THUMB_W / rect.Width;
-				sum[cell] += 0.114 * pixels[p] + 0.587 * pixels[p + 1] + 0.299 * pixels[p + 2];
+				sum[cell] += Grey(pixels, p);
 				count[cell]++;
 			}
 		}
@@ -489,13 +474,16 @@ static class Server
 		return grey.Select(g => deviation < 1e-6 ? 0f : (float)((g - mean) / deviation)).ToArray();
 	}
 
-	/// <summary>Mean absolute difference, optionally with b turned 180 degrees.</summary>
-	static double Difference(float[] a, float[] b, bool turned)
+	/// <summary>The grey level of the BGRA pixel at p.</summary>
+	static double Grey(ReadOnlySpan<byte> pixels, int p) => 0.114 * pixels[p] + 0.587 * pixels[p + 1] + 0.299 * pixels[p + 2];
+
+	/// <summary>Mean absolute difference.</summary>
+	static double Difference(float[] a, float[] b)
 	{
 		double total = 0;
 		for (int i = 0; i < a.Length; i++)
 		{
-			total += Math.Abs(a[i] - b[turned ? b.Length - 1 - i : i]);
+			total += Math.Abs(a[i] - b[i]);
 		}
 		return total / a.Length;
 	}

@@ -17,7 +17,7 @@ namespace Countermark.Tests
 	/// <summary>The frames of the wire protocol and the rules the commands read replies by.</summary>
 	public class CommsRuleTests
 	{
-		/// <summary>Runs a keep-alive against a listener that answers with the given reply bytes; returns the request frame.</summary>
+		/// <summary>Runs a keep-alive against a listener that answers with the given reply bytes; returns the request frame and the command's result.</summary>
 		static (byte[] Request, CommandResult Result) KeepAlive (Func<byte[], byte[]> reply)
 		{
 			var listener = new TcpListener (IPAddress.Loopback, 0);
@@ -49,10 +49,10 @@ namespace Countermark.Tests
 			return (served.Result, result);
 		}
 
-		static byte[] Reply (string line2, bool goodChecksum)
+		static byte[] Reply (bool goodChecksum)
 		{
 			var body = new Countermark_Comms_Phone_And_Phone_Server {
-				ResponseMessage = new Countermark_Response_Message { MsgLine1 = "", MsgLine2 = line2, MsgLine3 = "", MsgLine4 = "" },
+				ResponseMessage = new Countermark_Response_Message { MsgLine1 = "", MsgLine2 = "keep alive reply", MsgLine3 = "", MsgLine4 = "" },
 			}.ToByteArray ();
 			var frame = BitConverter.GetBytes (body.Length + 1).Concat (body).ToArray ();
 			byte checksum = frame.Aggregate ((byte)0, (x, b) => (byte)(x ^ b));
@@ -62,7 +62,7 @@ namespace Countermark.Tests
 		[Fact]
 		public void AKeepAliveIsFramedWithLengthProtocolTypeAndChecksumAndItsReplyIsRead ()
 		{
-			var (request, result) = KeepAlive (r => Reply ("keep alive reply", true));
+			var (request, result) = KeepAlive (r => Reply (true));
 
 			Assert.Equal (request.Length - 4, BitConverter.ToInt32 (request, 0));
 			Assert.Equal (34, request [4]);
@@ -76,7 +76,7 @@ namespace Countermark.Tests
 		[Fact]
 		public void AReplyWithAWrongChecksumIsNotTakenForTheServersAnswer ()
 		{
-			var (_, result) = KeepAlive (r => Reply ("keep alive reply", false));
+			var (_, result) = KeepAlive (r => Reply (false));
 
 			Assert.NotEqual ("keep alive reply", result.getLine2Type ());
 		}

@@ -42,13 +42,13 @@ namespace Countermark.Tests
 			var ready = new ManualResetEventSlim ();
 			new Thread (() => { Looper.PrepareMainLooper (); ready.Set (); Looper.Loop (); }) { IsBackground = true }.Start ();
 			ready.Wait ();
-			ActivityThread.Current.StartActivity (Application.Context, new Intent (Application.Context, typeof (MainActivity)));
+			ActivityThread.Current.StartActivity (new Intent (Application.Context, typeof (MainActivity)));
 			for (int i = 0; i < 100 && ChannelController.getInstance ()?.is_connected () != true; i++)
 				Thread.Sleep (100);
 			Main = (MainActivity)ActivityThread.Current.Top;
 		}
 
-		public void Dispose () => Server.StopServer ();
+		public void Dispose () => Server.Dispose ();
 	}
 
 	[CollectionDefinition ("running app")]

@@ -8,7 +8,7 @@ namespace Countermark.Tests
 {
 	/// <summary>
 	/// The app started as the README starts it: the phone (stubs/host) with a data folder of its
-	/// own, and, when asked for, the validation server (stubs/server) on a free port.
+	/// own, and, when asked for, the validation server (stubs/server) on the app's port 7070.
 	/// </summary>
 	sealed class Phone : IDisposable
 	{
@@ -38,7 +38,7 @@ namespace Countermark.Tests
 		/// <summary>Starts the server stand-in; it must be started before the phone connects.</summary>
 		public void StartServer (string options = "")
 		{
-			mServer = Start ("server", "Server.dll", "--port 7070 " + options);
+			mServer = Start ("server", "Server.dll", options);
 			mServer.OutputDataReceived += (s, e) => { lock (ServerLog) ServerLog.AppendLine (e.Data); };
 			mServer.BeginOutputReadLine ();
 			for (int i = 0; i < 100 && !ServerLog.ToString ().Contains ("validation server"); i++)

@@ -54,7 +54,8 @@ namespace AndroidX.Core.View
 	{
 		public const int BehaviorShowTransientBarsBySwipe = 2;
 
-		public int SystemBarsBehavior { get; set; }
+		// With no bars there is no behaviour to keep.
+		public int SystemBarsBehavior { set { } }
 
 		public void Hide (int types) { }
 	}

@@ -46,8 +46,6 @@ namespace Android.App
 
 		public ActionBar ActionBar { get; } = new ActionBar ();
 
-		public override Context ApplicationContext => Application.Context;
-
 		public Window Window => mWindow ??= new Window (this);
 
 		public IWindowManager WindowManager => (IWindowManager)GetSystemService (WindowService);
@@ -89,7 +87,7 @@ namespace Android.App
 			if (Looper.MainLooper.IsCurrentThread)
 				action ();
 			else
-				new Handler (Looper.MainLooper).Post (action);
+				ActivityThread.Current.Post (action);
 		}
 
 		public void RequestPermissions (string[] permissions, int requestCode) => ActivityThread.Current.RequestPermissions (this, permissions, requestCode);
@@ -106,7 +104,7 @@ namespace Android.App
 		}
 	}
 
-	/// <summary>The screen's title bar; the stand-in's Up button is the host's "menu home".</summary>
+	/// <summary>The screen's title bar; the stand-in shows no Up button, and the host has no way to press one.</summary>
 	public sealed class ActionBar : Java.Lang.Object
 	{
 		public void SetDisplayHomeAsUpEnabled (bool showHomeAsUp) { }

@@ -40,7 +40,7 @@ namespace Android.App
 				Events.Add (text);
 		}
 
-		public void StartActivity (Context from, Intent intent) => Post (() => Start (intent));
+		public void StartActivity (Intent intent) => Post (() => Start (intent));
 
 		void Start (Intent intent)
 		{
@@ -69,7 +69,7 @@ namespace Android.App
 			Post (() => {
 				if (!mStack.Contains (activity))
 					return;
-				bool wasTop = Top == activity || mStack.LastOrDefault () == activity;
+				bool wasTop = mStack.LastOrDefault () == activity;
 				if (activity.mResumed)
 					activity.PerformPause ();
 				mStack.Remove (activity);

@@ -63,7 +63,7 @@ namespace Android.Content
 
 		public void StartActivity (Type type) => StartActivity (new Intent (this, type));
 
-		public virtual void StartActivity (Intent intent) => ActivityThread.Current.StartActivity (this, intent);
+		public virtual void StartActivity (Intent intent) => ActivityThread.Current.StartActivity (intent);
 
 		/// <summary>Registers for broadcasts; a sticky broadcast (the battery's) is delivered at once.</summary>
 		public Intent RegisterReceiver (BroadcastReceiver receiver, IntentFilter filter) => ActivityThread.Current.Register (this, receiver, filter);

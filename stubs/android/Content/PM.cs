@@ -35,10 +35,9 @@ namespace Android.Content.PM
 
 		public PackageInfo GetPackageInfo (string packageName, int flags)
 		{
-			var manifest = ResourceTable.Manifest;
-			if ((string)manifest.Attribute ("package") != packageName)
+			if (Android.App.Application.Context.PackageName != packageName)
 				throw new NameNotFoundException (packageName);
-			return new PackageInfo { VersionName = (string)manifest.Attribute (ResourceTable.AndroidNs + "versionName") };
+			return new PackageInfo { VersionName = (string)ResourceTable.Manifest.Attribute (ResourceTable.AndroidNs + "versionName") };
 		}
 
 		public class NameNotFoundException : Java.Lang.Exception
@@ -63,7 +62,7 @@ namespace Android.Content.Res
 		public AssetFileDescriptor OpenRawResourceFd (int id)
 		{
 			var path = ResourceTable.FilePath (id);
-			return new AssetFileDescriptor (new Java.IO.FileDescriptor (), 0, new FileInfo (path).Length);
+			return new AssetFileDescriptor (new Java.IO.FileDescriptor (path), 0, new FileInfo (path).Length);
 		}
 
 		public class NotFoundException : Java.Lang.RuntimeException

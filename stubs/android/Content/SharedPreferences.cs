@@ -42,7 +42,6 @@ namespace Android.Content
 				var key = (string)e.Attribute ("name");
 				mMap [key] = e.Name.LocalName switch {
 					"boolean" => (bool)e.Attribute ("value"),
-					"int" => (int)e.Attribute ("value"),
 					"set" => new HashSet<string> (e.Elements ("string").Select (s => s.Value)),
 					_ => (object)e.Value,
 				};
@@ -79,18 +78,19 @@ namespace Android.Content
 
 		public ISharedPreferencesEditor Edit () => new Editor (this);
 
+		// The snapshot and its save happen under one lock, so an older snapshot never overwrites a newer one.
 		void Write ()
 		{
-			XElement root;
-			lock (mMap)
-				root = new XElement ("map", mMap.Select (kv => kv.Value switch {
-					bool b => new XElement ("boolean", new XAttribute ("name", kv.Key), new XAttribute ("value", b)),
-					int i => new XElement ("int", new XAttribute ("name", kv.Key), new XAttribute ("value", i)),
-					HashSet<string> s => new XElement ("set", new XAttribute ("name", kv.Key), s.Select (v => new XElement ("string", v))),
-					_ => new XElement ("string", new XAttribute ("name", kv.Key), kv.Value),
-				}));
-			lock (this)
+			lock (this) {
+				XElement root;
+				lock (mMap)
+					root = new XElement ("map", mMap.Select (kv => kv.Value switch {
+						bool b => new XElement ("boolean", new XAttribute ("name", kv.Key), new XAttribute ("value", b)),
+						HashSet<string> s => new XElement ("set", new XAttribute ("name", kv.Key), s.Select (v => new XElement ("string", v))),
+						_ => new XElement ("string", new XAttribute ("name", kv.Key), kv.Value),
+					}));
 				root.Save (mFile);
+			}
 		}
 
 		sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor

@@ -22,16 +22,12 @@ namespace Android.Graphics
 
 		const int ANDROID_BITMAP_FORMAT_RGBA_8888 = 1;
 
-		readonly int mWidth, mHeight;
-
 		/// <summary>The pixels: premultiplied Bgra8888, i.e. one 0xAARRGGBB word per pixel.</summary>
 		internal SKBitmap Skia { get; private set; }
 
 		/// <summary>A new bitmap, all pixels transparent black, as Android creates one.</summary>
 		Bitmap (int width, int height)
 		{
-			mWidth = width;
-			mHeight = height;
 			Skia = new SKBitmap (new SKImageInfo (width, height, SKColorType.Bgra8888, SKAlphaType.Premul));
 			Skia.Erase (SKColors.Transparent);
 			var header = new StubBitmap {
@@ -47,8 +43,8 @@ namespace Android.Graphics
 			FreeHeader ();
 		}
 
-		public int Width => mWidth;
-		public int Height => mHeight;
+		public int Width => Skia.Width;
+		public int Height => Skia.Height;
 
 		public static Bitmap CreateBitmap (int width, int height, Config config)
 		{
@@ -127,7 +123,7 @@ namespace Android.Graphics
 
 		unsafe Span<uint> Row (int y)
 		{
-			return new Span<uint> ((byte*) Skia.GetPixels () + (long) y * Skia.RowBytes, mWidth);
+			return new Span<uint> ((byte*) Skia.GetPixels () + (long) y * Skia.RowBytes, Skia.Width);
 		}
 
 		static uint Premultiply (uint argb)

@@ -34,7 +34,7 @@ namespace Android.Graphics
 
 		public void DrawRect (float left, float top, float right, float bottom, Paint paint)
 		{
-			mCanvas.DrawRect (SKRect.Create (left, top, right - left, bottom - top), paint.Skia);
+			mCanvas.DrawRect (new SKRect (left, top, right, bottom), paint.Skia);
 		}
 
 		public void DrawText (string text, float x, float y, Paint paint)
@@ -53,7 +53,7 @@ namespace Android.Graphics
 	public class Paint : Java.Lang.Object
 	{
 		/// <summary>Android's default paint: opaque black, filled, hairline.</summary>
-		internal readonly SKPaint Skia = new SKPaint { Color = SKColors.Black, Style = SKPaintStyle.Fill };
+		internal readonly SKPaint Skia = new SKPaint ();
 
 		public Paint (PaintFlags flags)
 		{

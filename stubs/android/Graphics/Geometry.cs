@@ -20,10 +20,10 @@ namespace Android.Graphics
 
 	public class Rect : Java.Lang.Object
 	{
-		public int Left { get; set; }
-		public int Top { get; set; }
-		public int Right { get; set; }
-		public int Bottom { get; set; }
+		public int Left { get; }
+		public int Top { get; }
+		public int Right { get; }
+		public int Bottom { get; }
 
 		public Rect (int left, int top, int right, int bottom)
 		{

@@ -168,10 +168,12 @@ namespace Android.Hardware
 		/// </summary>
 		static byte[] Frame (string picture, int width, int height, float zoom)
 		{
-			string key = picture + "|" + (File.Exists (picture) ? File.GetLastWriteTimeUtc (picture).Ticks : 0) + "|" + width + "x" + height + "|" + zoom;
+			// The sensor turns with the phone: it sees the picture turned by the phone's quarter turns from landscape.
+			int turn = ((int) Android.Views.Display.CurrentRotation + 3) % 4 * 90;
+			string key = picture + "|" + (File.Exists (picture) ? File.GetLastWriteTimeUtc (picture).Ticks : 0) + "|" + width + "x" + height + "|" + zoom + "|" + turn;
 			lock (sFrameLock) {
 				if (key != sFrameKey) {
-					using (SKBitmap view = View (picture, width, height, zoom))
+					using (SKBitmap view = View (picture, width, height, zoom, turn))
 						sFrame = ToNV21 (view);
 					sFrameKey = key;
 				}
@@ -179,16 +181,18 @@ namespace Android.Hardware
 			}
 		}
 
-		/// <summary>The whole picture fitted in the middle of a grey field, magnified about the centre by the zoom.</summary>
-		static SKBitmap View (string picture, int width, int height, float zoom)
+		/// <summary>The whole picture turned by turn degrees and fitted in the middle of a grey field, magnified about the centre by the zoom.</summary>
+		static SKBitmap View (string picture, int width, int height, float zoom, int turn)
 		{
 			var view = new SKBitmap (new SKImageInfo (width, height, SKColorType.Bgra8888, SKAlphaType.Premul));
 			using var canvas = new SKCanvas (view);
 			canvas.Clear (new SKColor (128, 128, 128));
 			using SKBitmap source = File.Exists (picture) ? SKBitmap.Decode (picture) : null;
 			if (source != null) {
-				float scale = Math.Min ((float) width / source.Width, (float) height / source.Height) * zoom;
+				bool across = turn % 180 != 0;
+				float scale = Math.Min ((float) width / (across ? source.Height : source.Width), (float) height / (across ? source.Width : source.Height)) * zoom;
 				float w = source.Width * scale, h = source.Height * scale;
+				canvas.RotateDegrees (turn, width / 2f, height / 2f);
 				using var image = SKImage.FromBitmap (source);
 				canvas.DrawImage (image, SKRect.Create ((width - w) / 2, (height - h) / 2, w, h),
 					new SKSamplingOptions (SKFilterMode.Linear, SKMipmapMode.Linear), null);

@@ -2,6 +2,7 @@
 // SensorType, SensorDelay and SensorStatus enums of Mono.Android: this device has an accelerometer,
 // which reports when the host turns the phone, and no light sensor.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Android.Hardware
 {
@@ -23,9 +24,7 @@ namespace Android.Hardware
 
 	public sealed class Sensor : Java.Lang.Object
 	{
-		internal Sensor (SensorType type) { Type = type; }
-
-		internal SensorType Type { get; }
+		internal Sensor () { }
 	}
 
 	public class SensorEvent : Java.Lang.Object
@@ -43,8 +42,9 @@ namespace Android.Hardware
 
 	public class SensorManager : Java.Lang.Object
 	{
-		static readonly Sensor sAccelerometer = new Sensor (SensorType.Accelerometer);
-		static readonly List<ISensorEventListener> sListeners = new List<ISensorEventListener> ();
+		static readonly Sensor sAccelerometer = new Sensor ();
+		// Android takes a listener once per sensor: registering it again changes nothing.
+		static readonly HashSet<ISensorEventListener> sListeners = new HashSet<ISensorEventListener> ();
 
 		/// <summary>Made by Context.GetSystemService (Context.SensorService).</summary>
 		internal SensorManager () { }
@@ -54,8 +54,6 @@ namespace Android.Hardware
 
 		public bool RegisterListener (ISensorEventListener listener, Sensor sensor, SensorDelay samplingPeriodUs)
 		{
-			if (sensor == null)
-				return false;
 			lock (sListeners)
 				sListeners.Add (listener);
 			return true;
@@ -64,7 +62,7 @@ namespace Android.Hardware
 		public void UnregisterListener (ISensorEventListener listener)
 		{
 			lock (sListeners)
-				sListeners.RemoveAll (l => l == listener);
+				sListeners.Remove (listener);
 		}
 
 		/// <summary>

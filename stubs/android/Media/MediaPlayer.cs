@@ -1,7 +1,7 @@
 // Stand-in for Android.Media.MediaPlayer (with its error and completion listeners) and the
 // MediaError enum of Mono.Android: a player with Android's states that "plays" a prepared sound by
-// telling the host (MediaPlayer.Played, a line such as "[beep]" for the console) and then reports
-// completion on a worker thread.
+// telling the host (MediaPlayer.Played, the sound's name in brackets, such as "[beep]" for the raw
+// resource beep) and then reports completion on a worker thread.
 using System;
 using System.Threading;
 
@@ -25,10 +25,9 @@ namespace Android.Media
 		readonly object mLock = new object ();
 		State mState = State.Idle;
 		float mLeftVolume = 1f, mRightVolume = 1f;
+		string mSound;
 		IOnErrorListener mOnError;
 		IOnCompletionListener mOnCompletion;
-
-		public MediaPlayer () { }
 
 		// The stand-in has one output, so the stream type changes nothing.
 		public void SetAudioStreamType (Stream streamtype) { }
@@ -50,6 +49,7 @@ namespace Android.Media
 					throw new Java.Lang.IllegalArgumentException ("no file descriptor");
 				if (mState != State.Idle)
 					throw new Java.Lang.IllegalStateException ("setDataSource called in state " + mState);
+				mSound = System.IO.Path.GetFileNameWithoutExtension (fd.Path);
 				mState = State.Initialized;
 			}
 		}
@@ -83,7 +83,7 @@ namespace Android.Media
 				return;
 			}
 			if (mLeftVolume > 0 || mRightVolume > 0)
-				Played?.Invoke ("[beep]");
+				Played?.Invoke ("[" + mSound + "]");
 			ThreadPool.QueueUserWorkItem (_ => {
 				lock (mLock) {
 					if (mState != State.Started)

@@ -63,7 +63,7 @@ namespace Android.Text.Util
 
 	public static class Linkify
 	{
-		/// <summary>Marks the view's text as holding links, when it holds a web address.</summary>
+		/// <summary>Whether the view's text holds a web address; nothing is marked, as the text is shown plain.</summary>
 		public static bool AddLinks (Android.Widget.TextView text, MatchOptions mask) =>
 			text.Text != null && System.Text.RegularExpressions.Regex.IsMatch (text.Text, @"(https?://|www\.)\S+|\S+\.\S+");
 	}

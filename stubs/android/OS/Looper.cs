@@ -12,14 +12,10 @@ namespace Android.OS
 		static Looper sMainLooper;
 
 		internal readonly List<Message> mQueue = new List<Message> ();
-		internal readonly System.Threading.Thread mThread;
 		readonly Java.Lang.Thread mJavaThread = Java.Lang.Thread.CurrentThread ();
 		bool mIdle;
 
-		Looper ()
-		{
-			mThread = System.Threading.Thread.CurrentThread;
-		}
+		Looper () { }
 
 		public static Looper MainLooper => sMainLooper;
 
@@ -40,7 +36,7 @@ namespace Android.OS
 			sMainLooper = sThreadLooper;
 		}
 
-		internal bool IsCurrentThread => System.Threading.Thread.CurrentThread == mThread;
+		internal bool IsCurrentThread => Java.Lang.Thread.CurrentThread () == mJavaThread;
 
 		bool HasDue () => mQueue.Count > 0 && mQueue [0].When <= SystemClock.UptimeMillis ();
 
@@ -51,8 +47,7 @@ namespace Android.OS
 				Message msg;
 				lock (me.mQueue) {
 					while (true) {
-						long now = SystemClock.UptimeMillis ();
-						if (me.mQueue.Count > 0 && me.mQueue [0].When <= now) {
+						if (me.HasDue ()) {
 							msg = me.mQueue [0];
 							me.mQueue.RemoveAt (0);
 							me.mIdle = false;
@@ -60,7 +55,7 @@ namespace Android.OS
 						}
 						me.mIdle = true;
 						Monitor.PulseAll (me.mQueue);
-						long wait = me.mQueue.Count > 0 ? me.mQueue [0].When - now : 1000;
+						long wait = me.mQueue.Count > 0 ? me.mQueue [0].When - SystemClock.UptimeMillis () : 1000;
 						Monitor.Wait (me.mQueue, (int)Math.Max (1, Math.Min (wait, 1000)));
 					}
 				}
@@ -190,7 +185,7 @@ namespace Android.OS
 
 		public void SendToTarget () => Target.SendMessage (this);
 
-		/// <summary>Returns the message to the pool: its fields are cleared.</summary>
+		/// <summary>Clears the message's fields (what, args, obj and data); there is no pool to return it to.</summary>
 		public void Recycle ()
 		{
 			What = Arg1 = Arg2 = 0;

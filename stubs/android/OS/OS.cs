@@ -64,7 +64,7 @@ namespace Android.OS
 		ScreenBright = 10,
 	}
 
-	/// <summary>Plain stand-in of the power service: wake locks that count, and time out.</summary>
+	/// <summary>Plain stand-in of the power service: wake locks that time out.</summary>
 	public sealed class PowerManager : Java.Lang.Object
 	{
 		public WakeLock NewWakeLock (WakeLockFlags levelAndFlags, string tag) => new WakeLock ();

@@ -37,7 +37,7 @@ namespace Android.Preferences
 	public class Preference : Java.Lang.Object
 	{
 		internal string Kind, Key, Title, Summary, DefaultValue;
-		internal string[] Entries, EntryValues;
+		internal string[] EntryValues;
 		internal Intent Intent;
 
 		internal static List<Preference> Inflate (Context context, int resId) =>
@@ -47,13 +47,13 @@ namespace Android.Preferences
 				var target = e.Element ("intent");
 				return new Preference {
 					Kind = e.Name.LocalName, Key = A ("key"), Title = ResourceTable.Text (A ("title")), Summary = ResourceTable.Text (A ("summary")),
-					DefaultValue = A ("defaultValue")?.StartsWith ("@") == true && !A ("defaultValue").StartsWith ("@string/") ? A ("defaultValue") : ResourceTable.Text (A ("defaultValue")),
-					Entries = Array ("entries"), EntryValues = Array ("entryValues"),
+					DefaultValue = ResourceTable.Text (A ("defaultValue")),
+					EntryValues = Array ("entryValues"),
 					Intent = target == null ? null : new Intent { Component = Type.GetType ((string)target.Attribute (ResourceTable.AndroidNs + "targetClass") + ", " + context.GetType ().Assembly.GetName ().Name) },
 				};
 			}).ToList ();
 
-		internal bool IsBoolean => Kind is "CheckBoxPreference" or "SwitchPreference";
+		internal bool IsBoolean => Kind == "CheckBoxPreference";
 		internal bool IsSet => Kind == "MultiSelectListPreference";
 
 		internal void PutDefault (ISharedPreferencesEditor editor)
@@ -92,7 +92,7 @@ namespace Android.Preferences
 				return;
 			}
 			var field = new Android.Widget.EditText (this) { Text = Value (p) };
-			var choices = p.EntryValues ?? p.Entries;
+			var choices = p.EntryValues;
 			new AlertDialog.Builder (this).SetTitle (p.Title)
 				.SetMessage (choices == null ? p.Summary : string.Join (p.IsSet ? ", (several, with commas) " : " | ", choices))
 				.SetView (field)

@@ -31,11 +31,10 @@ namespace Android.Runtime
 }
 
 // The namespaces below are imported by the app, which uses no member of them; each holds one
-// internal marker so that the imports resolve.
+// internal marker so that the imports resolve (Java.Security and Javax.Crypto resolve through
+// their .Spec children).
 namespace Java.Interop { internal static class Marker { } }
-namespace Java.Security { internal static class Marker { } }
 namespace Java.Security.Spec { internal static class Marker { } }
 namespace Java.Util.Concurrent.Locks { internal static class Marker { } }
-namespace Javax.Crypto { internal static class Marker { } }
 namespace Javax.Crypto.Spec { internal static class Marker { } }
 namespace Android.Annotation { internal static class Marker { } }

@@ -23,8 +23,9 @@ namespace Android.Views
 	{
 		public int ItemId { get; init; }
 		public string TitleFormatted { get; init; }
+		internal bool Visible = true;
 
-		public IMenuItem SetVisible (bool visible) => this;
+		public IMenuItem SetVisible (bool visible) { Visible = visible; return this; }
 	}
 
 	internal sealed class Menu : Java.Lang.Object, IMenu

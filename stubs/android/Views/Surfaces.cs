@@ -21,9 +21,7 @@ namespace Android.Views
 			if (mSurface != null || SurfaceTextureListener == null)
 				return;
 			mSurface = new SurfaceTexture (0);
-			var size = new Point ();
-			((IWindowManager)Context.GetSystemService (Context.WindowService)).DefaultDisplay.GetSize (size);
-			SurfaceTextureListener.OnSurfaceTextureAvailable (mSurface, size.X, size.Y);
+			SurfaceTextureListener.OnSurfaceTextureAvailable (mSurface, Width, Height);
 		}
 
 		internal void Detach ()

@@ -1,5 +1,6 @@
 // Stand-in for android.widget (TextView, Button, EditText, ImageView, ImageButton, LinearLayout,
-// FrameLayout, Toast) of Mono.Android: the state a user sees, kept for the host to show.
+// FrameLayout, Toast) and android.graphics.drawable.Drawable (Android.Graphics.Drawables.Drawable)
+// of Mono.Android: the state a user sees, kept for the host to show.
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;

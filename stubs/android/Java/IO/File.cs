@@ -13,7 +13,7 @@ namespace Java.IO
 		/// <summary>As in Java, the child is appended to the parent's path even when it starts with '/'.</summary>
 		public File (File parent, string child)
 		{
-			mPath = parent == null ? Normalize (child) : Normalize (parent.mPath + "/" + child);
+			mPath = Normalize (parent.mPath + "/" + child);
 		}
 
 		// Java's form of a path: no repeated and no trailing separators.
@@ -29,10 +29,12 @@ namespace Java.IO
 		public override string ToString () => mPath;
 	}
 
-	/// <summary>An open file's descriptor.</summary>
+	/// <summary>An open file's descriptor: here, the path of the file it is open on.</summary>
 	public sealed class FileDescriptor : Java.Lang.Object
 	{
-		internal FileDescriptor () { }
+		internal FileDescriptor (string path) { Path = path; }
+
+		internal string Path { get; }
 	}
 
 	public interface ICloseable

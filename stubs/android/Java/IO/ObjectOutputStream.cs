@@ -23,10 +23,6 @@ namespace Java.IO
 
 		public void WriteObject (Java.Lang.Object obj)
 		{
-			if (obj == null) {
-				Write (new [] { TC_NULL });
-				return;
-			}
 			if (!(obj is Java.Lang.Object.Boxed { Value: byte [] bytes }))
 				throw new NotSupportedException ("The stand-in serialises byte arrays only, not " + obj.GetType ());
 			Write (new [] { TC_ARRAY });

@@ -24,9 +24,6 @@ namespace Java.Lang
 		{
 			public readonly object Value;
 			public Boxed (object value) { Value = value; }
-			public override string ToString () => Value?.ToString ();
-			public override bool Equals (object o) => o is Boxed b ? Equals (Value, b.Value) : Equals (Value, o);
-			public override int GetHashCode () => Value?.GetHashCode () ?? 0;
 		}
 	}
 }

@@ -124,12 +124,7 @@ namespace Java.Lang
 					long left = deadline - Environment.TickCount64;
 					if (left <= 0)
 						return;
-					try {
-						Monitor.Wait (sLock, (int)System.Math.Min (left, int.MaxValue));
-					} catch (ThreadInterruptedException) {
-						// A .NET interrupt of this thread counts as a Java one.
-						throw new InterruptedException ();
-					}
+					Monitor.Wait (sLock, (int)System.Math.Min (left, int.MaxValue));
 				}
 			}
 		}

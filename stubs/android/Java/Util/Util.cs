@@ -36,15 +36,12 @@ namespace Java.Util
 
 	public class Random : Java.Lang.Object
 	{
-		readonly System.Random mRandom = new System.Random ();
-
 		/// <summary>A uniformly distributed value from 0 (inclusive) to bound (exclusive).</summary>
 		public virtual int NextInt (int bound)
 		{
 			if (bound <= 0)
 				throw new Java.Lang.IllegalArgumentException ("bound must be positive");
-			lock (mRandom)
-				return mRandom.Next (bound);
+			return System.Random.Shared.Next (bound);
 		}
 	}
 

@@ -134,8 +134,8 @@ namespace uk.co.dalledor.android.countermark.comms
         }
 
         /// <summary>
-        /// Runs a command on the caller's thread and waits for its result. Only commands that
-        /// always give a result (validation, keep-alive) go through here. Null when there is no
+        /// Runs a command on the caller's thread and waits for its result. Only validation
+        /// commands, which always give a result, go through here. Null when there is no
         /// connection or the command failed without one.
         /// </summary>
         public CommandResult send(Command command)
@@ -313,11 +313,9 @@ namespace uk.co.dalledor.android.countermark.comms
                     return true;
                 }
                 exception = command.GetLastException()?.Message;
-                // The connection and configuration commands give no result when they fail.
-                if (command is KeepAliveCommand)
-                {
-                    result = command.getResult();
-                }
+                // Cancelled first, so getResult gives what result there is without waiting for one.
+                command.cancel();
+                result = command.getResult();
             }
             catch (System.Exception e)
             {

@@ -51,8 +51,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 {
                     if (connection_response.ConnectionResponseResult == Countermark_Connection_Response.Types.Countermark_Connection_Response_Result_Type.VersionNotSupported)
                     {
-                        // The handler shows these lines. Keys are added only for lines the server
-                        // set, so the receiver must accept missing keys.
+                        // The handler shows the msg_popup_* texts set here; it does not read the
+                        // bundle's lines, which are added only for lines the server set.
                         Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                         message.Data = new Bundle();
 
@@ -114,8 +114,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                     {
                         Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                         message.Data = new Bundle();
-                        // Short marker shown in line 3 when the server sends a result value this
-                        // client does not know.
+                        // Short marker for a result value this client does not know (the
+                        // handler does not read it).
                         message.Data.PutString("msgLine3", "x1");
                         message.Data.PutString("msgLine4", "");
                         message.SendToTarget();
@@ -126,8 +126,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 {
                     Android.OS.Message message = this.mHandler.ObtainMessage(Resource.Id.version);
                     message.Data = new Bundle();
-                    // Different marker for a response that has no result field, so the two
-                    // failures can be told apart on screen.
+                    // Different marker for a response that has no result field (the handler
+                    // does not read it).
                     message.Data.PutString("msgLine3", "x2");
                     message.Data.PutString("msgLine4", "");
                     message.SendToTarget();
