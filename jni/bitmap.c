@@ -35,9 +35,9 @@ JNIEXPORT jlong JNICALL Java_uk_co_dalledor_android_countermark_util_BitmapUtil_
 			}
 		}
 	} else if (rotation == 180) {
-		for (y = end; y > start; y--) {
+		for (y = end - 1; y >= start; y--) {
 			pixel = y * width;
-			for (x = width; x > 1; x--) {
+			for (x = width - 1; x > 0; x--) {
 				r1 = yuv[pixel + x] - 16;
 				if (r1 < 0)
 					r1 = 0;
@@ -46,12 +46,12 @@ JNIEXPORT jlong JNICALL Java_uk_co_dalledor_android_countermark_util_BitmapUtil_
 				if (r2 < 0)
 					r2 = 0;
 				sum += r1 > r2 ? r1 - r2 : r2 - r1;
-				if (x == 2)
+				if (x == 1)
 					luma[j++] = yuv[pixel + x - 1];
 			}
 		}
 	} else if (rotation == 90) {
-		for (x = end; x > start; x--) {
+		for (x = end - 1; x >= start; x--) {
 			for (y = 0; y < height - 1; y++) {
 				pixel = y * width;
 				r1 = yuv[pixel + x] - 16;
@@ -69,7 +69,7 @@ JNIEXPORT jlong JNICALL Java_uk_co_dalledor_android_countermark_util_BitmapUtil_
 		}
 	} else if (rotation == 270) {
 		for (x = start; x < end; x++) {
-			for (y = height; y > 1; y--) {
+			for (y = height - 1; y > 0; y--) {
 				pixel = y * width;
 				r1 = yuv[pixel + x] - 16;
 				if (r1 < 0)
@@ -80,7 +80,7 @@ JNIEXPORT jlong JNICALL Java_uk_co_dalledor_android_countermark_util_BitmapUtil_
 				if (r2 < 0)
 					r2 = 0;
 				sum += r1 > r2 ? r1 - r2 : r2 - r1;
-				if (y == height - 2)
+				if (y == 1)
 					luma[j++] = yuv[pixel + x];
 			}
 		}

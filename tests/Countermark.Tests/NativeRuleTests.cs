@@ -26,6 +26,16 @@ namespace Countermark.Tests
 			return p;
 		}
 
+		static long NativeContrastAndLuma (byte[] yuv, int orientation, byte[] luma, int start, int end)
+		{
+			IntPtr src = Copy (yuv), dst = Marshal.AllocHGlobal (luma.Length);
+			long contrast = BitmapUtil.nativeGetContrastAndLuma (IntPtr.Zero, IntPtr.Zero, src, W, H, orientation, dst, start, end);
+			Marshal.Copy (dst, luma, 0, luma.Length);
+			Marshal.FreeHGlobal (src);
+			Marshal.FreeHGlobal (dst);
+			return contrast;
+		}
+
 		[Fact]
 		public void Nv21ToArgbMatchesTheManagedConversion ()
 		{
@@ -53,15 +63,41 @@ namespace Countermark.Tests
 			var managedLuma = new byte[size];
 			long managed = BitmapUtil.getContrastAndLuma (yuv, W, H, orientation, managedLuma, start, end);
 
-			IntPtr src = Copy (yuv), luma = Marshal.AllocHGlobal (size);
-			long native = BitmapUtil.nativeGetContrastAndLuma (IntPtr.Zero, IntPtr.Zero, src, W, H, orientation, luma, start, end);
 			var nativeLuma = new byte[size];
-			Marshal.Copy (luma, nativeLuma, 0, size);
-			Marshal.FreeHGlobal (src);
-			Marshal.FreeHGlobal (luma);
+			long native = NativeContrastAndLuma (yuv, orientation, nativeLuma, start, end);
 
 			Assert.Equal (managed, native);
 			Assert.Equal (managedLuma, nativeLuma);
+		}
+
+		/// <summary>Over the whole frame the luma is the picture turned clockwise by the orientation, and the contrast sums each line's neighbours.</summary>
+		[Theory]
+		[InlineData (90)]
+		[InlineData (180)]
+		[InlineData (270)]
+		public void TheLumaOfAWholeFrameIsThePictureTurnedByTheOrientation (int orientation)
+		{
+			var yuv = Nv21 ();
+			int lines = orientation == 180 ? H : W, length = W * H / lines;
+			var turned = new byte[W * H];
+			long contrast = 0;
+			for (int r = 0; r < lines; r++)
+				for (int c = 0; c < length; c++) {
+					turned [r * length + c] = orientation switch {
+						90 => yuv [(H - 1 - c) * W + r],
+						180 => yuv [(H - 1 - r) * W + W - 1 - c],
+						_ => yuv [c * W + W - 1 - r],
+					};
+					if (c > 0)
+						contrast += Math.Abs (Math.Max (turned [r * length + c] - 16, 0) - Math.Max (turned [r * length + c - 1] - 16, 0));
+				}
+
+			var managed = new byte[W * H];
+			Assert.Equal (contrast, BitmapUtil.getContrastAndLuma (yuv, W, H, orientation, managed, 0, lines));
+			Assert.Equal (turned, managed);
+			var native = new byte[W * H];
+			Assert.Equal (contrast, NativeContrastAndLuma (yuv, orientation, native, 0, lines));
+			Assert.Equal (turned, native);
 		}
 
 		[Fact]

@@ -29,13 +29,15 @@ namespace Countermark.Tests
 			Assert.Contains ("stockcol ImageButton <image_filter_black>", phone.Do ("show"));
 		}
 
-		[Fact]
-		public void TurningThePhoneKeepsTheScanWorking ()
+		[Theory]
+		[InlineData (270)]
+		[InlineData (0)]
+		public void TurningThePhoneKeepsTheScanWorking (int degrees)
 		{
 			using var phone = new Phone ();
 			phone.StartServer ();
 			phone.Ready ();
-			phone.Do ("rotate 270");
+			phone.Do ("rotate " + degrees);
 			phone.Do ("camera " + Phone.Registered);
 			phone.WaitFor ("dialog: Countermark verified");
 			Assert.Contains ("matches 'countermark-1'", phone.ServerLog.ToString ());

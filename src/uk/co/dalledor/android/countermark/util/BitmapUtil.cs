@@ -165,9 +165,9 @@ namespace uk.co.dalledor.android.countermark.util
 					}
 				}
 			} else if (rotation == 180) {
-				for (int y = end; y > start; y--) {
+				for (int y = end - 1; y >= start; y--) {
 					int pixel = y * width;
-					for (int x = width; x > 1; x--) {
+					for (int x = width - 1; x > 0; x--) {
 						int R1 = (0xff & yuv420sp [pixel + x]) - 16;
 						if (R1 < 0)
 							R1 = 0;
@@ -176,14 +176,14 @@ namespace uk.co.dalledor.android.countermark.util
 						if (R2 < 0)
 							R2 = 0;
 						sum += System.Math.Abs (R1 - R2);
-						if (x == 2) {
+						if (x == 1) {
 							luma [j++] = yuv420sp [pixel + x - 1];
 						}
 					}
 				}
 
 			} else if (rotation == 90) {
-				for (int x = end; x > start; x--) {
+				for (int x = end - 1; x >= start; x--) {
 					for (int y = 0; y < height - 1; y++) {
 						int pixel = y * width;
 						int R1 = (0xff & yuv420sp [pixel + x]) - 16;
@@ -202,7 +202,7 @@ namespace uk.co.dalledor.android.countermark.util
 				}
 			} else if (rotation == 270) {
 				for (int x = start; x < end; x++) {
-					for (int y = height; y > 1; y--) {
+					for (int y = height - 1; y > 0; y--) {
 						int pixel = y * width;
 						int R1 = (0xff & yuv420sp [pixel + x]) - 16;
 						if (R1 < 0)
@@ -213,7 +213,7 @@ namespace uk.co.dalledor.android.countermark.util
 						if (R2 < 0)
 							R2 = 0;
 						sum += System.Math.Abs (R1 - R2);
-						if (y == height - 2) {
+						if (y == 1) {
 							luma [j++] = yuv420sp [pixel + x];
 						}
 					}
