@@ -15,6 +15,7 @@ namespace Countermark.Tests
 			Assert.Contains ("indicationtext TextView: \"Ready: hold the countermark inside the guides\"", screen);
 			Assert.Contains ("connection request 1 version '3.4.0' e-mail 'me@example.com' -> VersionSupported", phone.ServerLog.ToString ());
 			Assert.Contains ("configuration request 2 -> 8 texts, 10 values", phone.ServerLog.ToString ());
+			Assert.DoesNotContain ("me@example.com", phone.Log);
 		}
 
 		[Fact]

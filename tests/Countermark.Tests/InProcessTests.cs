@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Hardware;
@@ -118,9 +119,40 @@ namespace Countermark.Tests
 		}
 
 		[Fact]
+		public void WithLocalAnalysisOffTheSavedFrameTestEndsWithoutSending ()
+		{
+			Assert.True (Frame ().saveTestData ("cm_test.dat"));
+			var data = File.ReadAllBytes (Path.Combine (Application.DataDir, "sdcard", "Download", "cm_test.dat"));
+			var preferences = PreferenceManager.GetDefaultSharedPreferences (Application.Context);
+			preferences.Edit ().PutBoolean (PreferencesActivity.KEY_INTERFACE_ENABLE_LOCAL_ANALYSIS, false).Commit ();
+			try {
+				var test = Task.Run (() => new NotingHandler (mApp.Main, data));
+				Assert.True (test.Wait (10000));
+				Looper.MainLooper.WaitIdle (5000);
+				Assert.DoesNotContain (test.Result.Handled, m => m.What == Resource.Integer.msg_state_uploading);
+			} finally {
+				preferences.Edit ().PutBoolean (PreferencesActivity.KEY_INTERFACE_ENABLE_LOCAL_ANALYSIS, true).Commit ();
+			}
+		}
+
+		[Fact]
+		public void GrantingTheCameraDoesNotRecordLocationConsent ()
+		{
+			var preferences = PreferenceManager.GetDefaultSharedPreferences (Application.Context);
+			preferences.Edit ().PutBoolean (PreferencesActivity.KEY_PRIVACY_LOCATION, false).Commit ();
+			try {
+				mApp.Main.RequestPermissions (new[] { Android.Manifest.Permission.Camera }, 2);
+				Looper.MainLooper.WaitIdle (5000);
+				Assert.False (preferences.GetBoolean (PreferencesActivity.KEY_PRIVACY_LOCATION, true));
+			} finally {
+				preferences.Edit ().PutBoolean (PreferencesActivity.KEY_PRIVACY_LOCATION, true).Commit ();
+			}
+		}
+
+		[Fact]
 		public void EmailHandsAZippedReportToAMailChooser ()
 		{
-			Util.GetInstance (mApp.Main).email ("support@example.com", null, "Report", "See the attachment.", "figures 1 2 3", "UTF-8", "report", Resource.String.alert_email_title);
+			Util.GetInstance (mApp.Main).email ("support@example.com", null, "Report", "See the attachment.", "figures 1 2 3 – £5", "UTF-8", "report", Resource.String.alert_email_title);
 			Looper.MainLooper.WaitIdle (5000);
 
 			string chooser;
@@ -128,9 +160,10 @@ namespace Countermark.Tests
 				chooser = ActivityThread.Current.Events.Last (e => e.Contains ("android.intent.action.CHOOSER"));
 			Assert.Contains ("act=android.intent.action.SEND", chooser);
 			Assert.Contains ("STREAM=content://uk.co.dalledor.android.countermark.provider/report.zip", chooser);
-			using var zip = ZipFile.OpenRead (Path.Combine (Application.DataDir, "sdcard", "report.zip"));
+			// The app's own folder in the shared storage, in the encoding asked for.
+			using var zip = ZipFile.OpenRead (Path.Combine (Application.DataDir, "sdcard", "Android", "data", "uk.co.dalledor.android.countermark", "files", "report.zip"));
 			using var entry = new StreamReader (zip.GetEntry ("report").Open ());
-			Assert.Equal ("figures 1 2 3", entry.ReadToEnd ());
+			Assert.Equal ("figures 1 2 3 – £5", entry.ReadToEnd ());
 		}
 	}
 }

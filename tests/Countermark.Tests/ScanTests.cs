@@ -15,6 +15,7 @@ namespace Countermark.Tests
 			var screen = phone.WaitFor ("dialog: Countermark verified");
 			Assert.Contains ("* sound: [beep]", screen);
 			Assert.Contains ("matches 'countermark-1'", phone.ServerLog.ToString ());
+			Assert.DoesNotContain ("me@example.com", phone.Log);
 		}
 
 		[Fact]

@@ -41,6 +41,14 @@ namespace Android.Content
 
 		public string GetString (int resId) => Resources.GetString (resId);
 
+		/// <summary>The app's own folder in the shared storage, or its sub-folder type.</summary>
+		public Java.IO.File GetExternalFilesDir (string type)
+		{
+			var dir = new Java.IO.File (Android.OS.Environment.ExternalStorageDirectory, "Android/data/" + PackageName + "/files/" + type);
+			System.IO.Directory.CreateDirectory (dir.AbsolutePath);
+			return dir;
+		}
+
 		public Java.Lang.Object GetSystemService (string name)
 		{
 			lock (sServices) {

@@ -830,7 +830,7 @@ namespace uk.co.dalledor.android.countermark
                     break;
                 if (ChannelController.getInstance() == null)
                 {
-                    Task.Delay(1000);
+                    Task.Delay(1000).Wait();
                 }
             }
             while (ChannelController.getInstance() == null);
@@ -864,7 +864,10 @@ namespace uk.co.dalledor.android.countermark
             // The email is stored with spaces removed, and an empty or missing value is stored as
             // "".
             string email_str = mSharedPreferences?.GetString(PreferencesActivity.KEY_USER_EMAIL,"");
-            Log.Debug(TAG, "email4" + email_str);
+            if (CTC.DEBUG)
+            {
+                Log.Debug(TAG, "email4" + email_str);
+            }
 
             if (!string.IsNullOrEmpty(email_str))
             {
@@ -1036,7 +1039,7 @@ namespace uk.co.dalledor.android.countermark
                 zoom_plus.Visibility = ViewStates.Gone;
                 zoom_minus.Visibility = ViewStates.Gone;
                 zoom_level.Visibility = ViewStates.Gone;
-                setFlashLightButton(!mFlashLightOn);
+                setFlashLightButton(false);
                 linkView.Visibility = ViewStates.Gone;     // Replace the blank icon there
                 mbackBtn1.Visibility = ViewStates.Gone;
                 mFlashLightButton.Visibility = ViewStates.Invisible;
@@ -1076,11 +1079,8 @@ namespace uk.co.dalledor.android.countermark
 			/* Kill the Media Controller */
 			mMediaController?.release();
 
-			/* Stop the Orientation Sensors */
-			if (!mLockOrientation)
-			{
-				mSensorManager?.UnregisterListener(this);
-			}
+			/* Stop the Orientation Sensors (OnCreate registers them even with the orientation locked) */
+			mSensorManager?.UnregisterListener(this);
 
 			/* Stop the overlay drawing */
 			mOverlayView?.stopUpdate();
@@ -1141,7 +1141,7 @@ namespace uk.co.dalledor.android.countermark
 				if (address == null) {
 					if (errorMessage.Length == 0) {
 						errorMessage = GetString (Resource.String.no_address_found);
-						TAG.Equals (errorMessage);
+						Log.Error (TAG, errorMessage);
 					}
 				} else {
 					mCity = address.Locality;
@@ -1741,10 +1741,11 @@ namespace uk.co.dalledor.android.countermark
 
 		public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
 		{
-			// Any other request code, such as the camera request, also stores location as off
-			// before the result check below.
+			// Any other request code, such as the camera request, stores location as off: its
+			// result is not a location answer.
 			if (requestCode != REQUEST_LOCATION_PERMISSION) {
 				locationAccess (false);
+				return;
 			}
 			// An empty result, as with a cancelled request, counts as a refusal.
 			if (grantResults.Length != 1 || grantResults [0] != Permission.Granted) {
@@ -1797,7 +1798,8 @@ namespace uk.co.dalledor.android.countermark
 
 			builder.SetPositiveButton (Resource.String.alert_ok, (sender, args) => {
 				if (!string.IsNullOrEmpty(userEmailText?.Text?.ToString())){	        // A user email was entered
-					Log.Debug(TAG, "email5" + userEmailText.Text.ToString());
+					if (CTC.DEBUG)
+						Log.Debug(TAG, "email5" + userEmailText.Text.ToString());
 					
 					/* Store the entered email address */
                     sharedpreferences.PutString(PreferencesActivity.KEY_USER_EMAIL, userEmailText.Text.ToString().Replace(" ", ""));
@@ -2938,7 +2940,8 @@ namespace uk.co.dalledor.android.countermark
 		{
 			string user_email = mSharedPreferences?.GetString(PreferencesActivity.KEY_USER_EMAIL, string.Empty);
 			if (!string.IsNullOrEmpty (user_email)) {
-				Log.Debug (TAG, "email3" + user_email);
+				if (CTC.DEBUG)
+					Log.Debug (TAG, "email3" + user_email);
 
 				user_email = user_email.Replace (" ", "");
 				user_email = user_email.ToLower ();

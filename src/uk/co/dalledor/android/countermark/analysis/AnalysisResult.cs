@@ -95,6 +95,15 @@ namespace uk.co.dalledor.android.countermark.analysis {
 			paint.SetStyle(Paint.Style.Fill);
 
 			paint.Color = Color.Yellow;
+			// Hyphens only: the left hyphen, the origin and the right hyphen.
+			if (ANNOTATE_HYPHENS.Equals(annotatePreference))
+			{
+				canvas.DrawCircle(mLeftHyphen.X, mLeftHyphen.Y, 3, paint);
+				canvas.DrawCircle(mOrigin.X, mOrigin.Y, 3, paint);
+				canvas.DrawCircle(mRightHyphen.X, mRightHyphen.Y, 3, paint);
+				return annotatedBitmap;
+			}
+
 			for (int i = 0; i < mYellowPoints.Length; i++)
 			{
 				canvas.DrawCircle(mYellowPoints[i].X, mYellowPoints[i].Y, 3, paint);
@@ -106,9 +115,9 @@ namespace uk.co.dalledor.android.countermark.analysis {
 				canvas.DrawCircle(mRedPoints[i].X, mRedPoints[i].Y, 3, paint);
 			}
 
-			// Each line series is drawn as an open polyline in red. A series with fewer than two
+			// Each line series is drawn as an open polyline in yellow. A series with fewer than two
 			// points draws nothing.
-			paint.Color = Color.Red;
+			paint.Color = Color.Yellow;
 			paint.SetStyle(Paint.Style.Stroke);
 			for (int i = 0; i < mYellowLinePoints.Length; i++)
 			{

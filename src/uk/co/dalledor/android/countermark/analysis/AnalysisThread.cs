@@ -464,8 +464,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
 
     /// <summary>
     /// Runs the rear-camera pipeline once on supplied data on the caller's thread; returns false on
-    /// rejection or failed upload and true when the loop breaks after success, or when mStopped is
-    /// already set.
+    /// rejection, failed upload or with local analysis off, and true when the loop breaks after
+    /// success, or when mStopped is already set.
     /// </summary>
     public bool StartTest(byte[] testCmData)
     {
@@ -605,6 +605,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
                         break;
 
                     }
+                    // With local analysis off the test data is not sent.
+                    return false;
 
                 }
                 catch (InterruptedException e)

@@ -133,25 +133,25 @@ public sealed class ImageFilter
                 mDrawableResId = Resource.Drawable.image_filter_negated;
                 mToast = Resource.String.image_filter_toast_negated;
                 break;
-            case (byte)2:
+            case (byte)5:
                 mFilterName = IMAGE_FILTER_NEGATED_YELLOW;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_yellow;
                 mToast = Resource.String.image_filter_toast_negated_yellow;
                 break;
-            case (byte)3:
+            case (byte)2:
                 mFilterName = IMAGE_FILTER_BLACK;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_black;
                 mToast = Resource.String.image_filter_toast_black;
                 break;
-            case (byte)4:
+            case (byte)3:
                 mFilterName = IMAGE_FILTER_NEGATED_CYAN;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_cyan;
                 mToast = Resource.String.image_filter_toast_cyan;
                 break;
-            case (byte)5:
+            case (byte)4:
                 mFilterName = IMAGE_FILTER_NEGATED_MAGENTA;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_magenta;

@@ -49,12 +49,14 @@ namespace uk.co.dalledor.android.countermark.camera {
 
 		private readonly CameraController mCameraController;
 
+		// One lock under each method's name: stop cannot run between autoFocus's check of
+		// mStopped and its focus request.
 		static object AutoFocus_lock = new object ();
-		static object scheduleTask_lock = new object ();
-		static object autoFocus_lock = new object ();
-		static object start_lock = new object ();
-		static object stop_lock = new object ();
-		static object cancelTask_lock = new object ();
+		static object scheduleTask_lock = AutoFocus_lock;
+		static object autoFocus_lock = AutoFocus_lock;
+		static object start_lock = AutoFocus_lock;
+		static object stop_lock = AutoFocus_lock;
+		static object cancelTask_lock = AutoFocus_lock;
 
 		private readonly Java.Util.Random mRandom;
 

@@ -179,9 +179,7 @@ namespace uk.co.dalledor.android.countermark.statistics
                     case Type.DOUBLE:
                         {
                             var v = (Double)o.getValue();
-                            // Converting to Int32 rounds the fraction away, so 2.5 incremented by
-                            // 1 becomes 3.0, not 3.5.
-                            o.putValue(Double.ValueOf((System.Convert.ToInt32(v) + increment)));
+                            o.putValue(Double.ValueOf((System.Convert.ToDouble(v) + increment)));
                             break;
                         }
                     case Type.LONG:

@@ -206,7 +206,7 @@ namespace uk.co.dalledor.android.countermark.util
             {
                 try
                 {
-                    mGetExternalFilesDir = mContext?.GetType().GetMethod("getExternalFilesDir", new System.Type[] { typeof(string) });
+                    mGetExternalFilesDir = mContext?.GetType().GetMethod("GetExternalFilesDir", new System.Type[] { typeof(string) });
                 }
                 catch (NoSuchMethodException)
                 {
@@ -224,7 +224,7 @@ namespace uk.co.dalledor.android.countermark.util
             Java.IO.File path = null;
             try
             {
-                path = (Java.IO.File)mGetExternalFilesDir.Invoke(mContext, new Java.Lang.Object[] { type });
+                path = (Java.IO.File)mGetExternalFilesDir.Invoke(mContext, new object[] { type });
             }
             catch (Java.Lang.Exception e) when (e is IllegalAccessException || e is Java.Lang.Reflect.InvocationTargetException)
             {
@@ -302,9 +302,7 @@ namespace uk.co.dalledor.android.countermark.util
             byte[] attachmentBytes = null;
             try
             {
-                // ASCII encoding replaces every non-ASCII character with '?', so the attachment
-                // text must be plain ASCII to arrive intact.
-                attachmentBytes = zipBytes(attachmentName, Encoding.ASCII.GetBytes(attachmentText));
+                attachmentBytes = zipBytes(attachmentName, Encoding.GetEncoding(encoding).GetBytes(attachmentText));
             }
             catch (UnsupportedEncodingException e)
             {

@@ -31,8 +31,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
         protected Handler mHandler;
         // the statistics object is application data not related to the activity lifecycle
         protected Statistics mStatistics;
-        protected CommandResult mResult;
-        protected bool mCancelled = false;
+        protected volatile CommandResult mResult;
+        protected volatile bool mCancelled = false;
         protected uk.co.dalledor.android.countermark.comms.messages.Message mMessage;
         protected int mTimeout;
         protected Java.Lang.Throwable mLastException;

@@ -60,7 +60,10 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             connection_request.ConnectionRequestOs = Countermark_Connection_Request.Types.Countermark_Connection_Request_Os_Type.Android;
             connection_request.Device = Android.OS.Build.Manufacturer + " " + Android.OS.Build.Model;
             string _email = PreferenceManager.GetDefaultSharedPreferences(mContext).GetString(PreferencesActivity.KEY_USER_EMAIL, "");
-            Log.Debug(TAG, "email1: " + _email);
+            if (CTC.DEBUG)
+            {
+                Log.Debug(TAG, "email1: " + _email);
+            }
             // Spaces are removed anywhere in the email, not just trimmed from the ends. A null
             // value from preferences stays null here.
             if (!String.IsNullOrEmpty(_email))

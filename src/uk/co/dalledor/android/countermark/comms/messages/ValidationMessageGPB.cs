@@ -130,7 +130,10 @@ namespace uk.co.dalledor.android.countermark.comms.messages
                                                 GetBoolean(PreferencesActivity.KEY_SEND_NOW, false).ToString().ToLower(); // Default false
             string email = PreferenceManager.GetDefaultSharedPreferences(mContext).
                                                 GetString(PreferencesActivity.KEY_USER_EMAIL, "");
-            Android.Util.Log.Debug(TAG, "email2: " + email);
+            if (uk.co.dalledor.android.countermark.diag.CTC.DEBUG)
+            {
+                Android.Util.Log.Debug(TAG, "email2: " + email);
+            }
             if (!string.IsNullOrEmpty(email))
             {
                 // Spaces are stripped so a padded address is sent compacted.
