@@ -736,10 +736,10 @@ namespace uk.co.dalledor.android.countermark
 			RequestedOrientation = ScreenOrientation.SensorLandscape;
 
             /* Initialize & Start the Camera Controller, with a limited number of attempts */
-			int tri;
+			int tries;
             // Only the first pass can create the controller, because it is non-null afterwards.
             // Front camera uses index 1 unless raw image mode forces index 0.
-            for (tri = 4; tri >= 0; tri--)  // Doesn't always manage to grab the camera 1st time
+            for (tries = 4; tries >= 0; tries--)  // Doesn't always manage to grab the camera 1st time
             {
                 if (mCameraController == null)
                 {       // mCameraController gets set to null on exit
@@ -763,7 +763,7 @@ namespace uk.co.dalledor.android.countermark
             }
 
             // Repeat the preview surface initialization while the camera has not opened
-            tri = 4;
+            tries = 4;
             do
             {
                 // initialize the preview surface if possible
@@ -799,8 +799,8 @@ namespace uk.co.dalledor.android.countermark
                         mTextureViewListener.initCamera();      // it's up
                     }
                 }
-                tri--;
-            } while (tri >= 0 && (mCameraController != null && !mCameraController.isOpen()));
+                tries--;
+            } while (tries >= 0 && (mCameraController != null && !mCameraController.isOpen()));
 
             mCameraController?.setFlashLight(false);
             // Re-applies the saved filter without advancing it and without showing a toast.
@@ -820,13 +820,13 @@ namespace uk.co.dalledor.android.countermark
             }
 
             /* Start the Communications Thread */
-            int tri2 = 4;
+            int comms_tries = 4;
             // Up to five startup attempts while no channel controller instance exists.
             do
             {
                 startCommunicationsThread();
-                tri2--;
-                if (tri2 < 0)
+                comms_tries--;
+                if (comms_tries < 0)
                     break;
                 if (ChannelController.getInstance() == null)
                 {
