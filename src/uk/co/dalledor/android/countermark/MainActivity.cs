@@ -2103,10 +2103,7 @@ namespace uk.co.dalledor.android.countermark
 				int line_4_type = ValidationCommand.msg_line_4_type;    // Filtered
 				int msg_id = ValidationCommand.msg_id;
 				string line_4_url = ValidationCommand.msg_line_4_url;
-				string str1 = ValidationCommand.msg_param_1;
-				string str2 = ValidationCommand.msg_param_2;
-				string str3 = ValidationCommand.msg_param_3;
-				string str4 = ValidationCommand.msg_param_4;
+				string param_1 = ValidationCommand.msg_param_1;
 				string alert_title_text = ValidationCommand.msg_popup_title;
 				string alert_line1_text = ValidationCommand.msg_popup_line_1;
 				string alert_line2_text = ValidationCommand.msg_popup_line_2;
@@ -2140,13 +2137,13 @@ namespace uk.co.dalledor.android.countermark
 				}
 
 				Linkify.AddLinks(mLine4Type, MatchOptions.WebUrls);     // Won't automatically add https - will add http though
-				Android.Net.Uri assetList = Android.Net.Uri.Parse (line_4_url);
+				Android.Net.Uri line_4_uri = Android.Net.Uri.Parse (line_4_url);
 				if (!line_4_url.StartsWith ("http://") && !line_4_url.StartsWith ("https://"))
 				{
-					assetList = Android.Net.Uri.Parse ("http://" + line_4_url);
+					line_4_uri = Android.Net.Uri.Parse ("http://" + line_4_url);
 				}
-				Intent newIntent0 = new Intent(Intent.ActionView, assetList);
-				newIntent0.SetFlags(ActivityFlags.NewDocument);
+				Intent line_4_intent = new Intent(Intent.ActionView, line_4_uri);
+				line_4_intent.SetFlags(ActivityFlags.NewDocument);
 
 				// Handle the message ID
 				int line_4_type_switch = msg_id.GetHashCode ();         // ID numeric
@@ -2159,11 +2156,11 @@ namespace uk.co.dalledor.android.countermark
 					mLine4Type.Visibility = ViewStates.Gone;
 					mLine4TypeBtn.Visibility =  ViewStates.Visible;
 					mLine4TypeBtn.Click += (object sender, EventArgs e) => {
-						alertInfoPrivacy (alert_title_text, alert_line1_text + "\n\n" + alert_line2_text, newIntent0);					// New alert instead of header text embedded in c string
+						alertInfoPrivacy (alert_title_text, alert_line1_text + "\n\n" + alert_line2_text, line_4_intent);					// New alert instead of header text embedded in c string
 					};
 				}
 				return;
-				// Success hides all text and remembers the job for the face stage. str1 must be
+				// Success hides all text and remembers the job for the face stage. param_1 must be
 				// integer text, or int.Parse throws.
 				case 30:	// Success
 				{
@@ -2176,7 +2173,7 @@ namespace uk.co.dalledor.android.countermark
 
 					is_Success = true;
 					success_job = job;
-					link_key = int.Parse(str1);
+					link_key = int.Parse(param_1);
 					alertWarningPrivacy (alert_title_text, alert_line1_text + "\n\n" + alert_line2_text);
 				}
 				return;
@@ -2203,16 +2200,16 @@ namespace uk.co.dalledor.android.countermark
 						{
 							// Skips past "//" after the scheme; any further "/" ends the host
 							// part.
-							var urllll = line_4_url.Substring (line_4_url.IndexOf ("/") + 2);
-							if (urllll.Contains ("/"))
+							var website = line_4_url.Substring (line_4_url.IndexOf ("/") + 2);
+							if (website.Contains ("/"))
 							{
-								urllll = line_4_url.Substring (0, line_4_url.IndexOf ("/")) + "//" + urllll.Substring(0, urllll.IndexOf("/"));
+								website = line_4_url.Substring (0, line_4_url.IndexOf ("/")) + "//" + website.Substring(0, website.IndexOf("/"));
 							}
 							else
 							{
-								urllll = line_4_url;
+								website = line_4_url;
 							}
-							mLine4Type.Text = "Go to website: " + urllll;
+							mLine4Type.Text = "Go to website: " + website;
 						}
 					}
 
@@ -2220,7 +2217,7 @@ namespace uk.co.dalledor.android.countermark
 					mLine4Type.Visibility = ViewStates.Gone;
 					mLine4TypeBtn.Visibility = ViewStates.Visible;
 					mLine4TypeBtn.Click += (object sender, EventArgs e) => {
-						this.StartActivity(newIntent0);     // Starting new activities within a parent activity is not permitted by Android GUI rules
+						this.StartActivity(line_4_intent);     // Starting new activities within a parent activity is not permitted by Android GUI rules
 					};
 				}
 				break;
@@ -2633,10 +2630,7 @@ namespace uk.co.dalledor.android.countermark
 				int line_4_type = ValidationCommand.msg_line_4_type;    // Filtered
 				int msg_id = ValidationCommand.msg_id;
 				string line_4_url = ValidationCommand.msg_line_4_url;
-				string str1 = ValidationCommand.msg_param_1;
-				string str2 = ValidationCommand.msg_param_2;
-				string str3 = ValidationCommand.msg_param_3;
-				string str4 = ValidationCommand.msg_param_4;
+				string param_1 = ValidationCommand.msg_param_1;
 				string alert_title_text = ValidationCommand.msg_popup_title;
 				string alert_line1_text = ValidationCommand.msg_popup_line_1;
 				string alert_line2_text = ValidationCommand.msg_popup_line_2;
@@ -2668,13 +2662,13 @@ namespace uk.co.dalledor.android.countermark
 				}
 				
 				Linkify.AddLinks(mLine4Type, MatchOptions.WebUrls);     // Won't automatically add https  - will add http though
-				Android.Net.Uri assetList = Android.Net.Uri.Parse (line_4_url);
+				Android.Net.Uri line_4_uri = Android.Net.Uri.Parse (line_4_url);
 				if (!line_4_url.StartsWith ("http://") && !line_4_url.StartsWith ("https://"))
 				{
-					assetList = Android.Net.Uri.Parse ("http://" + line_4_url);
+					line_4_uri = Android.Net.Uri.Parse ("http://" + line_4_url);
 				}
-				Intent newIntent0 = new Intent(Intent.ActionView, assetList);
-				newIntent0.SetFlags(ActivityFlags.NewDocument);
+				Intent line_4_intent = new Intent(Intent.ActionView, line_4_uri);
+				line_4_intent.SetFlags(ActivityFlags.NewDocument);
 
 				// Handle the message ID
 				int line_4_type_switch = msg_id.GetHashCode ();
@@ -2688,7 +2682,7 @@ namespace uk.co.dalledor.android.countermark
 					mLine4Type.Visibility = ViewStates.Gone;
 					mLine4TypeBtn.Visibility = ViewStates.Visible;
 					mLine4TypeBtn.Click += (object sender, EventArgs e) => {
-						alertInfoPrivacy(alert_title_text, alert_line1_text + "\n\n" + alert_line2_text, newIntent0);  // New alert instead of header text embedded in c string
+						alertInfoPrivacy(alert_title_text, alert_line1_text + "\n\n" + alert_line2_text, line_4_intent);  // New alert instead of header text embedded in c string
 					};
 				}
 				break;
@@ -2702,7 +2696,7 @@ namespace uk.co.dalledor.android.countermark
 					mLine4Type.Visibility = ViewStates.Gone;
 
 					is_Success = true;
-					link_key = int.Parse(str1);
+					link_key = int.Parse(param_1);
 					alertWarningPrivacy(alert_title_text, alert_line1_text + "\n\n" + alert_line2_text);
 				}
 				break;
@@ -2730,16 +2724,16 @@ namespace uk.co.dalledor.android.countermark
 							}
 							else 
 							{
-								var urllll = line_4_url.Substring (line_4_url.IndexOf ("/") + 2);
-								if (urllll.Contains ("/"))
+								var website = line_4_url.Substring (line_4_url.IndexOf ("/") + 2);
+								if (website.Contains ("/"))
 								{
-									urllll = line_4_url.Substring (0, line_4_url.IndexOf ("/")) + "//" + urllll.Substring(0, urllll.IndexOf("/"));
+									website = line_4_url.Substring (0, line_4_url.IndexOf ("/")) + "//" + website.Substring(0, website.IndexOf("/"));
 								}
 								else
 								{
-									urllll = line_4_url;
+									website = line_4_url;
 								}
-								mLine4Type.Text = "Go to website: " + urllll;
+								mLine4Type.Text = "Go to website: " + website;
 							}
 						}
 
@@ -2747,7 +2741,7 @@ namespace uk.co.dalledor.android.countermark
 						mLine4Type.Visibility = ViewStates.Gone;
 						mLine4TypeBtn.Visibility = ViewStates.Visible;
 						mLine4TypeBtn.Click += (object sender, EventArgs e) => {
-							this.StartActivity(newIntent0);     // Starting new activities within a parent activity is not permitted by Android GUI rules
+							this.StartActivity(line_4_intent);     // Starting new activities within a parent activity is not permitted by Android GUI rules
 						};
 					}
 					break;
