@@ -2131,7 +2131,7 @@ namespace uk.co.dalledor.android.countermark
 
 				// A result with all four lines blank and no success id goes straight back to
 				// capture.
-				if(("" == mLine1Type.Text) && ("" == mLine2Type.Text) && ("" == mLine3Type.Text) && ("" == mLine4Type.Text) && (30 != msg_id.GetHashCode()))		// Nothing matched because blank screen, where success packets aren't for text display
+				if(("" == mLine1Type.Text) && ("" == mLine2Type.Text) && ("" == mLine3Type.Text) && ("" == mLine4Type.Text) && (30 != msg_id))		// Nothing matched because blank screen, where success packets aren't for text display
 				{
 					this.OnBackPressed();
 				}
@@ -2146,8 +2146,7 @@ namespace uk.co.dalledor.android.countermark
 				line_4_intent.SetFlags(ActivityFlags.NewDocument);
 
 				// Handle the message ID
-				int line_4_type_switch = msg_id.GetHashCode ();         // ID numeric
-				switch (line_4_type_switch)
+				switch (msg_id)
 				{
 				// Information results open a pop-up and return before the line-4 type switch.
 				case 1:		// Information
@@ -2179,11 +2178,11 @@ namespace uk.co.dalledor.android.countermark
 				return;
 				}
 
-				switch (line_4_type.GetHashCode ())		// Handle the line 4 type
+				switch (line_4_type)		// Handle the line 4 type
 				{
 				case 2:		// General website
 				{
-					if(31 == line_4_type_switch)		// Map link
+					if(31 == msg_id)		// Map link
 					{
 						if (!line_4_url.StartsWith ("http://") && !line_4_url.StartsWith ("https://"))
 						{
@@ -2656,7 +2655,7 @@ namespace uk.co.dalledor.android.countermark
 					mLine4Type.Text = str;
 				}
 
-				if(("" == mLine1Type.Text) && ("" == mLine2Type.Text) && ("" == mLine3Type.Text) && ("" == mLine4Type.Text) && (30 != msg_id.GetHashCode()))		// Nothing matched because blank screen, where success packets aren't for text display
+				if(("" == mLine1Type.Text) && ("" == mLine2Type.Text) && ("" == mLine3Type.Text) && ("" == mLine4Type.Text) && (30 != msg_id))		// Nothing matched because blank screen, where success packets aren't for text display
 				{
 					this.OnBackPressed();
 				}
@@ -2671,8 +2670,7 @@ namespace uk.co.dalledor.android.countermark
 				line_4_intent.SetFlags(ActivityFlags.NewDocument);
 
 				// Handle the message ID
-				int line_4_type_switch = msg_id.GetHashCode ();
-				switch (line_4_type_switch)
+				switch (msg_id)
 				{
 				case 1:		// Information
 				{
@@ -2705,11 +2703,11 @@ namespace uk.co.dalledor.android.countermark
 					success_job = null;
 					is_Success = false;
 
-					switch (line_4_type.GetHashCode ())		// Handle the line 4 type
+					switch (line_4_type)		// Handle the line 4 type
 					{
 					case 2:		// General website
 					{
-						if(31 == line_4_type_switch)		// Map link
+						if(31 == msg_id)		// Map link
 						{
 							if (!line_4_url.StartsWith ("http://") && !line_4_url.StartsWith ("https://"))
 							{
