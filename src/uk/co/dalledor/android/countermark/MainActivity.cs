@@ -2180,7 +2180,7 @@ namespace uk.co.dalledor.android.countermark
 
 				switch (line_4_type)		// Handle the line 4 type
 				{
-				case 2:		// General website
+				case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonUrl:		// General website
 				{
 					if(31 == msg_id)		// Map link
 					{
@@ -2220,7 +2220,7 @@ namespace uk.co.dalledor.android.countermark
 					};
 				}
 				break;
-				case 4:     // Launches Settings Activity
+				case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonPermissions:     // Launches Settings Activity
 				{
 					mLine4TypeBtn.Text = mLine4Type.Text;
 					mLine4Type.Visibility = ViewStates.Gone;
@@ -2230,7 +2230,7 @@ namespace uk.co.dalledor.android.countermark
 					};
 				}
 				break;
-				case 5:     // Launches Help Activity
+				case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonHelp:     // Launches Help Activity
 				{
 					mLine4TypeBtn.Text = mLine4Type.Text;
 					mLine4Type.Visibility = ViewStates.Gone;
@@ -2705,7 +2705,7 @@ namespace uk.co.dalledor.android.countermark
 
 					switch (line_4_type)		// Handle the line 4 type
 					{
-					case 2:		// General website
+					case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonUrl:		// General website
 					{
 						if(31 == msg_id)		// Map link
 						{
@@ -2743,7 +2743,7 @@ namespace uk.co.dalledor.android.countermark
 						};
 					}
 					break;
-					case 4:     // Launches Settings Activity
+					case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonPermissions:     // Launches Settings Activity
 					{
 						mLine4TypeBtn.Text = mLine4Type.Text;
 						mLine4Type.Visibility = ViewStates.Gone;
@@ -2753,7 +2753,7 @@ namespace uk.co.dalledor.android.countermark
 						};
 					}
 					break;
-					case 5:     // Launches Help Activity
+					case (int)Countermark_Response_Message.Types.Msg_Line_4_Type_Type.ButtonHelp:     // Launches Help Activity
 					{
 						mLine4TypeBtn.Text = mLine4Type.Text;
 						mLine4Type.Visibility = ViewStates.Gone;
