@@ -362,10 +362,9 @@ namespace uk.co.dalledor.android.countermark
             // path in OnResume.
             if ((int)Android.OS.Build.VERSION.SdkInt >= 14)
             {
-                TextureView n = base.FindViewById<TextureView>(Resource.Id.preview_view);
+                _textureView = base.FindViewById<TextureView>(Resource.Id.preview_view);
                 try
                 {
-                    _textureView = n;
                     _textureView.SurfaceTextureListener = this;
 
                     /* Create a wrapper to access methods I'd expect to be part of TextureView but which Android doesn't provide */
@@ -413,8 +412,7 @@ namespace uk.co.dalledor.android.countermark
                 }
             }
             // Create the initial filter
-            string w = mSharedPreferences.GetString(PreferencesActivity.KEY_CAMERA_IMAGE_FILTER, GetString(Resource.String.ink_colour_default));
-            mCurrentFilter = new ImageFilter(w);
+            mCurrentFilter = new ImageFilter(mSharedPreferences.GetString(PreferencesActivity.KEY_CAMERA_IMAGE_FILTER, GetString(Resource.String.ink_colour_default)));
 
             mInkColourButton = (ImageButton) FindViewById(Resource.Id.stockcol);
             mInkColourButton.Click += (s, e) =>
@@ -533,7 +531,6 @@ namespace uk.co.dalledor.android.countermark
 			// The zoom is stored as an integer string so OnResume and initCamera can restore it.
 			mode_zoom.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mode_zoom.Apply ();
-			var zoom = PreferenceManager.GetDefaultSharedPreferences (this);
 			zoom_level.Text = GetString (Resource.String.zoom_level) + " = " + mSharedPreferences?.GetString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mCameraController?.restartPreview ();
 		}
@@ -566,7 +563,6 @@ namespace uk.co.dalledor.android.countermark
 			var mode_zoom = mSharedPreferences?.Edit();
 			mode_zoom.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mode_zoom.Apply ();
-			var zoom = PreferenceManager.GetDefaultSharedPreferences (this);
 			zoom_level.Text = GetString (Resource.String.zoom_level) + " = " + mSharedPreferences.GetString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mCameraController.restartPreview ();
 
@@ -2312,7 +2308,6 @@ namespace uk.co.dalledor.android.countermark
 		/// </summary>
 		public void SoakTest()
 		{
-			var data_preferences = PreferenceManager.GetDefaultSharedPreferences(this);
 			if (soak == SoakPwd)
 			{
 				Window?.AddFlags(WindowManagerFlags.KeepScreenOn);
