@@ -527,10 +527,10 @@ namespace uk.co.dalledor.android.countermark
 				zoom_minus.Visibility = ViewStates.Visible;
 			}
 
-			var mode_zoom = mSharedPreferences?.Edit();
+			var edit_session = mSharedPreferences?.Edit();
 			// The zoom is stored as an integer string so OnResume and initCamera can restore it.
-			mode_zoom.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
-			mode_zoom.Apply ();
+			edit_session.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
+			edit_session.Apply ();
 			zoom_level.Text = GetString (Resource.String.zoom_level) + " = " + mSharedPreferences?.GetString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mCameraController?.restartPreview ();
 		}
@@ -560,9 +560,9 @@ namespace uk.co.dalledor.android.countermark
 				zoom_plus.Visibility = ViewStates.Visible;
 			}
 
-			var mode_zoom = mSharedPreferences?.Edit();
-			mode_zoom.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
-			mode_zoom.Apply ();
+			var edit_session = mSharedPreferences?.Edit();
+			edit_session.PutString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
+			edit_session.Apply ();
 			zoom_level.Text = GetString (Resource.String.zoom_level) + " = " + mSharedPreferences.GetString (PreferencesActivity.KEY_ZOOM, System.Convert.ToString ((int)new_zoom));
 			mCameraController.restartPreview ();
 
@@ -1765,8 +1765,8 @@ namespace uk.co.dalledor.android.countermark
 			});
 			builder.SetPositiveButton (Resource.String.alert_app_update, (sender, args) => {
 				/* Launch the Google Play version */
-				Android.Net.Uri assetList = Android.Net.Uri.Parse (googlePlayAppLink);
-				Intent newIntent = new Intent(Intent.ActionView, assetList);
+				Android.Net.Uri storeUri = Android.Net.Uri.Parse (googlePlayAppLink);
+				Intent newIntent = new Intent(Intent.ActionView, storeUri);
 				this.StartActivity(newIntent);
 			});
 
@@ -1775,7 +1775,7 @@ namespace uk.co.dalledor.android.countermark
 
 		public void alertUserEmail()
 		{
-			var sharedpreferences = mSharedPreferences?.Edit();
+			var edit_session = mSharedPreferences?.Edit();
 			this.stopBackgroundThreads();
 			AlertDialog.Builder builder = new AlertDialog.Builder(this);
 			EditText userEmailText = new EditText(this);
@@ -1787,8 +1787,8 @@ namespace uk.co.dalledor.android.countermark
 			/* Prevent this dialog from being closed unless I say so! */
 			builder.SetCancelable (false);
 			builder.SetNegativeButton(Resource.String.alert_cancel, (sender, args) => {
-				sharedpreferences?.PutString(PreferencesActivity.KEY_USER_EMAIL, string.Empty);
-				sharedpreferences?.Apply();
+				edit_session?.PutString(PreferencesActivity.KEY_USER_EMAIL, string.Empty);
+				edit_session?.Apply();
 				this.startBackgroundThreads();
 			});
 
@@ -1798,8 +1798,8 @@ namespace uk.co.dalledor.android.countermark
 						Log.Debug(TAG, "email5" + userEmailText.Text.ToString());
 					
 					/* Store the entered email address */
-                    sharedpreferences.PutString(PreferencesActivity.KEY_USER_EMAIL, userEmailText.Text.ToString().Replace(" ", ""));
-					sharedpreferences.Apply();
+                    edit_session.PutString(PreferencesActivity.KEY_USER_EMAIL, userEmailText.Text.ToString().Replace(" ", ""));
+					edit_session.Apply();
 
 					if (!string.IsNullOrEmpty (userEmailText.Text.ToString ())) {
 						// The stored address keeps its case, while email_new is lowercased to
@@ -2936,11 +2936,11 @@ namespace uk.co.dalledor.android.countermark
 				user_email = "";
 				Log.Debug (TAG, "email3" + user_email);
 			}
-			var tmpsharedpreferences = mSharedPreferences?.Edit();
-			tmpsharedpreferences?.PutString(PreferencesActivity.KEY_USER_EMAIL, user_email);
-			if (tmpsharedpreferences == null) {
+			var edit_session = mSharedPreferences?.Edit();
+			edit_session?.PutString(PreferencesActivity.KEY_USER_EMAIL, user_email);
+			if (edit_session == null) {
 			} else {
-				tmpsharedpreferences.Apply ();
+				edit_session.Apply ();
 			}
 			return user_email;
 		}
