@@ -1277,10 +1277,7 @@ namespace uk.co.dalledor.android.countermark
 
 			if (mIsValidSurface == false && (int)Android.OS.Build.VERSION.SdkInt < 14) {
 				ISurfaceHolder holder = ((SurfaceView) FindViewById(Resource.Id.preview_view))?.Holder;
-				if (holder == null) {
-				} else {
-					holder.RemoveCallback (this);
-				}
+				holder?.RemoveCallback (this);
 			}
 
 			// The process is ended here, so static fields such as main_activity and soak do not
@@ -1725,10 +1722,7 @@ namespace uk.co.dalledor.android.countermark
 			var edit_session = mSharedPreferences?.Edit();
 			edit_session?.PutBoolean (PreferencesActivity.KEY_PRIVACY_LOCATION, permission);
 			edit_session?.PutBoolean (PreferencesActivity.KEY_PRIVACY_ACKNOWLEDGED, true);
-			if (edit_session == null) {
-			} else {
-				edit_session.Apply ();
-			}
+			edit_session?.Apply ();
 			if (mChannelController != null)
 			{
 				mChannelController.startup();
@@ -2938,10 +2932,7 @@ namespace uk.co.dalledor.android.countermark
 			}
 			var edit_session = mSharedPreferences?.Edit();
 			edit_session?.PutString(PreferencesActivity.KEY_USER_EMAIL, user_email);
-			if (edit_session == null) {
-			} else {
-				edit_session.Apply ();
-			}
+			edit_session?.Apply ();
 			return user_email;
 		}
 
@@ -2982,11 +2973,7 @@ namespace uk.co.dalledor.android.countermark
 		{
 			var edit_session = mSharedPreferences?.Edit();
 			edit_session?.PutString (PreferencesActivity.KEY_USER_EMAIL, "");
-			if (edit_session == null) {
-				return;
-			} else {
-				edit_session.Apply ();
-			}
+			edit_session?.Apply ();
 		}
 
 		private void alertLegalEmailRequest()
