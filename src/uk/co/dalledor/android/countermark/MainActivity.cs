@@ -568,7 +568,7 @@ namespace uk.co.dalledor.android.countermark
 
 		}
 
-		public void OnConnectionSuspended(int arg0)
+		public void OnConnectionSuspended(int cause)
 		{
 		}
 
