@@ -2957,8 +2957,8 @@ namespace uk.co.dalledor.android.countermark
 			email_new = getEmail ();
 			if ("" != email_new) {
 				if (email_new.Contains ("@")) {
-					var seg = email_new.Substring (email_new.IndexOf ("@") + 1);
-					if (!seg.Contains (".")) {
+					var domain = email_new.Substring (email_new.IndexOf ("@") + 1);
+					if (!domain.Contains (".")) {
 						clearEmailAddress ();
 						alertLegalEmailRequest ();
 					}
