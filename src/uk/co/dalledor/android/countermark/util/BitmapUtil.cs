@@ -88,25 +88,24 @@ namespace uk.co.dalledor.android.countermark.util
 				throw new System.ArgumentException ("buffer yuv420sp size " + yuv420sp.Length + " < minimum " + frameSize * 3 / 2);
 			}
 
-			int uvpIdx = frameSize;
-			int uRow = 0, vRow = 0;
+			int u = 0, v = 0;
 			for (int j = 0, yp = 0; j < height; j++) {
 				// Each chroma row serves two image rows, and each V/U pair serves two adjacent
 				// pixels.
-				int uvp = uvpIdx + (j >> 1) * width;
+				int uvp = frameSize + (j >> 1) * width;
 				for (int i = 0; i < width; i++, yp++) {
 					int y = (0xff & yuv420sp[yp]) - 16;
 					if (y < 0)
 						y = 0;
 					if ((i & 1) == 0) {		// If pixel count is even we get a new U and V value
-						vRow = (0xff & yuv420sp[uvp++]) - 128;
-						uRow = (0xff & yuv420sp[uvp++]) - 128;
+						v = (0xff & yuv420sp[uvp++]) - 128;
+						u = (0xff & yuv420sp[uvp++]) - 128;
 					}
 					// The formulae we used to go from YUV to RGB can result in > 255 - so to save us needing to saturate (or check) the result we do it inline
 					var y1192 = 1192 * y;
-					var r = y1192 + 1634 * vRow;
-					var g = y1192 - 833 * vRow - 400 * uRow;
-					var b = y1192 + 2066 * uRow;
+					var r = y1192 + 1634 * v;
+					var g = y1192 - 833 * v - 400 * u;
+					var b = y1192 + 2066 * u;
 					if (r < 0)
 						r = 0;
 					else if (r > 262143) {
