@@ -269,7 +269,7 @@ namespace uk.co.dalledor.android.countermark.util
 		}
 
 		[DllImport ("bitmap", EntryPoint = "Java_uk_co_dalledor_android_countermark_util_BitmapUtil_nativeGetContrastAndLuma")]
-		public static extern long nativeGetContrastAndLuma (IntPtr env, IntPtr thiz, IntPtr yuv420sp, int width, int height, int rotation,
+		public static extern long nativeGetContrastAndLuma (IntPtr env, IntPtr thiz, IntPtr yuv420sp, int width, int height, int orientation,
 			IntPtr luma, int start, int end);
 
 		[DllImport ("bitmap", EntryPoint = "Java_uk_co_dalledor_android_countermark_util_BitmapUtil_nativeGetContrastMeasurement")]
