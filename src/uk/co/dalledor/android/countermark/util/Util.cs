@@ -84,13 +84,11 @@ namespace uk.co.dalledor.android.countermark.util
         /// </summary>
         public static Rect getCountermarkFrame(int width, int height)
         {
-            int f_height = (int)((double)FHT_HEIGHT / (double)FHT_WIDTH * width);
+            int f_height = (int)((double)FHT_HEIGHT / FHT_WIDTH * width);
             // If the band is taller than the given height, top becomes negative and the band
             // extends past both edges.
             int top = (height - f_height) / 2;
-            var ret = new Rect(0, top, width, top + f_height);
-
-            return ret;
+            return new Rect(0, top, width, top + f_height);
         }
 
         public Point getScreenResolution()
