@@ -322,8 +322,8 @@ namespace uk.co.dalledor.android.countermark.util
                     fos.Close();
                     // The authority must match the FileProvider declared in the manifest as the
                     // package name plus ".provider", or GetUriForFile throws.
-                    var apkURI = FileProvider.GetUriForFile(mContext, Application.Context.PackageName + ".provider", file);
-                    emailIntent.PutExtra(Intent.ExtraStream, apkURI);
+                    var attachmentUri = FileProvider.GetUriForFile(mContext, Application.Context.PackageName + ".provider", file);
+                    emailIntent.PutExtra(Intent.ExtraStream, attachmentUri);
                 }
                 catch (IOException e)
                 {
