@@ -54,10 +54,9 @@ namespace uk.co.dalledor.android.countermark
 				var orientation = message.Data.GetInt ("orientation");
 				var w = message.Arg1;
 				var h = message.Arg2;
-				var obj = message.Obj;
 				System.IO.MemoryStream bos = new System.IO.MemoryStream ();
 				ObjectOutputStream oos = new ObjectOutputStream (bos);
-				oos.WriteObject (obj);
+				oos.WriteObject (message.Obj);
 				byte[] data = bos.ToArray ();
 
 				// The first 27 bytes of the serialised object are dropped before it is queued, so
