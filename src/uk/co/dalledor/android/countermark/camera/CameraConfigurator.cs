@@ -316,7 +316,7 @@ namespace uk.co.dalledor.android.countermark.camera
 
 				// Sorted by descending pixel area, so after filtering the first entry is the
 				// largest size left. Removals keep that order.
-				sizes.Sort(new ComparatorAnonymousInnerClass());
+				sizes.Sort(new LargestAreaFirstComparer());
 
 				// The screen ratio is taken as long side over short side, so it is at least 1
 				// whatever the orientation. A 1080 x 1920 screen gives 1920 / 1080 ≈ 1.78.
@@ -399,10 +399,10 @@ namespace uk.co.dalledor.android.countermark.camera
 		/// Orders sizes by pixel area, largest first. Sizes with equal area compare as 0, and
 		/// List.Sort is unstable, so their relative order is not fixed.
 		/// </summary>
-		private class ComparatorAnonymousInnerClass : IComparer<Camera.Size>
+		private class LargestAreaFirstComparer : IComparer<Camera.Size>
 		{
 
-			public ComparatorAnonymousInnerClass()
+			public LargestAreaFirstComparer()
 			{
 			}
 
