@@ -477,7 +477,7 @@ namespace uk.co.dalledor.android.countermark.camera
 		/// <param name="parameters"> the camera </param>
 		/// <param name="sceneMode"> desired scene mode </param>
 		/// <param name="failSafe"> flag indicating a "fail-safe" </param>
-		private static void SceneMode(Camera.Parameters parameters, string sceneMode, bool failSafe)
+		private static void setSceneMode(Camera.Parameters parameters, string sceneMode, bool failSafe)
 		{
 			// Does nothing in fail-safe mode, when the scene mode is already set, or when the
 			// camera does not list it. sceneMode must not be null, since Equals is called on it.
