@@ -611,12 +611,12 @@ namespace uk.co.dalledor.android.countermark.camera
 				//wait two seconds for it to focus
 				Java.Lang.Thread.Sleep(2000);
 			}
-			catch (Java.Lang.InterruptedException ignore)
+			catch (Java.Lang.InterruptedException e)
 			{
 				//silently fail...
 				if (CTC.DEBUG)
 				{
-					Log.Warn(TAG, ignore);
+					Log.Warn(TAG, e);
 				}
 			}
 
