@@ -49,7 +49,7 @@ namespace uk.co.dalledor.android.countermark.camera
 
 		/* Store the various context associated with use of the camera */
 		private readonly Context mContext;
-		private readonly uk.co.dalledor.android.countermark.util.Util mUtil = null;
+		private readonly uk.co.dalledor.android.countermark.util.Util mUtil;
 
 		/* Store the resolution of the screen, and the current camera image */
 		private Point mScreenResolution;
@@ -462,7 +462,6 @@ namespace uk.co.dalledor.android.countermark.camera
 				if(!flashMode.Equals(parameters.FlashMode))
 				{
 					parameters.FlashMode = flashMode;
-					return;
 				}
 			}
 			else
@@ -575,7 +574,6 @@ namespace uk.co.dalledor.android.countermark.camera
 				if(!mode.Equals(parameters.FocusMode))
 				{
 					parameters.FocusMode = mode;
-					return;
 				}
 			}
 			else
