@@ -267,9 +267,7 @@ namespace uk.co.dalledor.android.countermark.camera {
 					if (task.GetStatus() != AsyncTask.Status.Finished) {
 						task.Cancel(true);
 					}
-					// This clears only the local copy. mTask keeps its value until the next
-					// autoFocus call.
-					task = null;
+					// mTask keeps its value until the next autoFocus call.
 				}
 			}
 		}
