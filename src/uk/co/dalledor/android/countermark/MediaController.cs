@@ -72,7 +72,7 @@ namespace uk.co.dalledor.android.countermark
 				// player behind.
 				mMediaPlayer.Release ();
 				mMediaPlayer = null;
-			};
+			}
 		}
 
 		private bool isAudioEnabled ()
