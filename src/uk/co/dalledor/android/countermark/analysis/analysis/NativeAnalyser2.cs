@@ -17,8 +17,6 @@ using uk.co.dalledor.android.countermark.util;
 
 namespace uk.co.dalledor.android.countermark.analysis.analysis;
 
-[Register("loadLibrary", "(Ljava/lang/String;)V", "")]
-[StructLayout(LayoutKind.Sequential, Pack = 1)]
 internal sealed class NativeAnalyser2
 {
     private static readonly string TAG = "NativeAnalyser2";
