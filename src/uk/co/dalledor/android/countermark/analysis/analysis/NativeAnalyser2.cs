@@ -117,7 +117,7 @@ internal sealed class NativeAnalyser2
 
         // If no default preferences are available, this stays null. A null value never equals
         // ANNOTATE_OFF below, so annotation is treated as on.
-        mAnnotatePreference = mSharedPreferences?.GetString(PreferencesActivity.KEY_ANNOTATE_ANALYSIS, context.GetString(2131558455));
+        mAnnotatePreference = mSharedPreferences?.GetString(PreferencesActivity.KEY_ANNOTATE_ANALYSIS, context.GetString(Resource.String.pref_annotate_analysis_default));
     }
 
     public bool analyse(AnalysisJob job, string sharpness_mini_default, string sharpness_blur_default, string sharpness_max_default, string maximum_background_value_default, string maximum_background_variation_default, string maximum_background_sum_ratio_default, string x_guard_band_default, string decode_flag_default, string background_adjust_flag_default, string corr_flag_default, out string sharpnessDataString)
@@ -222,7 +222,7 @@ internal sealed class NativeAnalyser2
                 // unmanaged buffers. Statuses 0 and 2 return true once bitmaps are set. Any other
                 // value still copies out the buffers and updates timing, then falls through to
                 // return false.
-                if (1 != num10)
+                if (num10 != NOT_OK_TO_SEND)
                 {
                     Marshal.Copy(ptr2, array1, 0, array1.Length);
                     Marshal.Copy(ptr3, array2, 0, array2.Length);
@@ -287,7 +287,7 @@ internal sealed class NativeAnalyser2
                     mTotalCalls++;
                     mStatistics.put(Statistics.KEY_ANALYSIS_MEAN_TIME, mTotalTime / (double)mTotalCalls);
                     decodeSendStatus(num10);
-                    if (num10 == 0)
+                    if (num10 == OK_TO_SEND)
                     {
                         AnalysisResult analysisResult1 = createResult();
                         feedback(analysisResult1);
@@ -324,7 +324,7 @@ internal sealed class NativeAnalyser2
                     }
                     else
                     {
-                        if (2 == num10)
+                        if (num10 == OK_TO_SEND_INVERTED)
                         {
                             AnalysisResult analysisResult2 = createResult();
                             feedback(analysisResult2);
@@ -444,13 +444,13 @@ internal sealed class NativeAnalyser2
         {
             switch (send_status)
             {
-                case 0:
+                case OK_TO_SEND:
                     Log.Debug(TAG, "OK_TO_SEND");
                     break;
-                case 1:
+                case NOT_OK_TO_SEND:
                     Log.Debug(TAG, "NOT_OK_TO_SEND");
                     break;
-                case 2:
+                case OK_TO_SEND_INVERTED:
                     Log.Debug(TAG, "OK_TO_SEND_INVERTED");
                     break;
             }
