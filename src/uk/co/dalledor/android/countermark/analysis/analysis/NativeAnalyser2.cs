@@ -125,57 +125,57 @@ internal sealed class NativeAnalyser2
         // These are the defaults used when an argument is null or empty. A non-empty argument must
         // parse: int.Parse, double.Parse and bool.Parse throw on malformed text, and the exception
         // leaves this method before any native work. double.Parse uses the current culture.
-        int num1 = 20;
-        int num2 = 50;
-        int num3 = 120;
-        int num4 = 192;
-        int num5 = 64;
-        double num6 = 0.9;
-        int num7 = 128;
-        bool flag1 = true;
-        bool flag2 = true;
-        bool flag3 = true;
+        int sharpnessMini = 20;
+        int sharpnessBlur = 50;
+        int sharpnessMax = 120;
+        int maximumBackgroundValue = 192;
+        int maximumBackgroundVariation = 64;
+        double maximumBackgroundSumRatio = 0.9;
+        int xGuardBand = 128;
+        bool decodeFlag = true;
+        bool backgroundAdjustFlag = true;
+        bool corrFlag = true;
         // Sigma is always 1.0 here and is never read from an argument.
-        double num8 = 1.0;
+        double sigma = 1.0;
         if (!string.IsNullOrEmpty(sharpness_mini_default))
         {
-            num1 = int.Parse(sharpness_mini_default);
+            sharpnessMini = int.Parse(sharpness_mini_default);
         }
         if (!string.IsNullOrEmpty(sharpness_blur_default))
         {
-            num2 = int.Parse(sharpness_blur_default);
+            sharpnessBlur = int.Parse(sharpness_blur_default);
         }
         if (!string.IsNullOrEmpty(sharpness_max_default))
         {
-            num3 = int.Parse(sharpness_max_default);
+            sharpnessMax = int.Parse(sharpness_max_default);
         }
         if (!string.IsNullOrEmpty(maximum_background_value_default))
         {
-            num4 = int.Parse(maximum_background_value_default);
+            maximumBackgroundValue = int.Parse(maximum_background_value_default);
         }
         if (!string.IsNullOrEmpty(maximum_background_variation_default))
         {
-            num5 = int.Parse(maximum_background_variation_default);
+            maximumBackgroundVariation = int.Parse(maximum_background_variation_default);
         }
         if (!string.IsNullOrEmpty(maximum_background_sum_ratio_default))
         {
-            num6 = double.Parse(maximum_background_sum_ratio_default);
+            maximumBackgroundSumRatio = double.Parse(maximum_background_sum_ratio_default);
         }
         if (!string.IsNullOrEmpty(x_guard_band_default))
         {
-            num7 = int.Parse(x_guard_band_default);
+            xGuardBand = int.Parse(x_guard_band_default);
         }
         if (!string.IsNullOrEmpty(decode_flag_default))
         {
-            flag1 = bool.Parse(decode_flag_default);
+            decodeFlag = bool.Parse(decode_flag_default);
         }
         if (!string.IsNullOrEmpty(background_adjust_flag_default))
         {
-            flag2 = bool.Parse(background_adjust_flag_default);
+            backgroundAdjustFlag = bool.Parse(background_adjust_flag_default);
         }
         if (!string.IsNullOrEmpty(corr_flag_default))
         {
-            flag3 = bool.Parse(corr_flag_default);
+            corrFlag = bool.Parse(corr_flag_default);
         }
         // Set before any early exit, so every path that returns false without reaching the native
         // result reports "0.0".
@@ -199,46 +199,46 @@ internal sealed class NativeAnalyser2
             }
             if (monochromeData != null)
             {
-                long num9 = SystemClock.ElapsedRealtime();
-                nint ptr1 = Marshal.AllocHGlobal(monochromeData.Length);
-                Marshal.Copy(monochromeData, 0, ptr1, monochromeData.Length);
+                long startTime = SystemClock.ElapsedRealtime();
+                nint imagePtr = Marshal.AllocHGlobal(monochromeData.Length);
+                Marshal.Copy(monochromeData, 0, imagePtr, monochromeData.Length);
                 // These sizes, 100, 1000 and 1000 bytes, are passed to the native call as the
                 // maximum lengths of the key, value and sharpness outputs. Changing one array
                 // changes the limit the native side sees.
-                byte[]? array1 = new byte[100];
-                byte[]? array2 = new byte[1000];
-                byte[]? array3 = new byte[1000];
-                nint ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(array1[0]) * array1.Length);
-                nint ptr3 = Marshal.AllocHGlobal(Marshal.SizeOf(array2[0]) * array2.Length);
-                nint ptr4 = Marshal.AllocHGlobal(Marshal.SizeOf(array3[0]) * array3.Length);
+                byte[]? keyBuffer = new byte[100];
+                byte[]? valueBuffer = new byte[1000];
+                byte[]? sharpnessBuffer = new byte[1000];
+                nint keyPtr = Marshal.AllocHGlobal(Marshal.SizeOf(keyBuffer[0]) * keyBuffer.Length);
+                nint valuePtr = Marshal.AllocHGlobal(Marshal.SizeOf(valueBuffer[0]) * valueBuffer.Length);
+                nint sharpnessPtr = Marshal.AllocHGlobal(Marshal.SizeOf(sharpnessBuffer[0]) * sharpnessBuffer.Length);
                 Stopwatch stopwatch = new Stopwatch();
                 stopwatch.Start();
                 // The bitmap's own width and height are passed, while the buffer length comes from
                 // the monochrome data. Both describe the same scaled image.
-                int num10 = nativePreAnalyse(JNIEnv.Handle, IntPtr.Zero, num8, num1, num2, num3, num4, num5, num6, num7, flag1, flag2, flag3, bitmap.Width, bitmap.Height, ptr1, monochromeData.Length, ptr2, array1.Length, ptr3, array2.Length, ptr4, array3.Length);
+                int sendStatus = nativePreAnalyse(JNIEnv.Handle, IntPtr.Zero, sigma, sharpnessMini, sharpnessBlur, sharpnessMax, maximumBackgroundValue, maximumBackgroundVariation, maximumBackgroundSumRatio, xGuardBand, decodeFlag, backgroundAdjustFlag, corrFlag, bitmap.Width, bitmap.Height, imagePtr, monochromeData.Length, keyPtr, keyBuffer.Length, valuePtr, valueBuffer.Length, sharpnessPtr, sharpnessBuffer.Length);
                 stopwatch.Stop();
-                long num11 = stopwatch.ElapsedMilliseconds;
+                long nativeMillis = stopwatch.ElapsedMilliseconds;
                 // Only status 1 (NOT_OK_TO_SEND) takes the else branch, which just frees the
                 // unmanaged buffers. Statuses 0 and 2 return true once bitmaps are set. Any other
                 // value still copies out the buffers and updates timing, then falls through to
                 // return false.
-                if (num10 != NOT_OK_TO_SEND)
+                if (sendStatus != NOT_OK_TO_SEND)
                 {
-                    Marshal.Copy(ptr2, array1, 0, array1.Length);
-                    Marshal.Copy(ptr3, array2, 0, array2.Length);
-                    Marshal.Copy(ptr4, array3, 0, array3.Length);
+                    Marshal.Copy(keyPtr, keyBuffer, 0, keyBuffer.Length);
+                    Marshal.Copy(valuePtr, valueBuffer, 0, valueBuffer.Length);
+                    Marshal.Copy(sharpnessPtr, sharpnessBuffer, 0, sharpnessBuffer.Length);
                     // The image buffer is copied back before freeing because the native pass may
                     // change the pixels in place. The display and job bitmaps below are rebuilt
                     // from this processed copy, not from the original luma.
-                    Marshal.Copy(ptr1, monochromeData, 0, monochromeData.Length);
-                    Marshal.FreeHGlobal(ptr1);
-                    Marshal.FreeHGlobal(ptr2);
-                    Marshal.FreeHGlobal(ptr3);
-                    Marshal.FreeHGlobal(ptr4);
-                    ptr1 = IntPtr.Zero;
-                    ptr2 = IntPtr.Zero;
-                    ptr3 = IntPtr.Zero;
-                    ptr4 = IntPtr.Zero;
+                    Marshal.Copy(imagePtr, monochromeData, 0, monochromeData.Length);
+                    Marshal.FreeHGlobal(imagePtr);
+                    Marshal.FreeHGlobal(keyPtr);
+                    Marshal.FreeHGlobal(valuePtr);
+                    Marshal.FreeHGlobal(sharpnessPtr);
+                    imagePtr = IntPtr.Zero;
+                    keyPtr = IntPtr.Zero;
+                    valuePtr = IntPtr.Zero;
+                    sharpnessPtr = IntPtr.Zero;
                     // The job bitmap is rebuilt at FHT size from the processed data. Later steps
                     // in this method use this bitmap, not the one scaled earlier.
                     bitmap = BitmapUtil.createBitmapFromLuma(monochromeData, Util.FHT_WIDTH, Util.FHT_HEIGHT);
@@ -248,113 +248,113 @@ internal sealed class NativeAnalyser2
                     // removed, and the raw bytes are then copied up to that length. For
                     // single-byte text this count equals the byte count. An all-NUL buffer gives
                     // an empty array.
-                    sharpness_string = new byte[Encoding.UTF8.GetString(array3).TrimEnd(trimChars).Length];
+                    sharpness_string = new byte[Encoding.UTF8.GetString(sharpnessBuffer).TrimEnd(trimChars).Length];
                     for (int index = 0; index < sharpness_string.Length; index++)
                     {
-                        sharpness_string[index] = array3[index];
+                        sharpness_string[index] = sharpnessBuffer[index];
                     }
                     sharpnessDataString = Encoding.ASCII.GetString(sharpness_string);
-                    string s = "";
+                    string decodeTail = "";
                     // The string is split at the first "@@" only. The head becomes the sharpness
-                    // data, and the tail is kept in s for the decode section.
+                    // data, and the tail is kept in decodeTail for the decode section.
                     if (sharpnessDataString.Contains("@@"))
                     {
-                        s = sharpnessDataString.Substring(sharpnessDataString.IndexOf("@@") + 2);
+                        decodeTail = sharpnessDataString.Substring(sharpnessDataString.IndexOf("@@") + 2);
                         sharpnessDataString = sharpnessDataString.Substring(0, sharpnessDataString.IndexOf("@@"));
                     }
                     sharpnessDataString = "V2@" + sharpnessDataString;
-                    sharpnessDataString = sharpnessDataString + "@" + num1 + "@" + num2 + "@" + num3 + "@" + num8 + "@" + num11;
+                    sharpnessDataString = sharpnessDataString + "@" + sharpnessMini + "@" + sharpnessBlur + "@" + sharpnessMax + "@" + sigma + "@" + nativeMillis;
                     // The decoded tail is appended only when the decode flag is on. With the flag
                     // on and no "@@" in the text, this adds a trailing "@" with nothing after it.
-                    if (flag1)
+                    if (decodeFlag)
                     {
-                        sharpnessDataString = sharpnessDataString + "@" + s;
+                        sharpnessDataString = sharpnessDataString + "@" + decodeTail;
                     }
-                    key_string = new byte[Encoding.UTF8.GetString(array1).TrimEnd(trimChars).Length];
+                    key_string = new byte[Encoding.UTF8.GetString(keyBuffer).TrimEnd(trimChars).Length];
                     for (int index = 0; index < key_string.Length; index++)
                     {
-                        key_string[index] = array1[index];
+                        key_string[index] = keyBuffer[index];
                     }
-                    value_string = new byte[Encoding.UTF8.GetString(array2).TrimEnd(trimChars).Length];
+                    value_string = new byte[Encoding.UTF8.GetString(valueBuffer).TrimEnd(trimChars).Length];
                     for (int index = 0; index < value_string.Length; index++)
                     {
-                        value_string[index] = array2[index];
+                        value_string[index] = valueBuffer[index];
                     }
                     // This mean covers the whole path from before the copy into unmanaged memory
-                    // up to here. num11 times only the native call. For example, 30 ms then 50 ms
+                    // up to here. nativeMillis times only the native call. For example, 30 ms then 50 ms
                     // gives 80 / 2 = 40.0. Calls that end in NOT_OK_TO_SEND are not counted.
-                    mTotalTime += SystemClock.ElapsedRealtime() - num9;
+                    mTotalTime += SystemClock.ElapsedRealtime() - startTime;
                     mTotalCalls++;
                     mStatistics.put(Statistics.KEY_ANALYSIS_MEAN_TIME, mTotalTime / (double)mTotalCalls);
-                    decodeSendStatus(num10);
-                    if (num10 == OK_TO_SEND)
+                    decodeSendStatus(sendStatus);
+                    if (sendStatus == OK_TO_SEND)
                     {
-                        AnalysisResult analysisResult1 = createResult();
-                        feedback(analysisResult1);
-                        Bitmap bitmap2 = analysisResult1.annotateBitmap(bitmap, mAnnotatePreference);
-                        job.setDisplayCountermarkBitmap(bitmap2);
-                        mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, bitmap2);
-                        Bitmap bitmap3 = null;
+                        AnalysisResult analysisResult = createResult();
+                        feedback(analysisResult);
+                        Bitmap displayBitmap = analysisResult.annotateBitmap(bitmap, mAnnotatePreference);
+                        job.setDisplayCountermarkBitmap(displayBitmap);
+                        mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, displayBitmap);
+                        Bitmap validationBitmap = null;
                         // A bitmap that already has the validation width is reused as is.
                         // Otherwise the validation image is rescaled from the job's original luma,
                         // so it does not carry the native processing.
                         if (bitmap.Width == Util.VALIDATION_WIDTH)
                         {
-                            bitmap3 = bitmap;
+                            validationBitmap = bitmap;
                         }
                         else
                         {
                             // If rescaling fails, the method returns false even though the display
                             // bitmap and capture statistic were already set above.
-                            bitmap3 = BitmapUtil.createScaledBitmapFromLuma(job.getCountermarkLuma(), job.getCountermarkWidth(), job.getCountermarkHeight(), Util.VALIDATION_WIDTH, Util.VALIDATION_HEIGHT);
-                            if (bitmap3 == null)
+                            validationBitmap = BitmapUtil.createScaledBitmapFromLuma(job.getCountermarkLuma(), job.getCountermarkWidth(), job.getCountermarkHeight(), Util.VALIDATION_WIDTH, Util.VALIDATION_HEIGHT);
+                            if (validationBitmap == null)
                             {
                                 Log.Error(TAG, "null bitmap");
                                 return false;
                             }
                         }
-                        job.setCountermarkBitmap(bitmap3);
+                        job.setCountermarkBitmap(validationBitmap);
                         // With annotation off, the captured-image statistic is replaced by the
                         // plain validation bitmap instead of the annotated copy.
                         if (AnalysisResult.ANNOTATE_OFF.Equals(mAnnotatePreference))
                         {
-                            mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, bitmap3);
+                            mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, validationBitmap);
                         }
                         return true;
                     }
                     else
                     {
-                        if (num10 == OK_TO_SEND_INVERTED)
+                        if (sendStatus == OK_TO_SEND_INVERTED)
                         {
-                            AnalysisResult analysisResult2 = createResult();
-                            feedback(analysisResult2);
+                            AnalysisResult analysisResult = createResult();
+                            feedback(analysisResult);
                             // For the inverted outcome, the display copy is inverted before
                             // annotation, so the marks are drawn on the inverted image.
-                            Bitmap bitmap4 = BitmapUtil.InvertBitmap(bitmap);
-                            Bitmap bitmap5 = analysisResult2.annotateBitmap(bitmap4, mAnnotatePreference);
-                            job.setDisplayCountermarkBitmap(bitmap5);
-                            mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, bitmap5);
-                            Bitmap bitmap6 = null;
+                            Bitmap invertedBitmap = BitmapUtil.InvertBitmap(bitmap);
+                            Bitmap displayBitmap = analysisResult.annotateBitmap(invertedBitmap, mAnnotatePreference);
+                            job.setDisplayCountermarkBitmap(displayBitmap);
+                            mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, displayBitmap);
+                            Bitmap validationBitmap = null;
                             if (bitmap.Width == Util.VALIDATION_WIDTH)
                             {
-                                bitmap6 = bitmap;
+                                validationBitmap = bitmap;
                             }
                             else
                             {
-                                bitmap6 = BitmapUtil.createScaledBitmapFromLuma(job.getCountermarkLuma(), job.getCountermarkWidth(), job.getCountermarkHeight(), Util.VALIDATION_WIDTH, Util.VALIDATION_HEIGHT);
-                                if (bitmap6 == null)
+                                validationBitmap = BitmapUtil.createScaledBitmapFromLuma(job.getCountermarkLuma(), job.getCountermarkWidth(), job.getCountermarkHeight(), Util.VALIDATION_WIDTH, Util.VALIDATION_HEIGHT);
+                                if (validationBitmap == null)
                                 {
                                     Log.Error(TAG, "null bitmap");
                                     return false;
                                 }
                             }
-                            // The validation image is inverted here as well. bitmap6 itself stays
+                            // The validation image is inverted here as well. validationBitmap itself stays
                             // uninverted, and that uninverted copy is what the statistic stores
                             // below when annotation is off.
-                            job.setCountermarkBitmap(BitmapUtil.InvertBitmap(bitmap6));
+                            job.setCountermarkBitmap(BitmapUtil.InvertBitmap(validationBitmap));
                             if (AnalysisResult.ANNOTATE_OFF.Equals(mAnnotatePreference))
                             {
-                                mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, bitmap6);
+                                mStatistics.put(Statistics.KEY_CAPTURE_IMAGE, validationBitmap);
                             }
                             return true;
                         }
@@ -362,14 +362,14 @@ internal sealed class NativeAnalyser2
                 }
                 else
                 {
-                    Marshal.FreeHGlobal(ptr1);
-                    Marshal.FreeHGlobal(ptr2);
-                    Marshal.FreeHGlobal(ptr3);
-                    Marshal.FreeHGlobal(ptr4);
-                    ptr1 = IntPtr.Zero;
-                    ptr2 = IntPtr.Zero;
-                    ptr3 = IntPtr.Zero;
-                    ptr4 = IntPtr.Zero;
+                    Marshal.FreeHGlobal(imagePtr);
+                    Marshal.FreeHGlobal(keyPtr);
+                    Marshal.FreeHGlobal(valuePtr);
+                    Marshal.FreeHGlobal(sharpnessPtr);
+                    imagePtr = IntPtr.Zero;
+                    keyPtr = IntPtr.Zero;
+                    valuePtr = IntPtr.Zero;
+                    sharpnessPtr = IntPtr.Zero;
                 }
             }
             else
@@ -459,8 +459,8 @@ internal sealed class NativeAnalyser2
 
     private void feedback(AnalysisResult result)
     {
-        double num = result.getHyphenRotation();
-        if (Math.Abs(num) > MAX_ROTATION)
+        double rotation = result.getHyphenRotation();
+        if (Math.Abs(rotation) > MAX_ROTATION)
         {
         }
     }
@@ -469,89 +469,89 @@ internal sealed class NativeAnalyser2
     {
         // Six doubles are read as origin, left hyphen and right hyphen x,y pairs, in that order of
         // index pairs: 0-1, 2-3, 4-5.
-        double[] array = new double[6];
-        nint ptr1 = Marshal.AllocHGlobal(Marshal.SizeOf(array[0]) * array.Length);
-        Marshal.Copy(ptr1, array, 0, array.Length);
-        Marshal.FreeHGlobal(ptr1);
-        ptr1 = IntPtr.Zero;
+        double[] coordinates = new double[6];
+        nint coordinatesPtr = Marshal.AllocHGlobal(Marshal.SizeOf(coordinates[0]) * coordinates.Length);
+        Marshal.Copy(coordinatesPtr, coordinates, 0, coordinates.Length);
+        Marshal.FreeHGlobal(coordinatesPtr);
+        coordinatesPtr = IntPtr.Zero;
         if (CTC.DEBUG)
         {
-            Log.Debug(TAG, "Left hyphen x,y = " + array[2] + "," + array[3]);
-            Log.Debug(TAG, "Origin x,y = " + array[0] + "," + array[1]);
-            Log.Debug(TAG, "Right hyphen x,y = " + array[4] + "," + array[5]);
+            Log.Debug(TAG, "Left hyphen x,y = " + coordinates[2] + "," + coordinates[3]);
+            Log.Debug(TAG, "Origin x,y = " + coordinates[0] + "," + coordinates[1]);
+            Log.Debug(TAG, "Right hyphen x,y = " + coordinates[4] + "," + coordinates[5]);
         }
         // The casts to int truncate toward zero, so 12.9 becomes 12 and -0.5 becomes 0.
-        Point point1 = new Point((int)array[2], (int)array[3]);
-        Point point2 = new Point((int)array[0], (int)array[1]);
-        Point point3 = new Point((int)array[4], (int)array[5]);
+        Point leftHyphen = new Point((int)coordinates[2], (int)coordinates[3]);
+        Point origin = new Point((int)coordinates[0], (int)coordinates[1]);
+        Point rightHyphen = new Point((int)coordinates[4], (int)coordinates[5]);
         // Every array here is sized from a count returned by the native side. A count of zero
         // gives an empty array and skips the native copy.
-        int num1 = getYellowPixelPointsSize(JNIEnv.Handle, IntPtr.Zero);
-        Point[] array1 = new Point[num1];
-        if (0 < num1)
+        int yellowPointCount = getYellowPixelPointsSize(JNIEnv.Handle, IntPtr.Zero);
+        Point[] yellowPoints = new Point[yellowPointCount];
+        if (0 < yellowPointCount)
         {
-            int[] array2 = new int[num1];
-            int[] array3 = new int[num1];
-            nint ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(array2[0]) * array2.Length);
-            nint ptr3 = Marshal.AllocHGlobal(Marshal.SizeOf(array3[0]) * array3.Length);
-            getYellowPixelPoints(JNIEnv.Handle, IntPtr.Zero, ptr2, ptr3, array2.Length, array3.Length);
-            Marshal.Copy(ptr2, array2, 0, array2.Length);
-            Marshal.Copy(ptr3, array3, 0, array3.Length);
-            Marshal.FreeHGlobal(ptr2);
-            Marshal.FreeHGlobal(ptr3);
-            ptr2 = IntPtr.Zero;
-            ptr3 = IntPtr.Zero;
-            for (int index = 0; index < num1; index++)
+            int[] pointsX = new int[yellowPointCount];
+            int[] pointsY = new int[yellowPointCount];
+            nint pointsXPtr = Marshal.AllocHGlobal(Marshal.SizeOf(pointsX[0]) * pointsX.Length);
+            nint pointsYPtr = Marshal.AllocHGlobal(Marshal.SizeOf(pointsY[0]) * pointsY.Length);
+            getYellowPixelPoints(JNIEnv.Handle, IntPtr.Zero, pointsXPtr, pointsYPtr, pointsX.Length, pointsY.Length);
+            Marshal.Copy(pointsXPtr, pointsX, 0, pointsX.Length);
+            Marshal.Copy(pointsYPtr, pointsY, 0, pointsY.Length);
+            Marshal.FreeHGlobal(pointsXPtr);
+            Marshal.FreeHGlobal(pointsYPtr);
+            pointsXPtr = IntPtr.Zero;
+            pointsYPtr = IntPtr.Zero;
+            for (int index = 0; index < yellowPointCount; index++)
             {
-                array1[index] = new Point(array2[index], array3[index]);
+                yellowPoints[index] = new Point(pointsX[index], pointsY[index]);
             }
         }
-        int num2 = getRedPixelPointsSize(JNIEnv.Handle, IntPtr.Zero);
-        Point[] array4 = new Point[num2];
-        if (0 < num2)
+        int redPointCount = getRedPixelPointsSize(JNIEnv.Handle, IntPtr.Zero);
+        Point[] redPoints = new Point[redPointCount];
+        if (0 < redPointCount)
         {
-            int[] array2 = new int[num2];
-            int[] array3 = new int[num2];
-            nint ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(array2[0]) * array2.Length);
-            nint ptr3 = Marshal.AllocHGlobal(Marshal.SizeOf(array3[0]) * array3.Length);
+            int[] pointsX = new int[redPointCount];
+            int[] pointsY = new int[redPointCount];
+            nint pointsXPtr = Marshal.AllocHGlobal(Marshal.SizeOf(pointsX[0]) * pointsX.Length);
+            nint pointsYPtr = Marshal.AllocHGlobal(Marshal.SizeOf(pointsY[0]) * pointsY.Length);
             // The point count is passed as both length limits, which matches the two arrays
             // allocated just above.
-            getRedPixelPoints(JNIEnv.Handle, IntPtr.Zero, ptr2, ptr3, num2, num2);
-            Marshal.Copy(ptr2, array2, 0, array2.Length);
-            Marshal.Copy(ptr3, array3, 0, array3.Length);
-            Marshal.FreeHGlobal(ptr2);
-            Marshal.FreeHGlobal(ptr3);
-            ptr2 = IntPtr.Zero;
-            ptr3 = IntPtr.Zero;
-            for (int index = 0; index < num2; index++)
+            getRedPixelPoints(JNIEnv.Handle, IntPtr.Zero, pointsXPtr, pointsYPtr, redPointCount, redPointCount);
+            Marshal.Copy(pointsXPtr, pointsX, 0, pointsX.Length);
+            Marshal.Copy(pointsYPtr, pointsY, 0, pointsY.Length);
+            Marshal.FreeHGlobal(pointsXPtr);
+            Marshal.FreeHGlobal(pointsYPtr);
+            pointsXPtr = IntPtr.Zero;
+            pointsYPtr = IntPtr.Zero;
+            for (int index = 0; index < redPointCount; index++)
             {
-                array4[index] = new Point(array2[index], array3[index]);
+                redPoints[index] = new Point(pointsX[index], pointsY[index]);
             }
         }
-        int num3 = getYellowLinePointSize(JNIEnv.Handle, IntPtr.Zero);
+        int lineCount = getYellowLinePointSize(JNIEnv.Handle, IntPtr.Zero);
         // Each line gets its own point count. A line with count zero ends up as an empty inner
         // array.
-        Point[][] array5 = new Point[num3][];
-        for (int index = 0; index < num3; index++)
+        Point[][] yellowLinePoints = new Point[lineCount][];
+        for (int index = 0; index < lineCount; index++)
         {
-            int num4 = getYellowLinePointSizeByIndex(JNIEnv.Handle, IntPtr.Zero, index);
-            int[] array2 = new int[num4];
-            int[] array3 = new int[num4];
-            nint ptr2 = Marshal.AllocHGlobal(sizeof(int) * array2.Length);
-            nint ptr3 = Marshal.AllocHGlobal(sizeof(int) * array3.Length);
-            getYellowLinePointsByIndex(JNIEnv.Handle, IntPtr.Zero, index, ptr2, ptr3, array2.Length, array3.Length);
-            Marshal.Copy(ptr2, array2, 0, array2.Length);
-            Marshal.Copy(ptr3, array3, 0, array3.Length);
-            Marshal.FreeHGlobal(ptr2);
-            Marshal.FreeHGlobal(ptr3);
-            ptr2 = IntPtr.Zero;
-            ptr3 = IntPtr.Zero;
-            array5[index] = new Point[num4];
-            for (int index2 = 0; index2 < num4; index2++)
+            int linePointCount = getYellowLinePointSizeByIndex(JNIEnv.Handle, IntPtr.Zero, index);
+            int[] pointsX = new int[linePointCount];
+            int[] pointsY = new int[linePointCount];
+            nint pointsXPtr = Marshal.AllocHGlobal(sizeof(int) * pointsX.Length);
+            nint pointsYPtr = Marshal.AllocHGlobal(sizeof(int) * pointsY.Length);
+            getYellowLinePointsByIndex(JNIEnv.Handle, IntPtr.Zero, index, pointsXPtr, pointsYPtr, pointsX.Length, pointsY.Length);
+            Marshal.Copy(pointsXPtr, pointsX, 0, pointsX.Length);
+            Marshal.Copy(pointsYPtr, pointsY, 0, pointsY.Length);
+            Marshal.FreeHGlobal(pointsXPtr);
+            Marshal.FreeHGlobal(pointsYPtr);
+            pointsXPtr = IntPtr.Zero;
+            pointsYPtr = IntPtr.Zero;
+            yellowLinePoints[index] = new Point[linePointCount];
+            for (int pointIndex = 0; pointIndex < linePointCount; pointIndex++)
             {
-                array5[index][index2] = new Point(array2[index2], array3[index2]);
+                yellowLinePoints[index][pointIndex] = new Point(pointsX[pointIndex], pointsY[pointIndex]);
             }
         }
-        return new AnalysisResult(point1, point2, point3, array1, array4, array5);
+        return new AnalysisResult(leftHyphen, origin, rightHyphen, yellowPoints, redPoints, yellowLinePoints);
     }
 }
