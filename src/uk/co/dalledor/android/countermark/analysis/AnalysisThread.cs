@@ -74,8 +74,6 @@ public sealed class AnalysisThread : Java.Lang.Thread
             // no preferences, it stays false and every rear-camera job skips the analysis branch.
             mAnalysisEnabled = mSharedPreferences?.GetBoolean(PreferencesActivity.KEY_INTERFACE_ENABLE_LOCAL_ANALYSIS, true) == true;
         }
-        return;
-
     }
 
 
@@ -121,8 +119,6 @@ public sealed class AnalysisThread : Java.Lang.Thread
                     // job_keep only after a rear-camera upload succeeds.
                     if (mActivity.is_RawImage)
                     {
-                        if (job_raw != null)
-                        { job_raw = null; }
                         job_raw = job;
                     }
 
@@ -164,8 +160,6 @@ public sealed class AnalysisThread : Java.Lang.Thread
                         // null until such an upload has happened.
                         if (mActivity.is_RawImage)
                         {
-                            if (job != null)
-                            { job = null; }
                             job = job_keep;
                         }
 
@@ -363,8 +357,6 @@ public sealed class AnalysisThread : Java.Lang.Thread
                             {
                                 // job_keep is static, so the kept job outlives this thread
                                 // instance.
-                                if (job_keep != null)
-                                { job_keep = null; }
                                 job_keep = job_raw;
                             }
                             if (result.isUnregisteredDevice())
