@@ -634,18 +634,18 @@ public sealed class AnalysisThread : Java.Lang.Thread
     private AnalysisJob getTestJob(byte[] testData)
     {
 
-        // Layout: bytes 0-1 width, 2-3 height, 4-5 filter, each a 16-bit integer in the platform
+        // Layout: bytes 0-1 width, 2-3 height, 4-5 orientation, each a 16-bit integer in the platform
         // byte order, then JPEG data from byte 6; fewer than 6 bytes throws.
         int width = System.BitConverter.ToInt16(testData, 0);
         int height = System.BitConverter.ToInt16(testData, 2);
-        int filter = System.BitConverter.ToInt16(testData, 4);
+        int orientation = System.BitConverter.ToInt16(testData, 4);
 
 
         byte[] jpegByteArray = new byte[testData.Length - 6];
         System.Array.Copy(testData, 6, jpegByteArray, 0, testData.Length - 6);
 
 
-        return new AnalysisJob(jpegByteArray, width, height, filter);
+        return new AnalysisJob(jpegByteArray, width, height, orientation);
     }
 
 }
