@@ -86,8 +86,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
         string cFilterValue = mContext.GetString(Resource.String.pref_camera_image_filter_default);
 
         // Initialize channel and camera controllers
-        ChannelController? mChannelController = ChannelController.getInstance();
-        CameraController? mCameraController = mActivity.getCameraController();
+        ChannelController? channelController = ChannelController.getInstance();
+        CameraController? cameraController = mActivity.getCameraController();
 
         while (!mStopped)
         {
@@ -97,7 +97,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
             // A frame is requested only when both controllers exist and the camera accepts the
             // request; otherwise the else branch fetches the controllers again every 500ms until
             // both are available.
-            if ((mChannelController is not null) && (mCameraController is not null) && mCameraController.requestPreviewFrame(mHandler, Resource.Id.reanalyse))
+            if ((channelController is not null) && (cameraController is not null) && cameraController.requestPreviewFrame(mHandler, Resource.Id.reanalyse))
             {
                 try
                 {
@@ -189,7 +189,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
                             }
                             if (fcommand != null)
                             {
-                                fresult = mChannelController.send(fcommand);
+                                fresult = channelController.send(fcommand);
                             }
                         }
 
@@ -324,7 +324,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
                                 // add retry message
                                 mHandler.ObtainMessage(Resource.Integer.msg_state_uploading, attempt, UPLOAD_ATTEMPTS).SendToTarget();
                             }
-                            result = mChannelController.send(command);
+                            result = channelController.send(command);
                         }
 
                         // result may be null here when every send returned null.
@@ -383,8 +383,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
             }
             else
             {
-                mChannelController = ChannelController.getInstance();
-                mCameraController = mActivity.getCameraController();
+                channelController = ChannelController.getInstance();
+                cameraController = mActivity.getCameraController();
 
                 try
                 {
@@ -463,8 +463,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
     {
         string cFilterValue = mContext.GetString(Resource.String.pref_camera_image_filter_default);
 
-        ChannelController? mChannelController = ChannelController.getInstance();
-        CameraController? mCameraController = mActivity.getCameraController();
+        ChannelController? channelController = ChannelController.getInstance();
+        CameraController? cameraController = mActivity.getCameraController();
 
         while (!mStopped)
         {
@@ -472,7 +472,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
             mHandler.ObtainMessage(Resource.Integer.msg_state_focusing).SendToTarget();
 
             // No frame is requested here; the job comes from testCmData.
-            if ((mChannelController is not null) && (mCameraController is not null))
+            if ((channelController is not null) && (cameraController is not null))
             {
                 try
                 {
@@ -553,7 +553,7 @@ public sealed class AnalysisThread : Java.Lang.Thread
                                 // add retry message
                                 mHandler.ObtainMessage(Resource.Integer.msg_state_uploading, attempt, UPLOAD_ATTEMPTS).SendToTarget();
                             }
-                            result = mChannelController.send(command);
+                            result = channelController.send(command);
                         }
 
                         // If I'm a developer.
@@ -611,8 +611,8 @@ public sealed class AnalysisThread : Java.Lang.Thread
             }
             else
             {
-                mChannelController = ChannelController.getInstance();
-                mCameraController = mActivity.getCameraController();
+                channelController = ChannelController.getInstance();
+                cameraController = mActivity.getCameraController();
 
                 try
                 {
