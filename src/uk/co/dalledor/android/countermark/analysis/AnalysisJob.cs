@@ -231,8 +231,8 @@ namespace uk.co.dalledor.android.countermark.analysis
             string filterName = filter.getFilterName();
             // A mapped value of 0 means the filter stays recorded but the luma is left unchanged.
             // A filter name with no entry makes the lookup throw.
-            int filterA = ImageFilter.ImageFilterConvert[filterName];
-            if(filterA != 0 && getContrastMeasurement() != -1 && BitmapUtil.isNativeLibraryLoaded())
+            int filterValue = ImageFilter.ImageFilterConvert[filterName];
+            if(filterValue != ImageFilter.IMAGE_FILTER_GREYSCALE_VAL && getContrastMeasurement() != -1 && BitmapUtil.isNativeLibraryLoaded())
             {
                 Bitmap countermarkBitmap = getColourCountermark();
                 // The luma is replaced by filtered data built from the colour crop, so its size
