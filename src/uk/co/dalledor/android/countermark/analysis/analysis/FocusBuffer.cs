@@ -60,7 +60,7 @@ internal sealed class FocusBuffer : Java.Lang.Object, ISensorEventListener, Java
                 {
                     Log.Debug(TAG, "Automatic focus filter mode enabled");
                 }
-                _ = (mSensorManager?.RegisterListener(this, mLightSensor, SensorDelay.Normal));
+                mSensorManager?.RegisterListener(this, mLightSensor, SensorDelay.Normal);
             }
             else
             { // No light sensor is available but automatic mode still enabled
