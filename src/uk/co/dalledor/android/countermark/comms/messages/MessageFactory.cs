@@ -12,7 +12,6 @@ using Console = System.Console;
 
 namespace uk.co.dalledor.android.countermark.comms.messages
 {
-    [Android.Runtime.Register("loadLibrary", "(Ljava/lang/String;)V", "")]
     public abstract class MessageFactory
     {
         private static readonly string TAG = "MessageFactory";
