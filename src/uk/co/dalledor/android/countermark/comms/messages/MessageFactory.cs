@@ -75,7 +75,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
                 // The native path fills unmanaged memory, which is copied back into image_data and
                 // freed straight away.
                 IntPtr image_data_array = Marshal.AllocHGlobal(image_data.Length);
-                BitmapUtil.nativeGetMonochromeData(Android.Runtime.JNIEnv.Handle, (IntPtr)0, countermark_bitmap.Handle, image_data_array, image_data.Length);
+                BitmapUtil.nativeGetMonochromeData(Android.Runtime.JNIEnv.Handle, IntPtr.Zero, countermark_bitmap.Handle, image_data_array, image_data.Length);
                 Marshal.Copy(image_data_array, image_data, 0, image_data.Length);
                 Marshal.FreeHGlobal(image_data_array);
                 image_data_array = IntPtr.Zero;
