@@ -43,7 +43,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             int gpb_message_length = mProtocolData.Length + mTypeData.Length +
                 gpb_message.Length + (is_checked ? 1 : 0);
 
-            byte[] decoded_message_length =
+            byte[] message_length =
             {
                 (byte)(gpb_message_length & 0x000000ff),
                 (byte)(gpb_message_length >> 8 & 0x000000ff),
@@ -51,14 +51,14 @@ namespace uk.co.dalledor.android.countermark.comms.messages
                 (byte)(gpb_message_length >> 24 & 0x000000ff)
             };
 
-            Write(output_stream, decoded_message_length, timeout);
+            Write(output_stream, message_length, timeout);
             Write(output_stream, mProtocolData, timeout);
             Write(output_stream, mTypeData, timeout);
             Write(output_stream, gpb_message, timeout);
             if (is_checked)
             {
                 byte checksum = CalculateChecksum(
-                    decoded_message_length,
+                    message_length,
                     mProtocolData,
                     mTypeData,
                     gpb_message);

@@ -115,7 +115,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             int gpb_message_length = mProtocolData.Length + mTypeData.Length + 
                 gpb_message.Length + (is_checked ? 1 : 0);
 
-            byte[] decoded_message_length =
+            byte[] message_length =
             {
             	(byte)(gpb_message_length & 0x000000ff), 
             	(byte)(gpb_message_length >> 8 & 0x000000ff), 
@@ -125,14 +125,14 @@ namespace uk.co.dalledor.android.countermark.comms.messages
 
             // The write order below is the wire layout. The checksum must be computed over these
             // same bytes.
-            Write(output_stream, decoded_message_length, timeout);
+            Write(output_stream, message_length, timeout);
             Write(output_stream, mProtocolData, timeout);
             Write(output_stream, mTypeData, timeout);
             Write(output_stream, gpb_message, timeout);
             if (is_checked)
             {
                 byte checksum = CalculateChecksum(
-                	decoded_message_length, 
+                	message_length, 
                 	mProtocolData, 
                 	mTypeData, 
                 	gpb_message);

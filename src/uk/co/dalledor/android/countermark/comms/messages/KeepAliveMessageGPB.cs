@@ -50,7 +50,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             int gpb_message_length = mProtocolData.Length + mTypeData.Length + 
                 gpb_message.Length + (is_checked ? 1 : 0);
 
-            byte[] decoded_message_length =
+            byte[] message_length =
             {
             	(byte)(gpb_message_length & 0x000000ff), 
             	(byte)(gpb_message_length >> 8 & 0x000000ff), 
@@ -60,14 +60,14 @@ namespace uk.co.dalledor.android.countermark.comms.messages
 
             // These writes must stay in frame order, each with its own timeout, so the total send
             // can take up to five timeouts plus one for the flush.
-            Write(output_stream, decoded_message_length, timeout);
+            Write(output_stream, message_length, timeout);
             Write(output_stream, mProtocolData, timeout);
             Write(output_stream, mTypeData, timeout);
             Write(output_stream, gpb_message, timeout);
             if (is_checked)
             {
                 byte checksum = CalculateChecksum(
-                	decoded_message_length, 
+                	message_length, 
                 	mProtocolData, 
                 	mTypeData, 
                 	gpb_message);
