@@ -105,7 +105,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
 
 			var validation_message = new Countermark_Validation_Message();
             validation_message.ProtocolVersion = (uint)GOOGLE_PROTOCOL_BUFFER_VERSION;
-            validation_message.ImageFilter = (uint)mImageFilter[0];
+            validation_message.ImageFilter = mImageFilter[0];
             // This rebuilds the little-endian 16-bit values packed by MessageFactory.
             validation_message.ImageWidth = ((uint)mImageDimensions[0]) | (((uint)mImageDimensions[1]) << 8);
             validation_message.ImageHeight = ((uint)mImageDimensions[2]) | (((uint)mImageDimensions[3]) << 8);
@@ -177,9 +177,9 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             Google.Protobuf.CodedOutputStream codedOutputStream = new Google.Protobuf.CodedOutputStream(data);
             wrapper_message.WriteTo(codedOutputStream);
 
-            bool version3Protocol = mProtocolData[0] >= 34;
+            bool is_checked = mProtocolData[0] >= 34;
 
-            int length = mProtocolData.Length + mTypeData.Length + data.Length + (version3Protocol ? 1 : 0);
+            int length = mProtocolData.Length + mTypeData.Length + data.Length + (is_checked ? 1 : 0);
             byte[] message_length = { (byte)(length & 0xff), (byte)((length >> 8) & 0xff), (byte)((length >> 16) & 0xff), (byte)((length >> 24) & 0xff), };
 
             // Write the message to the supplied output stream
@@ -201,7 +201,7 @@ namespace uk.co.dalledor.android.countermark.comms.messages
                 written += write_size;
                 CommsProgressUpdate(100 * written / data.Length);
             }
-            if (version3Protocol)
+            if (is_checked)
             {
                 // The checksum must cover the length, protocol, type and body bytes, matching the
                 // XOR that readMessage computes on replies.
