@@ -195,9 +195,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 }
 
                 // Parse the message
-                Countermark_Comms_Phone_And_Phone_Server wrapper_message = new Countermark_Comms_Phone_And_Phone_Server();
-
-                wrapper_message = Countermark_Comms_Phone_And_Phone_Server.Parser.ParseFrom(message_in);
+                Countermark_Comms_Phone_And_Phone_Server wrapper_message = Countermark_Comms_Phone_And_Phone_Server.Parser.ParseFrom(message_in);
 
                 return processReadDataSuccess(wrapper_message, start_time);
             }
@@ -397,7 +395,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                     }
                     if (have == data.Length && have < required)
                     {
-                        System.Array.Resize(ref data, (int)System.Math.Min((long)data.Length * 2, (long)required));
+                        System.Array.Resize(ref data, (int)System.Math.Min((long)data.Length * 2, required));
                     }
                     reads = input_stream.Read(data, have, data.Length - have);
                     // Update checksum
