@@ -38,8 +38,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
             {
                 // Lowercasing with a fixed culture keeps the map lookups independent of the device
                 // locale.
-                System.Globalization.CultureInfo inv = new System.Globalization.CultureInfo("En-Us");
-                mLine2TypeLC = line2Type.Trim().ToLower(inv);
+                mLine2TypeLC = line2Type.Trim().ToLower(new System.Globalization.CultureInfo("En-Us"));
             }
             else
             {
@@ -52,11 +51,11 @@ namespace uk.co.dalledor.android.countermark.comms.commands
         static CommandResult()
         {
             CommandResultConvert = new Dictionary<string, int>();
-            CommandResultConvert.Add(KEEP_ALIVE_RSEPLY, 0);
-            CommandResultConvert.Add(SERVER_ERROR, 1);
-            CommandResultConvert.Add(UNREGISTERED_SIM, 2);
-            CommandResultConvert.Add(UNKNOWN, 3);
-            CommandResultConvert.Add(INVALID_LOCATION, 4);
+            CommandResultConvert.Add(KEEP_ALIVE_RSEPLY, KEEP_ALIVE_RSEPLY_VAL);
+            CommandResultConvert.Add(SERVER_ERROR, SERVER_ERROR_VAL);
+            CommandResultConvert.Add(UNREGISTERED_SIM, UNREGISTERED_SIM_VAL);
+            CommandResultConvert.Add(UNKNOWN, UNKNOWN_VAL);
+            CommandResultConvert.Add(INVALID_LOCATION, INVALID_LOCATION_VAL);
         }
 
         /// <summary>
