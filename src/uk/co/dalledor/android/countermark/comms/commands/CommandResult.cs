@@ -11,8 +11,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
     public class CommandResult
     {
         private static string TAG = "CommandResult";
-        protected static string KEEP_ALIVE_RSEPLY = "keep alive reply";
-        private const int KEEP_ALIVE_RSEPLY_VAL = 0;
+        protected static string KEEP_ALIVE_REPLY = "keep alive reply";
+        private const int KEEP_ALIVE_REPLY_VAL = 0;
         protected static string SERVER_ERROR = "server error";
         private const int SERVER_ERROR_VAL = 1;
         protected static string UNREGISTERED_SIM = "unregistered sim";
@@ -51,7 +51,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
         static CommandResult()
         {
             CommandResultConvert = new Dictionary<string, int>();
-            CommandResultConvert.Add(KEEP_ALIVE_RSEPLY, KEEP_ALIVE_RSEPLY_VAL);
+            CommandResultConvert.Add(KEEP_ALIVE_REPLY, KEEP_ALIVE_REPLY_VAL);
             CommandResultConvert.Add(SERVER_ERROR, SERVER_ERROR_VAL);
             CommandResultConvert.Add(UNREGISTERED_SIM, UNREGISTERED_SIM_VAL);
             CommandResultConvert.Add(UNKNOWN, UNKNOWN_VAL);
