@@ -57,7 +57,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 // Height that the fixed validation width would give at this aspect ratio. The cast
                 // truncates, so only aspect ratios that round down to exactly VALIDATION_HEIGHT
                 // pass.
-                int height = (int)((float)Util.VALIDATION_WIDTH / (float)orig.Width * orig.Height);
+                int height = (int)((float)Util.VALIDATION_WIDTH / orig.Width * orig.Height);
                 if (height != Util.VALIDATION_HEIGHT)
                 {
                     Log.Error(TAG, "Aspect determined height: " + height);
@@ -117,12 +117,12 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 // 3840x960.
                 if (face_y_full > MAX_Y)
                 {
-                    face_x_full = (int)(((double)MAX_Y / (double)face_y_full) * face_x_full);
+                    face_x_full = (int)(((double)MAX_Y / face_y_full) * face_x_full);
                     face_y_full = MAX_Y;
                 }
                 if (face_x_full > MAX_X)
                 {
-                    face_y_full = (int)(((double)MAX_X / (double)face_x_full) * face_y_full);
+                    face_y_full = (int)(((double)MAX_X / face_x_full) * face_y_full);
                     face_x_full = MAX_X;
                 }
 
@@ -208,11 +208,8 @@ namespace uk.co.dalledor.android.countermark.comms.commands
 
                 // Stores GetHashCode of each field. For an enum or int field this is the numeric
                 // value.
-                var msgLine4TypeText = response_message.MsgLine4Type;
-                msg_line_4_type = msgLine4TypeText.GetHashCode();
-
-                var msgLine4MsgId = response_message.MsgId;
-                msg_id = msgLine4MsgId.GetHashCode();
+                msg_line_4_type = response_message.MsgLine4Type.GetHashCode();
+                msg_id = response_message.MsgId.GetHashCode();
 
                 msg_line_4_url = response_message.MsgLine4Url;
                 msg_param_1 = response_message.MsgParam1;
