@@ -168,8 +168,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
             string msgLine3 = "";
             string msgLine4 = "";
 
-            CommandResult commandResult = new CommandResult(msgLine1, msgLine2, msgLine3, msgLine4);
-            this.notifyResult(commandResult);
+            this.notifyResult(new CommandResult(msgLine1, msgLine2, msgLine3, msgLine4));
         }
 
         protected override bool processReadDataSuccess(Countermark_Comms_Phone_And_Phone_Server wrapper_message, long start_time)
@@ -249,8 +248,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
                 string msgLine3 = "";
                 string msgLine4 = ""; 
 
-                CommandResult commandResult = new CommandResult(msgLine1, msgLine2, msgLine3, msgLine4);
-                this.notifyResult(commandResult);
+                this.notifyResult(new CommandResult(msgLine1, msgLine2, msgLine3, msgLine4));
 
                 return false;
             }
