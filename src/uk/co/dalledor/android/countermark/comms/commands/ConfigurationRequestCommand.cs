@@ -74,35 +74,32 @@ namespace uk.co.dalledor.android.countermark.comms.commands
 
         protected override bool processReadDataSuccess(Countermark_Comms_Phone_And_Phone_Server wrapper_message, long start_time)
         {
-            bool present;
-
             if (wrapper_message.ConfigurationResponse != null)
             {
                 Countermark_Configuration_Response configuration_response = wrapper_message.ConfigurationResponse;
 
                 // TryGetValue sets the out field to null when the key is absent, so a missing
-                // entry replaces the empty string with null. The result in present is overwritten
-                // each time and never checked.
-                present = configuration_response.ConfigText.TryGetValue(1, out msg_static_1);
-                present = configuration_response.ConfigText.TryGetValue(2, out msg_static_2);
-                present = configuration_response.ConfigText.TryGetValue(3, out msg_static_3);
-                present = configuration_response.ConfigText.TryGetValue(4, out msg_static_4);
-                present = configuration_response.ConfigText.TryGetValue(5, out msg_static_5);
-                present = configuration_response.ConfigText.TryGetValue(6, out msg_static_6);
-                present = configuration_response.ConfigText.TryGetValue(8, out msg_static_8);
+                // entry replaces the empty string with null. Its result is not checked.
+                configuration_response.ConfigText.TryGetValue(1, out msg_static_1);
+                configuration_response.ConfigText.TryGetValue(2, out msg_static_2);
+                configuration_response.ConfigText.TryGetValue(3, out msg_static_3);
+                configuration_response.ConfigText.TryGetValue(4, out msg_static_4);
+                configuration_response.ConfigText.TryGetValue(5, out msg_static_5);
+                configuration_response.ConfigText.TryGetValue(6, out msg_static_6);
+                configuration_response.ConfigText.TryGetValue(8, out msg_static_8);
 
                 // Tuning values stay as strings here; parsing and range checks are left to the
                 // readers of these fields.
-                present = configuration_response.ConfigData.TryGetValue("sharpness", out sharpness_mini_str);
-                present = configuration_response.ConfigData.TryGetValue("sharpness_blur", out sharpness_blur_str);
-                present = configuration_response.ConfigData.TryGetValue("sharpness_max", out sharpness_max_str);
-                present = configuration_response.ConfigData.TryGetValue("defringing_max_background_value", out maximum_background_value_str);
-                present = configuration_response.ConfigData.TryGetValue("defringing_max_background_variation", out maximum_background_variation_str);
-                present = configuration_response.ConfigData.TryGetValue("defringing_maximum_background_sum_ratio", out maximum_background_sum_ratio_str);
-                present = configuration_response.ConfigData.TryGetValue("defringing_x_guard_band", out x_guard_band_str);
-                present = configuration_response.ConfigData.TryGetValue("decode", out decode_flag_str);
-                present = configuration_response.ConfigData.TryGetValue("defringing_enable", out background_adjust_flag_str);
-                present = configuration_response.ConfigData.TryGetValue("character_correlation", out corr_flag_str);
+                configuration_response.ConfigData.TryGetValue("sharpness", out sharpness_mini_str);
+                configuration_response.ConfigData.TryGetValue("sharpness_blur", out sharpness_blur_str);
+                configuration_response.ConfigData.TryGetValue("sharpness_max", out sharpness_max_str);
+                configuration_response.ConfigData.TryGetValue("defringing_max_background_value", out maximum_background_value_str);
+                configuration_response.ConfigData.TryGetValue("defringing_max_background_variation", out maximum_background_variation_str);
+                configuration_response.ConfigData.TryGetValue("defringing_maximum_background_sum_ratio", out maximum_background_sum_ratio_str);
+                configuration_response.ConfigData.TryGetValue("defringing_x_guard_band", out x_guard_band_str);
+                configuration_response.ConfigData.TryGetValue("decode", out decode_flag_str);
+                configuration_response.ConfigData.TryGetValue("defringing_enable", out background_adjust_flag_str);
+                configuration_response.ConfigData.TryGetValue("character_correlation", out corr_flag_str);
                 // Returns true once a configuration response exists, even if every key is missing.
                 return true;
             }
