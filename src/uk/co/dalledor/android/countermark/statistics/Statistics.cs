@@ -102,9 +102,9 @@ namespace uk.co.dalledor.android.countermark.statistics
                 return mValue;
             }
 
-            public void putValue(Object _object)
+            public void putValue(Object value)
             {
-                mValue = _object;
+                mValue = value;
             }
         }
 
@@ -173,8 +173,7 @@ namespace uk.co.dalledor.android.countermark.statistics
             var o = (StatisticsValue)mStatisticsMap.Get(key);
             if (o != null)
             {
-                Type type = o.getType();
-                switch (type)
+                switch (o.getType())
                 {
                     case Type.DOUBLE:
                         {
@@ -274,19 +273,19 @@ namespace uk.co.dalledor.android.countermark.statistics
                 {
                     case Type.DOUBLE:
                         {
-                            double v = ((Java.Lang.Number)(Double)o.getValue()).DoubleValue();
+                            double v = ((Double)o.getValue()).DoubleValue();
                             // The "F" format with the invariant culture gives two decimals and a
                             // dot separator. For example, 12.345 becomes "12.35".
                             return v.ToString("F", System.Globalization.CultureInfo.InvariantCulture);
                         }
                     case Type.LONG:
                         {
-                            long v = ((Java.Lang.Number)(Long)o.getValue()).LongValue();
+                            long v = ((Long)o.getValue()).LongValue();
                             return v + "";
                         }
                     case Type.INTEGER:
                         {
-                            int v = ((Java.Lang.Number)(Integer)o.getValue()).IntValue();
+                            int v = ((Integer)o.getValue()).IntValue();
                             return v + "";
                         }
                     case Type.STRING:
@@ -306,9 +305,8 @@ namespace uk.co.dalledor.android.countermark.statistics
         public string toString()
         {
             var sb = new StringBuilder();
-            var keys = mStatisticsMap.KeySet();
             String lastKeyPrefix = null;
-            foreach (Object key in keys)
+            foreach (Object key in mStatisticsMap.KeySet())
             {
                 var value = getString(key.ToString());
                 if (value != null)
