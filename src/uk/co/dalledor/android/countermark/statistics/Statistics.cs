@@ -355,8 +355,7 @@ namespace uk.co.dalledor.android.countermark.statistics
             // Show the Up button in the action bar.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.Honeycomb)
             {
-                ActionBar actionBar = ActionBar;
-                actionBar?.SetDisplayHomeAsUpEnabled(true);
+                ActionBar?.SetDisplayHomeAsUpEnabled(true);
             }
 
             TextView statistics = (TextView)FindViewById(Resource.Id.statistics);
@@ -373,8 +372,7 @@ namespace uk.co.dalledor.android.countermark.statistics
             if (item.ItemId == Android.Resource.Id.Home)
             {
                 // The Up button finishes the screen with the first user-defined result code.
-                int resultCode = (int)Result.FirstUser;
-                SetResult((Result)resultCode, new Intent());
+                SetResult(Result.FirstUser, new Intent());
                 Finish();
                 return true;
             }
