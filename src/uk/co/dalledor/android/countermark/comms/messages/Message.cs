@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using XATimeoutException = System.TimeoutException;
-using XInterruptedException = Java.Lang.InterruptedException;
-using XSystem = System.Exception;
-using XExecutionException = Java.Util.Concurrent.ExecutionException;
-using XIOException = Java.IO.IOException;
+using TimeoutException = System.TimeoutException;
+using IOException = Java.IO.IOException;
 using Java.Net;
 using Android.Content;
 using Android.OS;
@@ -215,36 +212,36 @@ namespace uk.co.dalledor.android.countermark.comms.messages
                 {
                     // Thrown inside the try on purpose, so the catch below turns it into a
                     // SocketTimeoutException carrying the timeout value.
-                    throw new XATimeoutException("Write exceeded timeout");
+                    throw new TimeoutException("Write exceeded timeout");
                 }
             }
-            catch (XInterruptedException ex)
+            catch (InterruptedException ex)
             {
                 if (CTC.DEBUG)
                 {
                     Log.Warn(TAG, ex);
                 }
-                throw new XIOException("Interrupted while writing to output stream", ex);
+                throw new IOException("Interrupted while writing to output stream", ex);
             }
-            catch (XExecutionException ex)
+            catch (ExecutionException ex)
             {
                 if (CTC.DEBUG)
                 {
                     Log.Warn(TAG, ex);
                 }
-                XSystem innerException = ex.InnerException;
+                Exception innerException = ex.InnerException;
                 // An IOException from the failed work is rethrown as itself. Anything else is
                 // wrapped so callers only see IOException.
-                if (innerException != null && innerException is XIOException)
+                if (innerException != null && innerException is IOException)
                 {
-                    throw (XIOException)innerException;
+                    throw (IOException)innerException;
                 }
                 else
                 {
-                    throw new XIOException("Exception encountered writing to output stream", ex);
+                    throw new IOException("Exception encountered writing to output stream", ex);
                 }
             }
-            catch (XATimeoutException ex)
+            catch (TimeoutException ex)
             {
                 if (CTC.DEBUG)
                 {
@@ -276,34 +273,34 @@ namespace uk.co.dalledor.android.countermark.comms.messages
             {
                 if (!flushTask.Wait(waitTime))
                 {
-                    throw new XATimeoutException("Flush timed out");
+                    throw new TimeoutException("Flush timed out");
                 }
             }
-            catch (XInterruptedException ex)
+            catch (InterruptedException ex)
             {
                 if (CTC.DEBUG)
                 {
                     Log.Warn(TAG, ex.Message);
                 }
-                throw new XIOException("Interrupted while flushing output stream", ex);
+                throw new IOException("Interrupted while flushing output stream", ex);
             }
-            catch (XExecutionException ex)
+            catch (ExecutionException ex)
             {
                 if (CTC.DEBUG)
                 {
                     Log.Warn(TAG, ex);
                 }
-                XSystem innerException = ex.InnerException;
-                if (innerException != null && innerException is XIOException)
+                Exception innerException = ex.InnerException;
+                if (innerException != null && innerException is IOException)
                 {
-                    throw (XIOException)innerException;
+                    throw (IOException)innerException;
                 }
                 else
                 {
-                    throw new XIOException("Exception encountered flushing output stream", ex);
+                    throw new IOException("Exception encountered flushing output stream", ex);
                 }
             }
-            catch (XATimeoutException ex)
+            catch (TimeoutException ex)
             {
                 if (CTC.DEBUG)
                 {
