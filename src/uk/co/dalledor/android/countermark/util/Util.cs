@@ -384,7 +384,7 @@ namespace uk.co.dalledor.android.countermark.util
                 var editor = prefs.Edit();
                 // A fixed culture keeps the upper-casing independent of the device locale; some
                 // locales case-map letters differently.
-                var locale = new CultureInfo("En-Us");
+                var locale = new CultureInfo("en-US");
 
                 string uuid = Java.Util.UUID.RandomUUID()?.ToString().ToUpper(locale);
                 // Apply writes asynchronously, but the value is returned straight away from

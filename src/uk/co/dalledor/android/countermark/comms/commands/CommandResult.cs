@@ -38,7 +38,7 @@ namespace uk.co.dalledor.android.countermark.comms.commands
             {
                 // Lowercasing with a fixed culture keeps the map lookups independent of the device
                 // locale.
-                mLine2TypeLC = line2Type.Trim().ToLower(new System.Globalization.CultureInfo("En-Us"));
+                mLine2TypeLC = line2Type.Trim().ToLower(new System.Globalization.CultureInfo("en-US"));
             }
             else
             {
