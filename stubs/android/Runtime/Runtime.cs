@@ -1,15 +1,9 @@
-// Stand-in for Android.Runtime and Java.Interop of Mono.Android: the binding attributes, the JNI
+// Stand-in for Android.Runtime and Java.Interop of Mono.Android: the GeneratedEnum attribute, the JNI
 // environment handle (there is no JVM here, so it is zero) and JavaCast.
 using System;
 
 namespace Android.Runtime
 {
-	[AttributeUsage (AttributeTargets.All)]
-	public sealed class RegisterAttribute : Attribute
-	{
-		public RegisterAttribute (string name, string signature, string connector) { }
-	}
-
 	[AttributeUsage (AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
 	public sealed class GeneratedEnumAttribute : Attribute
 	{
