@@ -19,8 +19,10 @@ namespace Android.OS
 
 	public enum BuildVersionCodes
 	{
+		Froyo = 8,
 		Honeycomb = 11,
 		HoneycombMr2 = 13,
+		IceCreamSandwich = 14,
 	}
 
 	public static class Build

@@ -360,7 +360,7 @@ namespace uk.co.dalledor.android.countermark
             mIsValidSurface = false;
             // SDK 14 and above use the TextureView; the wrapper's presence selects the TextureView
             // path in OnResume.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 14)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
             {
                 _textureView = base.FindViewById<TextureView>(Resource.Id.preview_view);
                 try
@@ -777,7 +777,7 @@ namespace uk.co.dalledor.android.countermark
                     else
                     {
                         // Push buffers are set only below SDK 11.
-                        if ((int)Android.OS.Build.VERSION.SdkInt < 11)
+                        if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Honeycomb)
                         {
                             holder?.SetType(SurfaceType.PushBuffers);
                         }
@@ -1275,7 +1275,7 @@ namespace uk.co.dalledor.android.countermark
 				mLastStatusMessage = null;
 			}
 
-			if (mIsValidSurface == false && (int)Android.OS.Build.VERSION.SdkInt < 14) {
+			if (mIsValidSurface == false && Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.IceCreamSandwich) {
 				ISurfaceHolder holder = ((SurfaceView) FindViewById(Resource.Id.preview_view))?.Holder;
 				holder?.RemoveCallback (this);
 			}
@@ -1529,7 +1529,7 @@ namespace uk.co.dalledor.android.countermark
 			/* open the camera - if the surface pointer is valid we can start the camera now, else we use the surface callback to do that later */
 			try
 			{
-				if ((int)Android.OS.Build.VERSION.SdkInt < 14)
+				if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.IceCreamSandwich)
 				{
 					mCameraController.openWithHolder((ISurfaceHolder)surface);
 				}

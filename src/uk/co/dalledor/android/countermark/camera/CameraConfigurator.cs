@@ -273,7 +273,7 @@ namespace uk.co.dalledor.android.countermark.camera
 		{
 			// The hint is set only on API 14 or later, and only on the model named by NEXUS_4.
 			// Elsewhere the parameters are left as they are.
-			if (!failSafe && (int) Build.VERSION.SdkInt >= 14)
+			if (!failSafe && Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
 			{
 				if(NEXUS_4.Equals(Build.Model))
 				{
@@ -507,7 +507,7 @@ namespace uk.co.dalledor.android.countermark.camera
 
 					// Continuous picture focus needs API 14, so older versions check only for
 					// continuous video.
-					if((int)Build.VERSION.SdkInt >= 14) /* Ice Cream Sandwich */
+					if(Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
 					{
 						mode = findDesiredMode(focusModes, Camera.Parameters.FocusModeContinuousPicture, Camera.Parameters.FocusModeContinuousVideo);
 					}
@@ -549,7 +549,7 @@ namespace uk.co.dalledor.android.countermark.camera
 			}
 			else
 			{
-				if((int)Build.VERSION.SdkInt >= 14) /* Ice Cream Sandwich */
+				if(Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
 				{
 					// Tries continuous picture, then continuous video, then auto, as far as the
 					// camera lists them.

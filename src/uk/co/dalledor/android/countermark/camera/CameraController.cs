@@ -539,7 +539,7 @@ namespace uk.co.dalledor.android.countermark.camera
                         rotation = (360 - rotation) % 360;
                     }
 
-                    bool android_prior_to_ics = (int)Build.VERSION.SdkInt < 14;
+                    bool android_prior_to_ics = Build.VERSION.SdkInt < BuildVersionCodes.IceCreamSandwich;
                     if(android_prior_to_ics)
                     {
                         // Before API-14 the preview must be stopped to change the orientation

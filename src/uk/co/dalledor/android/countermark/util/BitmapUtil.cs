@@ -29,7 +29,7 @@ namespace uk.co.dalledor.android.countermark.util
 		/// </summary>
 		static BitmapUtil ()
 		{
-			if ((int)Android.OS.Build.VERSION.SdkInt >= 8) {
+			if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Froyo) {
 				try {
 					JavaSystem.LoadLibrary ("bitmap");
 					sBitmapLibraryLoaded = true;
