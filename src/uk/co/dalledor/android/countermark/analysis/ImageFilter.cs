@@ -73,49 +73,49 @@ public sealed class ImageFilter
         {
             case IMAGE_FILTER_INVERTED_GREYSCALE_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)1;
+                mProtocolByte = 1;
                 mDrawableResId = Resource.Drawable.image_filter_negated;
                 mToast = Resource.String.image_filter_toast_negated;
                 break;
             case IMAGE_FILTER_NEGATED_YELLOW_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)5;
+                mProtocolByte = 5;
                 mDrawableResId = Resource.Drawable.image_filter_yellow;
                 mToast = Resource.String.image_filter_toast_yellow;
                 break;
             case IMAGE_FILTER_BLACK_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)2;
+                mProtocolByte = 2;
                 mDrawableResId = Resource.Drawable.image_filter_black;
                 mToast = Resource.String.image_filter_toast_black;
                 break;
             case IMAGE_FILTER_NEGATED_CYAN_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)3;
+                mProtocolByte = 3;
                 mDrawableResId = Resource.Drawable.image_filter_cyan;
                 mToast = Resource.String.image_filter_toast_cyan;
                 break;
             case IMAGE_FILTER_NEGATED_MAGENTA_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)4;
+                mProtocolByte = 4;
                 mDrawableResId = Resource.Drawable.image_filter_magenta;
                 mToast = Resource.String.image_filter_toast_magenta;
                 break;
             case IMAGE_FILTER_NEGATED_BLUE_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)6;
+                mProtocolByte = 6;
                 mDrawableResId = Resource.Drawable.image_filter_blue;
                 mToast = Resource.String.image_filter_toast_blue;
                 break;
             case IMAGE_FILTER_MONOCHROME_VAL:
                 mFilterName = filterName;
-                mProtocolByte = (byte)7;
+                mProtocolByte = 7;
                 mDrawableResId = Resource.Drawable.image_filter_monochrome;
                 mToast = Resource.String.image_filter_toast_monochrome;
                 break;
             default:
                 mFilterName = IMAGE_FILTER_GREYSCALE;
-                mProtocolByte = (byte)0;
+                mProtocolByte = 0;
                 mDrawableResId = Resource.Drawable.image_filter;
                 mToast = Resource.String.image_filter_toast_greyscale;
                 break;
@@ -127,43 +127,43 @@ public sealed class ImageFilter
     {
         switch (protocolByte)
         {
-            case (byte)1:
+            case 1:
                 mFilterName = IMAGE_FILTER_INVERTED_GREYSCALE;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_negated;
                 mToast = Resource.String.image_filter_toast_negated;
                 break;
-            case (byte)5:
+            case 5:
                 mFilterName = IMAGE_FILTER_NEGATED_YELLOW;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_yellow;
                 mToast = Resource.String.image_filter_toast_negated_yellow;
                 break;
-            case (byte)2:
+            case 2:
                 mFilterName = IMAGE_FILTER_BLACK;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_black;
                 mToast = Resource.String.image_filter_toast_black;
                 break;
-            case (byte)3:
+            case 3:
                 mFilterName = IMAGE_FILTER_NEGATED_CYAN;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_cyan;
                 mToast = Resource.String.image_filter_toast_cyan;
                 break;
-            case (byte)4:
+            case 4:
                 mFilterName = IMAGE_FILTER_NEGATED_MAGENTA;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_magenta;
                 mToast = Resource.String.image_filter_toast_magenta;
                 break;
-            case (byte)6:
+            case 6:
                 mFilterName = IMAGE_FILTER_NEGATED_BLUE;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_blue;
                 mToast = Resource.String.image_filter_toast_negated_blue;
                 break;
-            case (byte)7:
+            case 7:
                 mFilterName = IMAGE_FILTER_MONOCHROME;
                 mProtocolByte = protocolByte;
                 mDrawableResId = Resource.Drawable.image_filter_monochrome;
@@ -171,7 +171,7 @@ public sealed class ImageFilter
                 break;
             default:
                 mFilterName = IMAGE_FILTER_GREYSCALE;
-                mProtocolByte = (byte)0;
+                mProtocolByte = 0;
                 mDrawableResId = Resource.Drawable.image_filter;
                 mToast = Resource.String.image_filter_toast_greyscale;
                 break;

@@ -119,7 +119,7 @@ namespace uk.co.dalledor.android.countermark.statistics
 
             // Every report therefore starts with the protocol version, even before any other
             // figure has been recorded.
-            put(KEY_PROTOCOL_VERSION, (int)CTC.SERVER_PROTOCOL);
+            put(KEY_PROTOCOL_VERSION, CTC.SERVER_PROTOCOL);
         }
 
         public static Statistics getInstance()
